@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class AnFunction
+{
+    public static void PushEvent(string content){
+        
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class AnchorViewTileButton : MonoBehaviour
+{
+
+    AnchorPanelController anchorPanel;
+
+    void Start()
+    {
+        anchorPanel = GetComponentInParent<AnchorPanelController>();
+        FuncGO.addEventTrigger(this.transform, EventTriggerType.PointerDown, () =>
+        {
+            buttonTouched();
+        });
+    }
+
+    void buttonTouched()
+    {
+        // A dot's sibling index is the carousel child it centres.
+        anchorPanel.affectActiveID(transform.GetSiblingIndex());
+    }
+}

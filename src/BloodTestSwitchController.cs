@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class BloodTestSwitchController : MonoBehaviour
+{
+    /// <summary>
+    /// Test-only switch stored as a preference; value 0 keeps the particle visible.
+    /// </summary>
+    public static GameIntegerPreference BloodType = new GameIntegerPreference("BloodType", 0);
+    public ParticleSystem particle;
+
+    private void Awake()
+    {
+        // Outside test mode the component removes itself, but the particle is still hidden below
+        // for this frame's Awake.
+        if (!GamePref.isTest)
+        {
+            Destroy(this);
+        }
+        else if (BloodType.value == 0)
+        {
+            return;
+        }
+        particle.gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Text.RegularExpressions;
+
+public class CoinViewController : MonoBehaviour {
+
+    public Text text;
+    TweenAction action;
+	ShopCoinController shopCoin;
+	 
+    long CurrentCoin = -1;
+	
+	void Awake () {
+		// Shows the stored balance right away, without a tween.
+		applyView(GamePref.getCoin());
+	}
+	
+	void OnEnable() {
+		if (action != null) {
+			// Drops an unfinished tween, so it cannot overwrite the fresh value.
+			Destroy(action);
+		}
+		applyView(GamePref.getCoin());
+	}
+	public void updateUI (float delay = 0, float duration = 0.6f) {
+		if (action != null) {
+            Destroy(action);
+		}
+		long currentCoin = CurrentCoin < 0 ? GamePref.getCoin() : CurrentCoin;
+		long newCoin = GamePref.getCoin();
+		// A drop in balance is shown instantly (duration 0). A rise counts up over duration.
+		action = TweenAction.addTweenAction(gameObject,(value)=>{
+			applyView(Mathf.RoundToInt(value));
+		}, new Vector2(currentCoin,newCoin),currentCoin >= newCoin ? 0 : duration);
+
+    }
+
+    public void applyView(long coin){
+        if (text == null)
+        {
+            text = GetComponentInChildren<Text>(true);
+        }
+        text.text = CoinToString(coin);
+    }
+	public void showShopCoin () {
+
+	}
+	public void showWeapons () {
+		if (shopCoin == null) {
+			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+		}
+		shopCoin.show(0);
+	}
+
+	public void showArmor () {
+
+	}
+
+	public static void UpdateUIAll (float delay = 0, float duration = 0.6f) {
+		CoinViewController[] coins = GameObject.FindObjectsOfType<CoinViewController>();
+		foreach (CoinViewController coin in coins) {
+			coin.updateUI(delay, duration);
+		}
+	}
+
+	public static void NotEnoughCoinAll () {
+		
+	}
+
+	/// <summary>
+	/// Values below 10000 stay as plain digits. From 10000 up they are grouped by the current
+	/// culture, for example 12345 becomes "12,345" in en-US.
+	/// </summary>
+	public static string CoinToString (long value) {
+		string display = value.ToString();
+		if(value >= 10000)
+			display = string.Format("{0:N0}",value);
+		return display;
+	}
+	public static long StringToCoin(string str) {
+        // Strips everything except letters, digits, spaces and hyphens, so "12,345" becomes
+        // "12345".
+        Regex rgx = new Regex("[^a-zA-Z0-9 -]");
+		return Parse.parseLong(rgx.Replace(str, ""));
+	}
+}

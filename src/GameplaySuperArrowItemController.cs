@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class GameplaySuperArrowItemController : MonoBehaviour
+{
+	public Transform ExplodeParticle;
+
+	private void Start()
+	{
+	}
+
+	public void DestroyItem()
+	{
+		// Detached so the burst outlives the item, then destroyed five seconds later.
+		ExplodeParticle.transform.SetParent(null);
+		ExplodeParticle.gameObject.SetActive(value: true);
+		ParticleSystem[] componentsInChildren = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
+		foreach (ParticleSystem particle in componentsInChildren)
+		{
+			particle.Play();
+		}
+		Object.Destroy(ExplodeParticle.gameObject, 5f);
+		Object.Destroy(base.gameObject);
+	}
+}

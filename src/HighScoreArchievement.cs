@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[CreateAssetMenu(fileName = "HighScoreArchievement", menuName = "StickmanArcher/Achievement_HighScoreArchievement", order = 1)]
+public class HighScoreArchievement : ArchievementInterface
+{
+
+    public override string description()
+    {
+        // The text's first placeholder gets maximumValue, the score that must be reached to
+        // complete this goal.
+        return string.Format(GameLanguage.getText("AchievementHighScore"), maximumValue);
+    }
+
+    public override void resetArchievement()
+    {
+
+    }
+}

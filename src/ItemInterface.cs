@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ItemInterface : MonoBehaviour
+{
+	public GameObject owner;
+
+	/// <summary>
+	/// First owner wins: once set, the owner is never replaced.
+	/// </summary>
+	public virtual bool setOwner(GameObject gameObject)
+	{
+		if (owner != null)
+		{
+			return false;
+		}
+		owner = gameObject;
+		return true;
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class SantaSkillController : MonoBehaviour {
+    private StickmanArcherCharacter _Archer;
+    public float damage = 50;
+    public float Force = 1000;
+    private StickmanArcherCharacter Archer {
+        get {
+            if (_Archer == null) {
+                _Archer = GetComponentInParent<StickmanArcherCharacter>();
+            }
+            return _Archer;
+        }
+    }
+    private void Start() {
+        Archer.archer.OnApplySkill.AddListener(ApplySkill);
+    }
+    /// <summary>
+    /// Hits the rival at once, with no raycast, so nothing can block it. The push has size Force,
+    /// from here towards the rival's rect centre.
+    /// </summary>
+    public void ApplySkill() {
+
+        StickmanArcherCharacter RayArcher = Archer.archer.rival;//always ir the rival
+        if (RayArcher != null && RayArcher.archer.alive) {   
+            RayArcher.beHit(damage, transform.position, (RayArcher.transform.TransformPoint(RayArcher.rectTransform.rect.center) - transform.position).normalized * Force);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Diamond pack price list, cached as JSON in PlayerPrefs and loaded once.
+/// </summary>
+public static class ShopDiamondPref
+{
+    static string DiamondPriceKey = "DiamondPrice";
+    
+    static GlobalCoinFunction.ShopDiamondInformation _diamonds;
+    public static GlobalCoinFunction.ShopDiamondInformation diamonds
+    {
+        get
+        {
+            // Loaded on first access only; later calls to setPriceInformation do not refresh this
+            // cache.
+            if (_diamonds == null)
+            {
+                _diamonds = getPriceInformation();
+            }
+
+            return _diamonds;
+        }
+    }
+    
+    public static GlobalCoinFunction.ShopDiamondInformation getPriceInformation()
+    {
+        var info = JsonUtility.FromJson<GlobalCoinFunction.ShopDiamondInformation>(
+            PlayerPrefs.GetString(DiamondPriceKey, ""));
+
+        // Missing, unreadable or empty JSON gives an empty list instead of null, so callers always
+        // get an items array.
+        if (info == null || info.items == null || info.items.Length == 0)
+        {
+            return new GlobalCoinFunction.ShopDiamondInformation()
+            {
+                items = new GlobalCoinFunction.DiamondItem[]{}
+            };
+        }
+
+        return info;
+    }
+
+    public static void setPriceInformation(GlobalCoinFunction.ShopDiamondInformation diamonds)
+    {
+        PlayerPrefs.SetString(DiamondPriceKey, JsonUtility.ToJson(diamonds));
+        PlayerPrefs.Save();
+    }
+}

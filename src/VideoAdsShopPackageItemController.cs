@@ -1,0 +1,61 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// The GameObject is renamed in Start because MyAdManager.showReward is given this exact name to
+/// send the RewardProp callback back to it.
+/// </summary>
+public class VideoAdsShopPackageItemController : MonoBehaviour
+{
+    public int RewardPower;
+    public int RewardHealth;
+    public int RewardShield;
+
+    void Start ()
+    {
+        gameObject.name = "VideoAdsShopPackageItemController";
+    }
+    
+    public void ButtonClicked()
+    {
+        System.Action<bool> result = delegate(bool success) {
+            if (success) {
+                // Each reward type with a positive count asks for its own reward callback, so one
+                // button can grant several item kinds.
+                if (RewardHealth > 0) {
+                    MyAdManager.showReward ("VideoAdsShopPackageItemController", "RewardProp", MyAdManager.rewardId, "item_health");
+                }
+                if (RewardPower > 0) {
+                    MyAdManager.showReward ("VideoAdsShopPackageItemController", "RewardProp", MyAdManager.rewardId, "item_power");
+                }
+                if (RewardShield > 0) {
+                    MyAdManager.showReward ("VideoAdsShopPackageItemController", "RewardProp", MyAdManager.rewardId, "item_shield");
+                }
+                ItemPanelController.UpdateUIAll ();
+            }
+        };
+
+        GlobalFunction.itemVideoRewardAds (delegate { }, result);
+
+    }
+
+    public void RewardProp (string type)
+    {
+        if (type.Equals ("item_health")) {
+            Debug.Log ("RewardHealth");
+            // The grant is always one more than the configured value, so a reward of 0 still gives
+            // one item; with RewardHealth 2 the player gets 3.
+            ItemPref.addHealthItem (RewardHealth + 1);
+            GlobalFunction.PushEvent ("Success Ads Health");
+        } else if (type.Equals ("item_power")) {
+            Debug.Log ("RewardPower");
+            ItemPref.addSuperDamageItem (RewardPower + 1);
+            GlobalFunction.PushEvent ("Success Ads Power");
+        } else if (type.Equals ("item_shield")) {
+            Debug.Log ("RewardShield");
+            ItemPref.addShieldItem (RewardShield + 1);
+            GlobalFunction.PushEvent ("Success Ads Shield");
+        }
+        ItemPanelController.UpdateUIAll ();
+    }
+}
