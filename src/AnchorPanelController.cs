@@ -76,7 +76,7 @@ public class AnchorPanelController : MonoBehaviour
         }
         for (int i = this.transform.childCount; i < number; i++)
         {
-            FuncIns.Instantiate(sampleTile, this.transform);
+            Instantiate(sampleTile, this.transform);
         }
     }
 

@@ -9,7 +9,7 @@ public class AnchorViewTileButton : MonoBehaviour
     void Start()
     {
         anchorPanel = GetComponentInParent<AnchorPanelController>();
-        FuncGO.addEventTrigger(this.transform, EventTriggerType.PointerDown, () =>
+        UniGOFunc.addEventTrigger(this.transform, EventTriggerType.PointerDown, () =>
         {
             buttonTouched();
         });

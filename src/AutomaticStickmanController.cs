@@ -96,7 +96,7 @@ public class AutomaticStickmanController : MonoBehaviour
 
     void orderShot()
     {
-        var sceneName = SceneManager.GetActiveScene().name;
+        var sceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         // Only scenes whose name contains "PlayingScene" are gated by the playing flag; other
         // scenes shoot regardless.
         if (sceneName.Contains("PlayingScene") && !PlayingSceneController.playing)

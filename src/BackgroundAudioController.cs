@@ -118,14 +118,14 @@ public class BackgroundAudioController : MonoBehaviour
         {
             AudioSource.volume = Mathf.Lerp(currentVolume, volumeTo, value);
         }, new Vector2(0, 1), duration)
-            .ignoreTimeScale();
+            .ignoreTimeScale(true);
         TweenAction.clampDeltaTime = 0.03f;
 
         TweenSilentAction = TweenAction.addTweenAction(this.gameObject, (value) =>
         {
             SilentAudioSource.volume = Mathf.Lerp(currentVolumeSilent, SilentVolumeTo, value);
         }, new Vector2(0, 1), duration)
-        .ignoreTimeScale();
+        .ignoreTimeScale(true);
         TweenSilentAction.clampDeltaTime = 0.03f;
 
     }

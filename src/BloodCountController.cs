@@ -6,7 +6,7 @@ public class BloodCountController : MonoBehaviour {
     public Text text;
 	void Start () {
         // The number removes itself two seconds after it appears.
-        StartCoroutine(FuncGO.delayCoroutine(() => { Destroy(gameObject); }, 2));
+        StartCoroutine(UniGOFunc.delayCoroutine(() => { Destroy(gameObject); }, 2));
 	}
 
     public void SetText(int Blood)

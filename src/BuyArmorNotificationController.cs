@@ -116,7 +116,7 @@ public class BuyArmorNotificationController : MonoBehaviour
         {
             GamePref.addCoin(-Armor.price);
             BuyComplete();
-            CoinViewController.UpdateUIAll(updateDuration: 0.6f);
+            CoinViewController.UpdateUIAll(duration: 0.6f);
         }
     }
 
@@ -135,7 +135,7 @@ public class BuyArmorNotificationController : MonoBehaviour
         {
             GamePref.addDiamond(-Armor.DiamondPrice);
             BuyComplete();
-            DiamondController.UpdateUIAll(updateDuration: 0.6f);
+            DiamondController.UpdateUIAll(duration: 0.6f);
         }
     }
 
@@ -199,7 +199,7 @@ public class BuyArmorNotificationController : MonoBehaviour
 
         ShopArmorList.setCurrentArmor(ShopArmorList.armors.ToList().IndexOf(Armor));
 
-        CoinViewController.UpdateUIAll(updateDuration: 0.6f);
+        CoinViewController.UpdateUIAll(duration: 0.6f);
         ShopArmorItemController.UpdateUIAll();
         ShopCoinController.ItemBuySound();
 
@@ -233,7 +233,7 @@ public class BuyArmorNotificationController : MonoBehaviour
 
         if (NotUsedArmor != null && BuyArmorNotificationPref.GetArmorNotificationCount() >= ShowNotificationCount)
         {
-            BuyArmorNotificationController NotificationController = SybeViaFunc.InstantiatePopupAdsSize<BuyArmorNotificationController>("Buy Armor Notification");
+            BuyArmorNotificationController NotificationController = UniGOFunc.InstantiatePopupAdsSize<BuyArmorNotificationController>("Buy Armor Notification");
             NotificationController.Armor = NotUsedArmor;
             BuyArmorNotificationPref.SetArmorNotificationCount(0);
         }
@@ -255,7 +255,7 @@ public class BuyArmorNotificationController : MonoBehaviour
 
         if (NotUsedArmor != null)
         {
-            BuyArmorNotificationController NotificationController = SybeViaFunc.InstantiatePopupAdsSize<BuyArmorNotificationController>("Buy Armor Notification");
+            BuyArmorNotificationController NotificationController = UniGOFunc.InstantiatePopupAdsSize<BuyArmorNotificationController>("Buy Armor Notification");
             NotificationController.Armor = NotUsedArmor;
             BuyArmorNotificationPref.SetArmorNotificationCount(0);
         }
@@ -303,7 +303,7 @@ public class BuyArmorNotificationController : MonoBehaviour
 
         if (SaleArmor != null)
         {
-            BuyArmorNotificationController NotificationController = SybeViaFunc.InstantiatePopupAdsSize<BuyArmorNotificationController>("Buy Armor Notification");
+            BuyArmorNotificationController NotificationController = UniGOFunc.InstantiatePopupAdsSize<BuyArmorNotificationController>("Buy Armor Notification");
             NotificationController.Armor = SaleArmor;
             BuyArmorNotificationPref.SetArmorNotificationCount(0);
         }

@@ -62,7 +62,7 @@ public class CharacterFreeTrialController : MonoBehaviour
 
     public static CharacterFreeTrialController ShowNotification()
     {
-        CharacterFreeTrialController NotificationController = SybeViaFunc.InstantiatePopupAdsSize<CharacterFreeTrialController>("Character Free Trial");
+        CharacterFreeTrialController NotificationController = UniGOFunc.InstantiatePopupAdsSize<CharacterFreeTrialController>("Character Free Trial");
         // When no armor qualifies, the last armor in the list is shown instead; an empty armor
         // list would throw here.
         NotificationController.Armor = ShopArmorList.armors.Where(armor => armor.pref.getUsedTime() >= armor.expiryTime).OrderBy(armor => Random.Range(0, 1000)).LastOrDefault();

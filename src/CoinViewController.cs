@@ -81,6 +81,6 @@ public class CoinViewController : MonoBehaviour {
         // Strips everything except letters, digits, spaces and hyphens, so "12,345" becomes
         // "12345".
         Regex rgx = new Regex("[^a-zA-Z0-9 -]");
-		return Parse.parseLong(rgx.Replace(str, ""));
+		return FuncStr.parseLong(rgx.Replace(str, ""));
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Talnoren;
 using UnityEngine;
 
 public static class ComponentCallbackFunction {

@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 public class ContentPositionChangeCallBack : MonoBehaviour
 {
-    [SerializeField]
+    [System.Serializable]
     public class PositionChangeEvent : UnityEvent<ContentPositionChangeCallBack> {
     };
 	public PositionChangeEvent onChange = new PositionChangeEvent();

@@ -365,12 +365,12 @@ public class DragConsoleController : MonoBehaviour
 			{
 				if (archerCharacter.archer.transform.lossyScale.x < 0f)
 				{
-					stickman.setWatchRight(set: true);
+					stickman.setWatchRight(watchRight: true);
 				}
 			}
 			else if (vector.x < 0f && archerCharacter.archer.transform.lossyScale.x >= 0f)
 			{
-				stickman.setWatchRight(set: false);
+				stickman.setWatchRight(watchRight: false);
 			}
 		}
 		// The drawn line uses the raw pull, not the clamped or snapped vector, so it follows the
@@ -427,13 +427,13 @@ public class DragConsoleController : MonoBehaviour
 	{
 		if (shootable)
 		{
-			StartImage.color = FuncStr.parseColor("1DB600");
-			EndImage.color = FuncStr.parseColor("1DB600");
+			StartImage.color = UniversalFunc.parseColor("1DB600");
+			EndImage.color = UniversalFunc.parseColor("1DB600");
 		}
 		else
 		{
-			StartImage.color = FuncStr.parseColor("F80000");
-			EndImage.color = FuncStr.parseColor("F80000");
+			StartImage.color = UniversalFunc.parseColor("F80000");
+			EndImage.color = UniversalFunc.parseColor("F80000");
 		}
 	}
 

@@ -36,7 +36,7 @@ public class DuplicateCoinNotificationController : MonoBehaviour
             // Grants twice the package coins and marks today as bought so the offer is not shown
             // again today.
             GamePref.addCoin(Item.coin * 2);
-            CoinViewController.UpdateUIAll(updateDuration: 0.6f);
+            CoinViewController.UpdateUIAll(duration: 0.6f);
 
             popup.hide();
             setTodayBought();
@@ -60,7 +60,7 @@ public class DuplicateCoinNotificationController : MonoBehaviour
 
     public static DuplicateCoinNotificationController ShowNotification()
     {
-        DuplicateCoinNotificationController DuplicateCoinNotificationController = SybeViaFunc.InstantiatePopupAdsSize<DuplicateCoinNotificationController>("Duplicate Coin Notification");
+        DuplicateCoinNotificationController DuplicateCoinNotificationController = UniGOFunc.InstantiatePopupAdsSize<DuplicateCoinNotificationController>("Duplicate Coin Notification");
         // Clamped so a stored package ID beyond the list, or the -1 default, still indexes a valid
         // item.
         DuplicateCoinNotificationController.PackageID = Mathf.Clamp(DuplicateCoinNotificationPref.getDuplicatePackage(), 0, ShopCoinPref.coinsInformation.items.Length - 1);

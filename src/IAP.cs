@@ -58,6 +58,10 @@ public class IAP : MonoBehaviour, IStoreListener
         {
             return;
         }
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        foreach (var product in IAPProductList.products)
+            builder.AddProduct(product.productID, product.type, product.subIDs);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     private bool IsInitialized()

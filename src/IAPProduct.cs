@@ -111,6 +111,8 @@ public static class IAPProductList
                         type = ProductType.Consumable
                     });
                 }
+                // Bought once from the save-me menu; from then on every first death revives at once.
+                products.Add(new IAPProduct() { productID = "arrowmaster.diamondrevive", OnSuccess = () => { GamePref.isDiamondRevive.value = true; }, type = ProductType.Consumable });
                 _products = products.ToArray();
 
             }

@@ -85,7 +85,7 @@ public class ItemSpawnController : MonoBehaviour
     /// </summary>
     private Transform genNewitem(Transform item)
     {
-        string sceneName = SceneManager.GetActiveScene().name;
+        string sceneName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         // In PlayingScene nothing spawns while the game is not playing, and this returns null.
         if (sceneName.Contains("PlayingScene") && !PlayingSceneController.playing)
             return null;

@@ -163,7 +163,7 @@ public class LevelPlayingGameWinController : MonoBehaviour
         // 200-coin first-clear bonus.
         GameMedal.LevelMedal bestLevelMedal = level.getMedal(BestScore);
 
-        if (bestLevelMedal == GameMedal.LevelMedal.NA)
+        if (bestLevelMedal == GameMedal.LevelMedal.None)
         {
             difBonus = 200;
         }

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using System;
 using System.Collections;
-using jp.ne.paypal.Tang;
 using System.Collections.Generic;
 using System.Runtime.Serialization.Formatters.Binary;
 /// <summary>

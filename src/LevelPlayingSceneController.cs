@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using jp.ne.paypal.Tang;
-using Tang;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -87,7 +85,7 @@ public class LevelPlayingSceneController : MonoBehaviour
         scoreBar.initValue(Score.Score);
 
         playing = true;
-        StartCoroutine(FuncGO.delayCoroutine(() =>
+        StartCoroutine(UniGOFunc.delayCoroutine(() =>
         {
             BackgroundAudioController.i.PlayTing();
         }, BackgroundAudioController.i.TingSoundDelay));
@@ -151,7 +149,7 @@ public class LevelPlayingSceneController : MonoBehaviour
             if (GamePref.isDiamondRevive.value)
             {
                Debug.Log("不显示广告弹窗");
-               StartCoroutine(FuncGO.delayCoroutineRealtime(() =>
+               StartCoroutine(UniGOFunc.delayCoroutineRealtime(() =>
                {
                    playing = true;
                    PlayerGenerator.generatePlayer();
@@ -246,7 +244,7 @@ public class LevelPlayingSceneController : MonoBehaviour
     {
         if (!playing) return;
         playing = false;
-        StartCoroutine(FuncGO.delayCoroutineRealtime(() =>
+        StartCoroutine(UniGOFunc.delayCoroutineRealtime(() =>
         {
             GlobalFunction.TimelyShowInterstitialAds();
             Time.timeScale = 0;
@@ -259,7 +257,7 @@ public class LevelPlayingSceneController : MonoBehaviour
     {
         if (!playing) return;
         playing = false;
-        StartCoroutine(FuncGO.delayCoroutineRealtime(() =>
+        StartCoroutine(UniGOFunc.delayCoroutineRealtime(() =>
         {
             GlobalFunction.TimelyShowInterstitialAds();
             Time.timeScale = 0;

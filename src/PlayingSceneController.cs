@@ -254,7 +254,7 @@ public class PlayingSceneController : MonoBehaviour {
 		mainAutomatic.Spawn(true);
 		ScoreShowCount = UnityEngine.Random.Range(3, 30);
 
-		StartCoroutine(FuncGO.delayCoroutine(() =>
+		StartCoroutine(UniGOFunc.delayCoroutine(() =>
 		{
 			BackgroundAudioController.i.PlayTing();
 		}, BackgroundAudioController.i.TingSoundDelay));
@@ -464,7 +464,7 @@ public class PlayingSceneController : MonoBehaviour {
                 if (GamePref.isDiamondRevive.value)
                 {
 					Debug.Log("GamePref.isDiamondRevive.value==true");
-					StartCoroutine(FuncGO.delayCoroutineRealtime(()=> 
+					StartCoroutine(UniGOFunc.delayCoroutineRealtime(()=> 
 					{
 						playing = true;
 						generatePlayer();
@@ -621,7 +621,7 @@ public class PlayingSceneController : MonoBehaviour {
 					ShopCoinController.PreferWeaponID = TrialWeapon;
 					PauseMenu.ShopWeapon();
 					// The preferred weapon is cleared a frame later, once the shop has read it.
-					StartCoroutine(FuncGO.JumpFrame(() => 
+					StartCoroutine(UniGOFunc.JumpFrame(() => 
 					{
 						ShopCoinController.PreferWeaponID = -1;
 					}, 1));

@@ -28,6 +28,6 @@ public class PrefabFirstStart : MonoBehaviour
             instance.transform.position = new Vector3(1000000.0f, 1000000.0f, 0.0f);
         }
 
-        StartCoroutine(FuncGO.JumpFrame(() => { Destroy(gameObject); }, 2));
+        StartCoroutine(UniGOFunc.JumpFrame(() => { Destroy(gameObject); }, 2));
     }
 }

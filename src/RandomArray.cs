@@ -11,7 +11,7 @@ public class RandomArray
 	/// Each weight gets a slice of the running total: weights {1,3} give 0..1 and 1..4, so index 1
 	/// comes up three times as often.
 	/// </summary>
-	public RandomArray(float[] Ranges) {
+	public RandomArray(params float[] Ranges) {
 		this.TotalLength = 0;
 		this.Ranges = Ranges;
 

@@ -24,7 +24,7 @@ public class SelectStageButtonController : MonoBehaviour
         var score = level.Score.value;
         var level_medal = level.getMedal(score);
         // With no medal, the medal images are hidden rather than left with their default sprite.
-        if (level_medal != GameMedal.LevelMedal.none)
+        if (level_medal != GameMedal.LevelMedal.None)
         {
             //medal
             var medalImage = GameMedal.GetMedalImage(level_medal);

@@ -27,7 +27,7 @@ public class SelectStageButtonPackageController : MonoBehaviour
             {
                 // Centring on the last-played level also turns culling on. Updating is static, so
                 // it is enabled for every package.
-                StartCoroutine(FuncGO.JumpFrame(() =>
+                StartCoroutine(UniGOFunc.JumpFrame(() =>
                 {
                     Updating = true;
                     GetComponentInParent<GameMap_LevelPanelController>().ButtonController.setMidChild(transform.GetSiblingIndex(), 0);

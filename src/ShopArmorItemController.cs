@@ -217,7 +217,7 @@ public class ShopArmorItemController : MonoBehaviour
 		Debug.Log("buy");
 		ShopArmorList.Armor armorInfo = ShopArmorList.armors[transform.GetSiblingIndex()];
 
-		int userCoin = GamePref.getCoin();
+		long userCoin = GamePref.getCoin();
 		if (userCoin < armorInfo.price)
 		{
 			CoinViewController.NotEnoughCoinAll();

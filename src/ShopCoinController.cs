@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityTimer;
 using UnityEngine.Events;
 using System.Linq;
 
@@ -141,7 +140,7 @@ public class ShopCoinController : MonoBehaviour {
 		if (PreferWeaponID >= 0) {
 
 			StartCoroutine (
-				FuncGO.JumpFrame (
+				UniGOFunc.JumpFrame (
 					delegate() {
 						PreferWeaponID = -1;
 					}, 2

@@ -30,7 +30,14 @@ public static class ShopCoinPref {
 		// information is always null here, so the built-in list is always used.
 		if (information == null || information.items == null) {
 			information = new GlobalCoinFunction.ShopCoinInformation(){BestPriceIndex = 7, MostPopularIndex = 1, items = new GlobalCoinFunction.ShopCoinItem[]{
-
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin1", coin = 1000, freecoin = 0, price = "0.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin2", coin = 2500, freecoin = 250, price = "1.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin3", coin = 7000, freecoin = 1000, price = "4.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin4", coin = 15000, freecoin = 3000, price = "9.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin5", coin = 32000, freecoin = 8000, price = "19.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin6", coin = 50000, freecoin = 15000, price = "29.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin7", coin = 90000, freecoin = 30000, price = "49.99"},
+					new GlobalCoinFunction.ShopCoinItem(){ProductID = "arrowmaster.coin8", coin = 200000, freecoin = 80000, price = "99.99"},
 				}
 			};
 

@@ -14,8 +14,8 @@ public class ShopDiamondItemController : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads the cached price list by ItemID. When no price JSON is cached, the list is empty and
-    /// any ItemID is out of range.
+    /// Reads the cached price list by ItemID. When no price JSON is cached, the built-in list is
+    /// used.
     /// </summary>
     void OnEnable()
     {

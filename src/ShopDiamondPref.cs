@@ -28,13 +28,20 @@ public static class ShopDiamondPref
         var info = JsonUtility.FromJson<GlobalCoinFunction.ShopDiamondInformation>(
             PlayerPrefs.GetString(DiamondPriceKey, ""));
 
-        // Missing, unreadable or empty JSON gives an empty list instead of null, so callers always
-        // get an items array.
+        // Missing, unreadable or empty JSON gives the built-in list instead of null, so callers
+        // always get an items array.
         if (info == null || info.items == null || info.items.Length == 0)
         {
             return new GlobalCoinFunction.ShopDiamondInformation()
             {
-                items = new GlobalCoinFunction.DiamondItem[]{}
+                items = new GlobalCoinFunction.DiamondItem[]{
+                    new GlobalCoinFunction.DiamondItem(){Diamond = 100, FreeDiamond = 0, IAP = "0.99"},
+                    new GlobalCoinFunction.DiamondItem(){Diamond = 200, FreeDiamond = 20, IAP = "1.99"},
+                    new GlobalCoinFunction.DiamondItem(){Diamond = 500, FreeDiamond = 75, IAP = "4.99"},
+                    new GlobalCoinFunction.DiamondItem(){Diamond = 1000, FreeDiamond = 200, IAP = "9.99"},
+                    new GlobalCoinFunction.DiamondItem(){Diamond = 2000, FreeDiamond = 500, IAP = "19.99"},
+                    new GlobalCoinFunction.DiamondItem(){Diamond = 5000, FreeDiamond = 1500, IAP = "49.99"},
+                }
             };
         }
 

@@ -4,8 +4,7 @@ using System;
 public static class ShopItemPackagesPref
 {
     /// <summary>
-    /// Starts as an empty array, so any index into packages throws until another writer fills the
-    /// backing field.
+    /// The built-in packages; entry i's "script_" asset holds itemID i and what the package grants.
     /// </summary>
     static ItemPackageInfo[] _packages;
     public static ItemPackageInfo[] packages
@@ -13,7 +12,15 @@ public static class ShopItemPackagesPref
         get
         {
             if (_packages == null) {
-                _packages = new ItemPackageInfo[0];
+                _packages = new ItemPackageInfo[] {
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package1", Price = "0.99 $", resourceName = "HealthPackage", title = "Health Pack" },
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package2", Price = "2.99 $", resourceName = "HealthPackageBig", title = "Big Health Pack" },
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package3", Price = "0.99 $", resourceName = "SuperDamagePackage", title = "Super Damage Pack" },
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package4", Price = "2.99 $", resourceName = "SuperDamagePackageBig", title = "Big Super Damage Pack" },
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package5", Price = "0.99 $", resourceName = "ShieldFreezePackage", title = "Shield and Freeze Pack" },
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package6", Price = "2.99 $", resourceName = "CoinAndItemsPackage", title = "Coins and Items Pack" },
+                    new ItemPackageInfo () { ProductID = "arrowmaster.package7", Price = "2.99 $", resourceName = "WeaponsPackage", title = "All Weapons Pack" },
+                };
             }
             return _packages;
         }

@@ -470,6 +470,7 @@ public class StickmanArcherController : MonoBehaviour {
         
     }
     float normalizedArrowForce = 0f, normalizedAngle = 0f;
+    public float automaticStickmanStartBowing = 0f, automaticStickmanStartPulling = 0f;
 
     public Action OnPowerChange = () => { };
 

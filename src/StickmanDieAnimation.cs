@@ -28,7 +28,7 @@ public class StickmanDieAnimation : MonoBehaviour {
     /// no force is applied.
     /// </summary>
     public void Animate(Collider2D coll, Vector2 force) {
-        StartCoroutine(FuncGO.WaitCoroutine(() => coll == null || coll.attachedRigidbody != null, () => {
+        StartCoroutine(UniGOFunc.WaitCoroutine(() => coll == null || coll.attachedRigidbody != null, () => {
             if (coll == null) return;
             bool Lflip = this.transform.lossyScale.x < 0;
             float cont = 1;

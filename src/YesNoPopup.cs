@@ -20,7 +20,7 @@ public class YesNoPopup : UnityEngine.MonoBehaviour
     /// </summary>
     public static void ShowPopup(string title, string content, string[] Buttons, System.Action<int> OnFinish)
     {
-        YesNoPopup NewPopup = FuncGO.InstantiatePopup<YesNoPopup>("YesNoPopup");
+        YesNoPopup NewPopup = DailyRewardController.InstantiatePopup<YesNoPopup>("YesNoPopup");
         NewPopup.Title.text = title;
         NewPopup.Content.text = content;
         NewPopup.ButtonPrefab.gameObject.SetActive(false);

@@ -1,0 +1,13 @@
+// Stand-in for Unity's Random: real random numbers from System.Random.
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static readonly System.Random rng = new System.Random();
+
+		// min inclusive, max exclusive; min when they are equal; (max, min] when reversed.
+		public static int Range(int min, int max) => min < max ? rng.Next(min, max) : min == max ? min : rng.Next(max + 1, min + 1);
+		// Both ends inclusive; either order.
+		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+	}
+}

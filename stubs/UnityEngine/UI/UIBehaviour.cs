@@ -1,0 +1,5 @@
+// Stand-in for Unity's UIBehaviour: the MonoBehaviour base of the UI components.
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour {}
+}
