@@ -1,6 +1,7 @@
 // The start: does only the engine's part of starting the game. It registers the objects that the
 // scenes and prefabs would hold, loads the splash, taps its StartGame, shows what the start menu
-// shows, taps Play and prints the scene that loads. The game's own code does the rest.
+// shows, takes the gift coins (so a second run shows the saved total), taps Play and prints the
+// scene that loads. The game's own code does the rest.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,6 +26,8 @@ static class Program
 		Console.WriteLine(GameObject.Find("SinglePlayer/Score").GetComponent<Text>().text);
 		Console.WriteLine("Coins: " + GameObject.Find("CoinManager").GetComponentInChildren<Text>().text);
 		Console.WriteLine("Diamonds: " + Object.FindObjectOfType<DiamondController>().GetComponentInChildren<Text>().text);
+		Object.FindObjectOfType<StartSceneController>().getCoin();
+		Console.WriteLine("Coins after the gift: " + GameObject.Find("CoinManager").GetComponentInChildren<Text>().text);
 		Object.FindObjectOfType<StartSceneController>().playButton();
 		World.Step();
 		Console.WriteLine("Scene: " + Scenes.GetActiveScene().name);

@@ -41,9 +41,13 @@ public class CoinViewController : MonoBehaviour {
             text = GetComponentInChildren<Text>(true);
         }
         text.text = CoinToString(coin);
+        CurrentCoin = coin;
     }
 	public void showShopCoin () {
-
+		if (shopCoin == null) {
+			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+		}
+		shopCoin.show(1);
 	}
 	public void showWeapons () {
 		if (shopCoin == null) {
@@ -53,7 +57,10 @@ public class CoinViewController : MonoBehaviour {
 	}
 
 	public void showArmor () {
-
+		if (shopCoin == null) {
+			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+		}
+		shopCoin.show(3);
 	}
 
 	public static void UpdateUIAll (float delay = 0, float duration = 0.6f) {
@@ -64,7 +71,9 @@ public class CoinViewController : MonoBehaviour {
 	}
 
 	public static void NotEnoughCoinAll () {
-		
+		foreach (CoinViewController coin in GameObject.FindObjectsOfType<CoinViewController>()) {
+			iTween.ShakePosition(coin.gameObject, new Vector2(8, 8), 0.5f);
+		}
 	}
 
 	/// <summary>

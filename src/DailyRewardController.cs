@@ -57,16 +57,16 @@ public class DailyRewardController : MonoBehaviour
     {
         bool todayRewarded = DailyRewardPref.isTodayRewarded();
 
-        // Only the item at dayID shows a tick; every other day shows its day text.
+        // Days before dayID are claimed and show a tick; every other day shows its day text.
         for (int i = 0; i < items.Length; i++)
         {
             if (i < dayID)
             {
-                items[i].setTick(false);
+                items[i].setTick(true);
             }
             else if (i == dayID)
             {
-                items[i].setTick(true);
+                items[i].setTick(false);
             }
             else
             {
@@ -89,7 +89,7 @@ public class DailyRewardController : MonoBehaviour
             DailyRewardPref.setTodayRewarded();
         }
 
-        // Ticks the next day, as if the video bonus were taken.
+        // Ticks every claimed day, today's included.
         UpdateUI(dayID + 1);
 
         collectButton.gameObject.SetActive(false);

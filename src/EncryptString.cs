@@ -9,9 +9,9 @@ using System.Text;
 /// </summary>
 public static class EncryptString
 {
-    private static readonly byte[] simpleKey = Encoding.UTF8.GetBytes("StickmanArcher");
-    private static readonly byte[] key = Encoding.UTF8.GetBytes("ArcherSaveKey-16");
-    private static readonly byte[] iv = Encoding.UTF8.GetBytes("ArcherSaveIV--16");
+    private static readonly byte[] simpleKey = Encoding.UTF8.GetBytes("SavedValueMask");
+    private static readonly byte[] key = Encoding.UTF8.GetBytes("SavedValueKey-16");
+    private static readonly byte[] iv = Encoding.UTF8.GetBytes("SavedValueIV--16");
 
     public static string SimpleEncrypt(string text)
     {

@@ -36,6 +36,7 @@ public class GameOverMenuController : MonoBehaviour
         }
         // The reward is twice the score, e.g. 15 points gives 30 coins.
         rewardedCoin = score * 2;
+        GamePref.addCoin(rewardedCoin);
         this.gameObject.SetActive(true);
         Text scoreText = transform.Find("Param/Score/Value").GetComponent<Text>();
         Text bestText = transform.Find("Param/Best/Value").GetComponent<Text>();
@@ -74,8 +75,8 @@ public class GameOverMenuController : MonoBehaviour
                 if (rewardedCoin > 0)
                 {
                     GamePref.addCoin(rewardedCoin);
-                    // Coins are added only after a successful ad; a failed or skipped ad leaves
-                    // the reward unchanged.
+                    // The second share is added only after a successful ad; a failed or skipped
+                    // ad leaves the reward unchanged.
                     CoinViewController.UpdateUIAll(0f, 0.6f);
                     Text coinText = transform.Find("Param/Coin").GetComponentInChildren<Text>();
                     coinText.text = (rewardedCoin * 2 + FirstPlayCoin).ToString();

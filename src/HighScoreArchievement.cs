@@ -7,8 +7,8 @@ public class HighScoreArchievement : ArchievementInterface
 
     public override string description()
     {
-        // The text's first placeholder gets maximumValue, the score that must be reached to
-        // complete this goal.
+        // The text's first placeholder gets maximumValue, the number of new best scores this goal
+        // asks for.
         return string.Format(GameLanguage.getText("AchievementHighScore"), maximumValue);
     }
 

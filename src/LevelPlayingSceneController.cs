@@ -53,6 +53,13 @@ public class LevelPlayingSceneController : MonoBehaviour
             onPlayerDie();
         };
 
+        // Each new player's shots, and its arrows that stick in a stickman, are counted for the hit rate.
+        PlayerGenerator.onPlayerChange += (stickman) =>
+        {
+            stickman.archer.OnArrowShoot.AddListener(() => ++Score.ShotArrow);
+            stickman.archer.onArrowHit.AddListener((damage, arrow, coll) => { if (coll.collider.GetComponentInParent<StickmanArcherCharacter>() != null) ++Score.HitArrow; });
+        };
+
         BotGenerator.MaximumStickman = Level.NumberOfBot;
 
         BotGenerator.OnAStickmanDie.AddListener(archer => addScore(archer.stickman));
@@ -85,6 +92,8 @@ public class LevelPlayingSceneController : MonoBehaviour
         scoreBar.initValue(Score.Score);
 
         playing = true;
+        // The bots' shots wait for this flag in every scene.
+        PlayingSceneController.playing = true;
         StartCoroutine(UniGOFunc.delayCoroutine(() =>
         {
             BackgroundAudioController.i.PlayTing();

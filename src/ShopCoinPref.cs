@@ -51,6 +51,7 @@ public static class ShopCoinPref {
 					GamePref.addCoin (coinsInformation.items [index].coin);
 					RemoveAdsPref.RemoveAds();
 					PowerButtonPref.SetAuto(true);
+					ArchievementList.instance.addBuyCoinsAchievement(1);
 				};
 			}
 		}

@@ -48,6 +48,7 @@ public class ShopItemPackageController : MonoBehaviour
     {
         System.Action<bool> onSuccess = delegate(bool isSuccess) {
             if (isSuccess) {
+                package.script.buyPackage ();
                 // After a successful purchase every item counter and every shop row on screen is
                 // refreshed, since one purchase can make other packages unavailable.
                 ItemNumberCountController[] objs = FindObjectsOfType<ItemNumberCountController> ();

@@ -4,6 +4,8 @@ public class StartScreenNotificationChecker : MonoBehaviour
 {
     void Start ()
     {
+        DailyRewardController.checkDailyReward ();
+        RateMeController.showRateMe ();
         // Unscaled time keeps the cooldown running during pause or slowed time scale.
         float current = Time.unscaledTime;
         float deltalTime = current - StartSceneController.lastNotificationTime;

@@ -29,7 +29,6 @@ public class TrialGameCompleteController : MonoBehaviour
             {
                 // Coins are deducted, ownership and equip set, and the coin view refreshed before
                 // the scene loads.
-                GamePref.addCoin(-w.price);
                 w.buy(false);
                 w.setActive();
                 CoinViewController.UpdateUIAll();

@@ -144,6 +144,7 @@ public class TrialSceneController : MonoBehaviour
         InvokeRepeating("unRotateBarrier", 120, 120);
 
         StartCoroutine(UniGOFunc.endFrameCoroutine(()=> generatePlayer()));
+        FindObjectOfType<AutomaticSpawnController>().Spawn(true);
 
     }
 

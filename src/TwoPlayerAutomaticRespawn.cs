@@ -31,6 +31,7 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour
         }
 
         stickmanTypes = new int[childs.Length];
+        ArchievementList.instance.addPlayTwoPlayerModeArchievement(1);
 
         List<WeaponPref.WeaponProperty> weaponNames = new List<WeaponPref.WeaponProperty>();
         // This fixed order of owned weapons is the order respawns cycle through. At least one must

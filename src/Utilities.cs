@@ -17,6 +17,7 @@ public static class GamePref
         {
             PlayerPrefs.SetInt(scoreKey, score);
             PlayerPrefs.Save();
+            ArchievementList.instance.addHighScoreArchievement(1);
         }
     }
 

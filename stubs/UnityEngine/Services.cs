@@ -57,7 +57,7 @@ namespace UnityEngine
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static int targetFrameRate = -1;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static bool quitRequested { get; private set; }
+		public static bool quitRequested { get; internal set; }
 		public static string persistentDataPath
 		{
 			get { return Path.Combine(AppContext.BaseDirectory, "PersistentData"); }

@@ -31,6 +31,8 @@ namespace UnityEngine
 		/// <summary>Empties the world, the time, the scenes, the prefabs and PlayerPrefs.</summary>
 		public static void Reset()
 		{
+			// The old objects count as destroyed, so a static that still holds one compares equal to null.
+			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invocations.Clear(); doomed.Clear();
 			scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); Resources.cache.Clear();
 			deferDepth = 0; pendingScene = null; fixedClock = 0f;
@@ -40,6 +42,7 @@ namespace UnityEngine
 			PlayerPrefs.DeleteAll();
 			PlayerPrefs.Save();
 			AudioListener.volume = 1f;
+			Application.quitRequested = false;
 			Physics2D.Reset();
 			Purchasing.StandInStore.TestPurchasesPaid = false;
 			MyAdManager.TestRewardsGranted = false;
@@ -431,7 +434,17 @@ namespace UnityEngine
 			return invocations.Any(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
 		}
 
+		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+
+		// Looked up once a type and name: the frame loop asks for each behaviour's lifecycle methods every frame.
 		internal static MethodInfo FindMethod(Type type, string name, bool withArgument)
+		{
+			if (!methods.TryGetValue((type, name, withArgument), out var found))
+				methods[(type, name, withArgument)] = found = SearchMethod(type, name, withArgument);
+			return found;
+		}
+
+		static MethodInfo SearchMethod(Type type, string name, bool withArgument)
 		{
 			MethodInfo fallback = null;
 			for (var t = type; t != null && t != typeof(object); t = t.BaseType)

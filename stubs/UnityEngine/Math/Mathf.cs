@@ -31,9 +31,7 @@ namespace UnityEngine
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		// The params forms return 0 for no values, as Unity's do.
-		public static float Min(params float[] values) { float r = values.Length > 0 ? values[0] : 0f; foreach (float v in values) r = Math.Min(r, v); return r; }
-		public static int Min(params int[] values) { int r = values.Length > 0 ? values[0] : 0; foreach (int v in values) r = Math.Min(r, v); return r; }
+		// The params forms (Max(x) is called with one value) return 0 for no values, as Unity's do.
 		public static float Max(params float[] values) { float r = values.Length > 0 ? values[0] : 0f; foreach (float v in values) r = Math.Max(r, v); return r; }
 		public static int Max(params int[] values) { int r = values.Length > 0 ? values[0] : 0; foreach (int v in values) r = Math.Max(r, v); return r; }
 	}

@@ -41,7 +41,7 @@ namespace UnityEngine
 		static float Deg360(double rad)
 		{
 			float d = (float)(rad * Mathf.Rad2Deg) % 360f;
-			return d < 0f ? d + 360f : d;
+			return d < 0f ? d + 360f : d + 0f; // + 0f turns -0 into 0
 		}
 
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
