@@ -37,6 +37,7 @@ namespace UnityEngine
 			scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); Resources.cache.Clear();
 			deferDepth = 0; pendingScene = null; fixedClock = 0f;
 			Time.Reset();
+			Random.Reset();
 			Input.Reset();
 			SceneManager.Reset();
 			PlayerPrefs.DeleteAll();

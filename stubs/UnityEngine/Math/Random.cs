@@ -3,7 +3,9 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random();
+		// A reset world draws the same numbers each time, so a test's run repeats.
+		internal static void Reset() { rng = new System.Random(0); }
 
 		// min inclusive, max exclusive; min when they are equal; (max, min] when reversed.
 		public static int Range(int min, int max) => min < max ? rng.Next(min, max) : min == max ? min : rng.Next(max + 1, min + 1);
