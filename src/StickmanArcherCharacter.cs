@@ -218,14 +218,33 @@ public class StickmanArcherCharacter : MonoBehaviour
 
     /// <summary>
     /// This character's arrow, or a skill's ray with a null arrow, reaching coll: a health item
-    /// there is taken by this character. True when coll was such an item, which is passed through.
+    /// there is taken by this character, a reward item by the item panel's player into its stock.
+    /// True when coll was such an item, which is passed through.
     /// </summary>
     public bool _OnArrowTriggerEnter(GameObject arrow, Collider2D coll)
     {
         HealthItemController item = coll.GetComponentInParent<HealthItemController>();
         if (item == null)
-            return false;
+            return takeGameplayItem(coll);
         item.onHealthItemCollide(arrow, this);
+        return true;
+    }
+
+    bool takeGameplayItem(Collider2D coll)
+    {
+        ItemPanelController panel = FindObjectOfType<ItemPanelController>();
+        if (panel == null || panel.getPlayer() != this)
+            return false;
+        if (coll.GetComponentInParent<GameplayHealthItemController>() != null)
+            panel.takeHealthItem(coll.GetComponentInParent<GameplayHealthItemController>(), 0);
+        else if (coll.GetComponentInParent<GameplayShieldItemController>() != null)
+            panel.takeShieldItem(coll.GetComponentInParent<GameplayShieldItemController>(), 0);
+        else if (coll.GetComponentInParent<GameplayFreezeItemController>() != null)
+            panel.takeFreezeItem(coll.GetComponentInParent<GameplayFreezeItemController>(), 0);
+        else if (coll.GetComponentInParent<GameplaySuperArrowItemController>() != null)
+            panel.takeSuperArrowItem(coll.GetComponentInParent<GameplaySuperArrowItemController>(), 0);
+        else
+            return false;
         return true;
     }
 

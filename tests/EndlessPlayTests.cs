@@ -16,7 +16,7 @@ public abstract class EndlessWorld : TestWorld
 
 	/// <summary>A stickman prefab: the character on the root, the archer with its clips, body parts
 	/// that take hits, a bow that fires the arrow prefab, and a health bar.</summary>
-	static StickmanArcherCharacter Stickman(string name, RectTransform arrow, ShieldController shield, FreezeElement freeze)
+	protected static StickmanArcherCharacter Stickman(string name, RectTransform arrow, ShieldController shield, FreezeElement freeze)
 	{
 		var root = new GameObject(name, typeof(RectTransform), typeof(AudioSource));
 		var character = root.AddComponent<StickmanArcherCharacter>();
@@ -76,7 +76,7 @@ public abstract class EndlessWorld : TestWorld
 		var updater = Child(player, "Stickman", typeof(StickmanUpdater)).GetComponent<StickmanUpdater>();
 		var console = Child(player, "DragConsole", typeof(DragConsoleController)).GetComponent<DragConsoleController>();
 		console.stickman = updater;
-		updater.lowHealthAlert = true;
+		updater.lowHealthAlert = updater.useArmor = true;
 		foreach (var part in new[] { "Pointer-Start", "Pointer-End", "Line" })
 			Child(console.gameObject, part, typeof(Image));
 		player.SetActive(false);
@@ -138,14 +138,14 @@ public abstract class EndlessWorld : TestWorld
 	}
 
 	/// <summary>Loads PlayingScene and runs until the player stands and a bot has come.</summary>
-	protected void StartEndless(float waveWait = 1)
+	protected void StartEndless(float waveWait = 1, System.Action prefabs = null)
 	{
 		// A static flag another test's guide may have left set.
 		GamePlayGuideController.inGuide = false;
 		RegisterBackgroundMusic();
 		var music = Resources.Load<BackgroundAudioController>("Background Music");
 		music.DefaultAudioSource = music.AudioSource;
-		World.Build(RegisterPrefabs);
+		World.Build(() => { RegisterPrefabs(); prefabs?.Invoke(); });
 		World.Scene("PlayingScene", () => PlayingScene(waveWait));
 		Scenes.LoadScene("PlayingScene");
 		World.Step(3);

@@ -132,8 +132,33 @@ namespace UnityEngine
 		internal static void Reset() { ignored.Clear(); gravity = new Vector2(0f, -9.81f); }
 		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return ignored.Contains((collider1, collider2)); }
 
-		// No shapes are cast here: a ray meets nothing.
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity) { return new RaycastHit2D[0]; }
+		// Enabled colliders whose unrotated box about their centre (a box's or capsule's size, a circle's diameter, times the
+		// world scale) the ray crosses within distance, nearest first, each with the point where the ray enters it.
+		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
+		{
+			var dir = direction.normalized;
+			var hits = new List<KeyValuePair<float, RaycastHit2D>>();
+			foreach (var c in Object.FindObjectsOfType<Collider2D>())
+			{
+				if (!c.enabled) continue;
+				Vector2 size = c is BoxCollider2D b ? b.size : c is CapsuleCollider2D k ? k.size : c is CircleCollider2D r ? new Vector2(r.radius, r.radius) * 2 : Vector2.zero;
+				Vector3 scale = c.transform.lossyScale, centre = c.transform.TransformPoint(c.offset);
+				Vector2 half = new Vector2(Mathf.Abs(size.x * scale.x), Mathf.Abs(size.y * scale.y)) / 2;
+				float near = 0f, far = distance;
+				if (Slab(origin.x, dir.x, centre.x - half.x, centre.x + half.x, ref near, ref far) && Slab(origin.y, dir.y, centre.y - half.y, centre.y + half.y, ref near, ref far))
+					hits.Add(new KeyValuePair<float, RaycastHit2D>(near, new RaycastHit2D { collider = c, point = origin + dir * near }));
+			}
+			return hits.OrderBy(h => h.Key).Select(h => h.Value).ToArray();
+		}
+		// Narrows the ray's [near, far] span to where it lies between min and max on one axis; false once it is empty.
+		static bool Slab(float from, float step, float min, float max, ref float near, ref float far)
+		{
+			if (Mathf.Abs(step) < 1e-6f) return from >= min && from <= max;
+			float a = (min - from) / step, b = (max - from) / step;
+			near = Mathf.Max(near, Mathf.Min(a, b));
+			far = Mathf.Min(far, Mathf.Max(a, b));
+			return near <= far;
+		}
 
 		// Enabled colliders whose centre (offset in their own space) lies within the circle; shapes are not measured.
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)

@@ -59,6 +59,7 @@ namespace UnityEngine
 		public Transform Find(string path)
 		{
 			Transform t = this;
+			if (path.Length == 0) return this;
 			foreach (var part in path.Split('/'))
 			{
 				Transform next = null;

@@ -74,7 +74,7 @@ namespace UnityEngine
 			try { build(); }
 			finally { deferDepth--; }
 			if (deferDepth == 0)
-				foreach (var go in objects.Where(g => !before.Contains(g) && g.transform.parent == null).ToArray()) Wake(go);
+				foreach (var go in objects.Where(g => !before.Contains(g)).ToArray()) Wake(go);
 		}
 
 		/// <summary>Runs frames: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, end of
