@@ -389,6 +389,10 @@ public class TrialSceneController : MonoBehaviour
         Destroy(oldSpawner);
         Destroy(botGenerateArea.gameObject);
         Destroy(playerGenerateArea.gameObject);
+        // The pair takes over from the old spawner; the first copied its Spawning flag, so it
+        // spawns directly.
+        newSpawner1.spawnStickarcher();
+        newSpawner2.Spawn(true);
     }
 
     AutomaticSpawnController cloneSpawner(AutomaticSpawnController spawner)
@@ -403,7 +407,10 @@ public class TrialSceneController : MonoBehaviour
         // looks children up by name.
         botGenerateArea.name = spawner.transform.GetChild(0).name;
         playerGenerateArea.name = spawner.transform.GetChild(1).name;
-        return UniGOFunc.CopyComponent<AutomaticSpawnController>(spawner, newSpawner);
+        AutomaticSpawnController copy = UniGOFunc.CopyComponent<AutomaticSpawnController>(spawner, newSpawner);
+        // The copied template is the old spawner's, destroyed 10 s later; spawn from our own copy.
+        copy.automaticStickarcher = botGenerateArea;
+        return copy;
     }
 
     private static void updateSameSize(Transform original, Transform newTransform)

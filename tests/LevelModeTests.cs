@@ -118,9 +118,25 @@ public class LevelModeTests : TestWorld
 
 		scene.BotGenerator = Child(canvas, "BotGenerator", typeof(LevelPlayingSceneBotGenerator)).GetComponent<LevelPlayingSceneBotGenerator>();
 		scene.BotGenerator.mainAutomatic = Spawner(Child(canvas, "AutomaticStickman"));
+		scene.BotGenerator.mainAutomatic.dieEvent.AddListener(scene.BotGenerator.AddDifficulity); // as the scene wires it; the pair spawners, copies of this one, carry it too
+		scene.BotGenerator.BarrierRotate = Child(canvas, "BarrierRotate", typeof(BarrierRotateController), typeof(Animator)).GetComponent<BarrierRotateController>();
+		scene.BotGenerator.BarrierVertical = Child(canvas, "BarrierVertical", typeof(BarrierVerticalController), typeof(Animator)).GetComponent<BarrierVerticalController>();
+		scene.BotGenerator.BarrierRotate.Anim = scene.BotGenerator.BarrierRotate.GetComponent<Animator>();
+		scene.BotGenerator.BarrierVertical.Anim = scene.BotGenerator.BarrierVertical.GetComponent<Animator>();
+		scene.BotGenerator.BarrierRotate.gameObject.SetActive(false);
+		scene.BotGenerator.BarrierVertical.gameObject.SetActive(false);
 		var pair = Child(canvas, "TwoAutomaticStickman");
 		Child(pair, "Center");
 		Child(pair, "Side");
+
+		scene.ItemPanel = Child(canvas, "ItemPanel", typeof(Animator), typeof(ItemPanelController)).GetComponent<ItemPanelController>();
+		var powerIcons = Child(scene.ItemPanel.gameObject, "Power", typeof(ItemPanelPowerButtonController)).GetComponent<ItemPanelPowerButtonController>();
+		powerIcons.IconNormal = Child(powerIcons.gameObject, "Normal").transform;
+		powerIcons.IconPower = Child(powerIcons.gameObject, "Powered").transform;
+		scene.ItemPanel.PowerButton = powerIcons;
+		var power = scene.PlayerGenerator.PlayerPower = Child(canvas, "PlayerPower", typeof(LevelPlayingPowerButton)).GetComponent<LevelPlayingPowerButton>();
+		power.PlayerGenerator = scene.PlayerGenerator;
+		power.ItemPanel = scene.ItemPanel;
 
 		var saveMe = Child(canvas, "SaveMe", typeof(SaveMeMenuController), typeof(Animator));
 		var panel = Child(saveMe, "Panel");
@@ -165,6 +181,9 @@ public class LevelModeTests : TestWorld
 		bot.GetComponent<StickmanUpdater>().normalType = bot.GetComponent<StickmanUpdater>().watchRight = false;
 		bot.GetComponent<AutomaticStickmanController>().stickmanUpdater = bot.GetComponent<StickmanUpdater>();
 		bot.SetActive(false);
+		var movePoint = Child(go, "StickmanMovePoint"); // the path a moving bot walks
+		Child(movePoint, "Up").transform.localPosition = new Vector3(0f, 100f, 0f);
+		Child(movePoint, "Down").transform.localPosition = new Vector3(0f, -100f, 0f);
 		var spawner = go.AddComponent<AutomaticSpawnController>();
 		spawner.TwoStickanPeriodCurve = new AnimationCurve();
 		return spawner;
@@ -214,7 +233,10 @@ public class LevelModeTests : TestWorld
 	{
 		foreach (var part in parts)
 		{
-			Hit(Shoot(), Part(Object.FindObjectsOfType<AutomaticStickmanController>().Single().archer, part));
+			StickmanArcherCharacter bot = null; // a pair of spawners may leave a moment with none, or two
+			for (int i = 0; i < 900 && bot == null; i++, World.Step())
+				bot = Object.FindObjectsOfType<AutomaticStickmanController>().Select(b => b.archer).FirstOrDefault(a => a != null && a.archer.alive);
+			Hit(Shoot(), Part(bot, part));
 			World.Run(2.5f);
 		}
 	}
@@ -375,5 +397,53 @@ public class LevelModeTests : TestWorld
 		Assert.Equal(new[] { "<color=#C10000>Headshot Master</color>", "6", "6", "+150 EXP", "12" }, Texts(win.MedalName, win.ScoreText, win.BestScoreText, win.EXPText, win.CoinText));
 		Assert.Equal(600, UserLevelList.EXP.value);
 		Assert.Equal(6, PlayerPrefs.GetInt("LS0"));
+	}
+
+	[Fact]
+	public void ThePowerShotFollowsTheRevivedPlayerAndSwitchesOffWhenNothingPays()
+	{
+		MyAdManager.TestRewardsGranted = true;
+		GamePref.addCoin(-(int)GamePref.getCoin());
+		PowerButtonPref.SetAuto(true);
+		OpenMapAndChoose(0);
+		var generator = LevelPlayingSceneController.i.PlayerGenerator;
+		var power = LevelPlayingSceneController.i.ItemPanel.PowerButton;
+		power.ButtonTouched();
+		Assert.Equal(1, generator.player.archer.weaponID);
+		Shoot();
+		Assert.Equal(4, ItemPref.getSuperDamageItem());
+		Assert.True(PowerButtonPref.IsPower());
+
+		var first = generator.player;
+		KillPlayer();
+		World.Run(2f);
+		Object.FindObjectOfType<SaveMeMenuController>().buyByAds();
+		World.Run(1.5f);
+		Assert.NotSame(first, generator.player);
+		Assert.Equal(1, generator.player.archer.weaponID); // the new player is powered as it comes
+		PlayerPrefs.SetInt(ItemPref.superdamageKey, 1);
+		Shoot();
+		Assert.Equal(0, ItemPref.getSuperDamageItem());
+		Assert.False(PowerButtonPref.IsPower());
+		Assert.Equal(0, generator.player.archer.weaponID);
+		Assert.False(power.IconPower.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void EveryBotDeathRaisesTheDifficultyAndTheNextLevelStartsEasyAgain()
+	{
+		LevelPlayingSceneController.Level = StageList.levels[3]; // stage 4: 7 bots, coming singly and in pairs
+		Scenes.LoadScene("LevelPlaying");
+		World.Run(0.5f);
+		KillBots("Body", "Body", "Body", "Body", "Body", "Body");
+		Assert.Equal("6/7", Text("Lifetime/Text"));
+		Assert.Equal((3, 6), (AutomaticStickmanController.perfectShotCountMin, AutomaticStickmanController.perfectShotCountMax));
+		KillBots("Body");
+		Assert.Equal((2, 4), (AutomaticStickmanController.perfectShotCountMin, AutomaticStickmanController.perfectShotCountMax));
+		Assert.NotNull(Object.FindObjectOfType<LevelPlayingGameWinController>());
+
+		Object.FindObjectOfType<LevelPlayingGameWinController>().RetryButton();
+		World.Run(0.5f);
+		Assert.Equal((3, 6, 4.5f), (AutomaticStickmanController.perfectShotCountMin, AutomaticStickmanController.perfectShotCountMax, AutomaticStickmanController.shootDelay));
 	}
 }

@@ -134,10 +134,15 @@ public class TwoPlayerAndTrialTests : TestWorld
 		trial.barrierPanel = Child(canvas, "Barrier", typeof(Animator)).transform;
 		trial.barrierPanel.gameObject.SetActive(false);
 		trial.playerPrefab = Slot(canvas, "Player").transform;
+		foreach (var point in new[] { "From", "To" }) Child(Child(trial.playerPrefab.gameObject, "StickmanMovePoint"), point);
 		var bots = Child(canvas, "Bots", typeof(AutomaticSpawnController)).GetComponent<AutomaticSpawnController>();
 		bots.TwoStickanPeriodCurve = new AnimationCurve();
 		Child(bots.gameObject, "Bot", typeof(StickmanUpdater)).SetActive(false);
+		Child(bots.gameObject, "StickmanMovePoint");
 		bots.dieEvent.AddListener(trial.addScore);
+		var two = Child(canvas, "TwoAutomaticStickman");
+		Child(two, "BotArea");
+		Child(two, "PlayerArea");
 
 		trial.gameOverMenu = Child(canvas, "WeaponComplete", typeof(TrialGameCompleteController)).GetComponent<TrialGameCompleteController>();
 		trial.gameOverMenu.price = Child(trial.gameOverMenu.gameObject, "Price", typeof(Text)).GetComponent<Text>();
@@ -327,6 +332,14 @@ public class TwoPlayerAndTrialTests : TestWorld
 		Assert.Equal(3, OpenShopTab());
 	}
 
+	/// <summary>The live bots of the pair of spawners that takes over at 20 hits.</summary>
+	static StickmanUpdater[] PairBots()
+	{
+		return Object.FindObjectsOfType<StickmanUpdater>().Where(u => u.transform.parent.parent.name == "TwoAutomaticStickman[Updated]" && u.stickman.health.currentHealth > 0).ToArray();
+	}
+
+	/// <summary>Hits tighten the bots and show the barrier; the 20th brings a second bot pair that
+	/// keeps respawning after the old spawner is gone; the barrier turns at 60 s and stops at 120 s.</summary>
 	[Fact]
 	public void TrialDifficultyRisesByHitsAndStartsOverOnReplay()
 	{
@@ -344,6 +357,20 @@ public class TwoPlayerAndTrialTests : TestWorld
 		Assert.True(trial.barrierPanel.gameObject.activeSelf);
 		Assert.Equal(3, AutomaticStickmanController.perfectShotCountMax);
 		Assert.Equal(3.5f, AutomaticStickmanController.shootDelay);
+		for (int hit = 11; hit < 20; hit++) trial.addScore(bot);
+		bot.beHit(100f, Vector3.zero, Vector3.zero);
+		Assert.Equal(1, AutomaticStickmanController.perfectShotCountMax);
+		World.Run(12f);
+		var pair = PairBots();
+		Assert.Equal(2, pair.Length);
+		foreach (var paired in pair) paired.stickman.beHit(100f, Vector3.zero, Vector3.zero);
+		Assert.Equal("22", Score());
+		World.Run(2.1f);
+		Assert.Equal(2, PairBots().Length);
+		World.Run(46f);
+		Assert.True(trial.barrierPanel.GetComponent<Animator>().GetBool("Rotate"));
+		World.Run(60f);
+		Assert.False(trial.barrierPanel.GetComponent<Animator>().GetBool("Rotate"));
 
 		trial.resetGame();
 		World.Step(3);

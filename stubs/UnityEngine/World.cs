@@ -144,7 +144,9 @@ namespace UnityEngine
 
 		internal static void Added(Component c)
 		{
-			if (deferDepth == 0 && c is MonoBehaviour mb && c.gameObject.isLive && c.gameObject.activeInHierarchy) WakeOne(mb);
+			// Like the engine, an exception thrown in Awake is logged and AddComponent still returns.
+			if (deferDepth == 0 && c is MonoBehaviour mb && c.gameObject.isLive && c.gameObject.activeInHierarchy)
+				try { WakeOne(mb); } catch (Exception e) { Debug.LogException(e); }
 		}
 
 		internal static void ActivationChanged(GameObject go, bool nowActive)
