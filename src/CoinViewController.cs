@@ -44,23 +44,22 @@ public class CoinViewController : MonoBehaviour {
         CurrentCoin = coin;
     }
 	public void showShopCoin () {
-		if (shopCoin == null) {
-			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
-		}
-		shopCoin.show(1);
+		shop().show(1);
 	}
 	public void showWeapons () {
-		if (shopCoin == null) {
-			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
-		}
-		shopCoin.show(0);
+		shop().show(0);
 	}
 
 	public void showArmor () {
+		shop().show(3);
+	}
+
+	// One shop per view, made on first use and reused afterwards.
+	ShopCoinController shop () {
 		if (shopCoin == null) {
 			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
 		}
-		shopCoin.show(3);
+		return shopCoin;
 	}
 
 	public static void UpdateUIAll (float delay = 0, float duration = 0.6f) {

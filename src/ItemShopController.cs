@@ -80,10 +80,7 @@ public class ItemShopController : MonoBehaviour
     /// </summary>
     void notEnoughCoin()
     {
-        foreach(CoinViewController coinUI in FindObjectsOfType<CoinViewController>())
-        {
-            iTween.ShakePosition(coinUI.gameObject, new Vector2(8, 8), 0.5f);
-        }
+        CoinViewController.NotEnoughCoinAll();
     }
     /// <summary>
     /// Refreshes every item panel and coin view found, as more than one may be open.

@@ -235,14 +235,14 @@ public class StickmanArcherCharacter : MonoBehaviour
         ItemPanelController panel = FindObjectOfType<ItemPanelController>();
         if (panel == null || panel.getPlayer() != this)
             return false;
-        if (coll.GetComponentInParent<GameplayHealthItemController>() != null)
-            panel.takeHealthItem(coll.GetComponentInParent<GameplayHealthItemController>(), 0);
-        else if (coll.GetComponentInParent<GameplayShieldItemController>() != null)
-            panel.takeShieldItem(coll.GetComponentInParent<GameplayShieldItemController>(), 0);
-        else if (coll.GetComponentInParent<GameplayFreezeItemController>() != null)
-            panel.takeFreezeItem(coll.GetComponentInParent<GameplayFreezeItemController>(), 0);
-        else if (coll.GetComponentInParent<GameplaySuperArrowItemController>() != null)
-            panel.takeSuperArrowItem(coll.GetComponentInParent<GameplaySuperArrowItemController>(), 0);
+        if (coll.GetComponentInParent<GameplayHealthItemController>() is GameplayHealthItemController healthItem)
+            panel.takeHealthItem(healthItem, 0);
+        else if (coll.GetComponentInParent<GameplayShieldItemController>() is GameplayShieldItemController shieldItem)
+            panel.takeShieldItem(shieldItem, 0);
+        else if (coll.GetComponentInParent<GameplayFreezeItemController>() is GameplayFreezeItemController freezeItem)
+            panel.takeFreezeItem(freezeItem, 0);
+        else if (coll.GetComponentInParent<GameplaySuperArrowItemController>() is GameplaySuperArrowItemController superArrowItem)
+            panel.takeSuperArrowItem(superArrowItem, 0);
         else
             return false;
         return true;

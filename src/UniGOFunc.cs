@@ -80,7 +80,7 @@ public static class UniGOFunc
     /// </summary>
     public static T InstantiatePopupAdsSize<T>(string resourceName) where T : Component
     {
-        return UnityEngine.Object.Instantiate(Resources.Load<T>(resourceName), uppderCanvas().transform, false);
+        return DailyRewardController.InstantiatePopup<T>(resourceName);
     }
 
     /// <summary>
@@ -147,12 +147,6 @@ public static class UniGOFunc
     /// </summary>
     public static T CopyComponent<T>(this T original, GameObject destination) where T : Component
     {
-        Type type = original.GetType();
-        Component copy = destination.AddComponent(type);
-        foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
-        {
-            field.SetValue(copy, field.GetValue(original));
-        }
-        return copy as T;
+        return FuncHingeJoints.CopyComponent((T)destination.AddComponent(original.GetType()), original);
     }
 }

@@ -143,8 +143,6 @@ public abstract class EndlessWorld : TestWorld
 		// A static flag another test's guide may have left set.
 		GamePlayGuideController.inGuide = false;
 		RegisterBackgroundMusic();
-		var music = Resources.Load<BackgroundAudioController>("Background Music");
-		music.DefaultAudioSource = music.AudioSource;
 		World.Build(() => { RegisterPrefabs(); prefabs?.Invoke(); });
 		World.Scene("PlayingScene", () => PlayingScene(waveWait));
 		Scenes.LoadScene("PlayingScene");

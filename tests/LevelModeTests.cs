@@ -23,12 +23,7 @@ public class LevelModeTests : TestWorld
 	// ---- the prefabs: background music, the stickman every weapon name loads, its arrow and shield ----
 	static void Prefabs()
 	{
-		var music = new GameObject("Background Music").AddComponent<BackgroundAudioController>();
-		music.AudioSource = music.gameObject.AddComponent<AudioSource>();
-		music.SilentAudioSource = music.gameObject.AddComponent<AudioSource>();
-		music.DefaultAudioSource = music.gameObject.AddComponent<AudioSource>();
-		music.LoudAudioClip = music.SilentAudioClip = new[] { Resources.Load<AudioClip>("music") };
-		World.Prefab("Background Music", music);
+		RegisterBackgroundMusic();
 		World.Prefab("JointedStickman", new GameObject("JointedStickman"));
 
 		var arrow = new GameObject("Arrow", typeof(RectTransform), typeof(Rigidbody2D), typeof(FixedJoint2D), typeof(BoxCollider2D)).AddComponent<ArrowController>();

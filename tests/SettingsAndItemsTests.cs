@@ -14,8 +14,6 @@ public class SettingsAndItemsTests : TestWorld
 		StopTimeRegister.instances.Clear();
 		GamePlayGuideController.inGuide = false;
 		RegisterBackgroundMusic();
-		var music = Resources.Load<BackgroundAudioController>("Background Music");
-		music.DefaultAudioSource = music.gameObject.AddComponent<AudioSource>();
 		World.Build(RegisterPrefabs);
 	}
 

@@ -22,6 +22,7 @@ public abstract class TestWorld
 		var music = new GameObject("Background Music").AddComponent<BackgroundAudioController>();
 		music.AudioSource = music.gameObject.AddComponent<AudioSource>();
 		music.SilentAudioSource = music.gameObject.AddComponent<AudioSource>();
+		music.DefaultAudioSource = music.gameObject.AddComponent<AudioSource>();
 		music.LoudAudioClip = new[] { Resources.Load<AudioClip>("music") };
 		music.SilentAudioClip = new[] { Resources.Load<AudioClip>("music") };
 		World.Prefab("Background Music", music);
