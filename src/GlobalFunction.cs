@@ -112,13 +112,13 @@ public static class GlobalFunction
 
         Debug.Log("Request Purchase Character name=" + id + ", price=" + price + " $");
 
-        onComplete(true);
+        IAPProductList.GetProductByName("arrowmaster." + id).buy(onComplete);
     }
 
     public static void purchaseDiamond(GlobalCoinFunction.DiamondItem diamond, Action<bool> onDone)
     {
-        onDone(true);
-
+        int index = Array.IndexOf(ShopDiamondPref.diamonds.items, diamond);
+        IAPProductList.GetProductByName("arrowmaster.diamond" + (index + 1)).buy(onDone);
     }
     #endregion
     #region X2 Coin  - BannerAds - Interstital Ads
@@ -130,7 +130,7 @@ public static class GlobalFunction
 
     public static void PurchaseRemoveAd(Action<bool> OnCompleted)
     {
-        OnCompleted(true);
+        IAPProductList.GetProductByName("arrowmaster.removeads").buy(OnCompleted);
     }
 
 

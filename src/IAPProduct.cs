@@ -111,8 +111,42 @@ public static class IAPProductList
                         type = ProductType.Consumable
                     });
                 }
+                for (int i = 0; i < ShopDiamondPref.diamonds.items.Length; i++)
+                {
+                    products.Add(new IAPProduct()
+                    {
+                        productID = "arrowmaster.diamond" + (i + 1),
+                        type = ProductType.Consumable
+                    });
+                }
+
+                foreach (var armor in ShopArmorList.armors)
+                {
+                    if (armor.IAP == "0.00")
+                        continue;
+                    products.Add(new IAPProduct()
+                    {
+                        productID = "arrowmaster." + armor.ID,
+                        type = ProductType.NonConsumable
+                    });
+                }
+
+                products.Add(new IAPProduct()
+                {
+                    productID = "arrowmaster.removeads",
+                    type = ProductType.NonConsumable
+                });
+
                 // Bought once from the save-me menu; from then on every first death revives at once.
-                products.Add(new IAPProduct() { productID = "arrowmaster.diamondrevive", OnSuccess = () => { GamePref.isDiamondRevive.value = true; }, type = ProductType.Consumable });
+                products.Add(new IAPProduct()
+                {
+                    productID = "arrowmaster.diamondrevive",
+                    OnSuccess = () =>
+                    {
+                        GamePref.isDiamondRevive.value = true;
+                    },
+                    type = ProductType.Consumable
+                });
                 _products = products.ToArray();
 
             }

@@ -10,8 +10,7 @@ public static class RemoveAdsPref
 
     public static bool IsAdRemoved()
     {
-        // This returns true on every call, so RemoveAds below always returns early.
-        return true;
+        return PlayerPrefs.GetInt(RemoveAdsKey, 0) == 1;
     }
 
     public static void RemoveAds()

@@ -347,13 +347,15 @@ public class LevelModeTests : TestWorld
 	}
 
 	[Fact]
-	public void ARevivedPlayerWhoDiesAgainLosesWithNoSecondOffer()
+	public void APlayerRevivedForCoinsWhoDiesAgainLosesWithNoSecondOffer()
 	{
-		MyAdManager.TestRewardsGranted = true;
+		GamePref.addCoin(500);
+		long coins = GamePref.getCoin();
 		OpenMapAndChoose(0);
 		KillPlayer();
 		World.Run(2f);
-		Object.FindObjectOfType<SaveMeMenuController>().buyByAds();
+		Object.FindObjectOfType<SaveMeMenuController>().buyByCoin();
+		Assert.Equal(coins - 500, GamePref.getCoin());
 		World.Run(1.5f);
 		var player = Object.FindObjectOfType<DragConsoleController>().archerCharacter;
 		Assert.True(player.archer.alive);
@@ -397,7 +399,6 @@ public class LevelModeTests : TestWorld
 	[Fact]
 	public void ThePowerShotFollowsTheRevivedPlayerAndSwitchesOffWhenNothingPays()
 	{
-		MyAdManager.TestRewardsGranted = true;
 		GamePref.addCoin(-(int)GamePref.getCoin());
 		PowerButtonPref.SetAuto(true);
 		OpenMapAndChoose(0);

@@ -61,6 +61,7 @@ public class RewardTests : TestWorld
 		Popup<DuplicateCoinNotificationController>("Duplicate Coin Notification");
 		Popup<BuyArmorNotificationController>("Buy Armor Notification");
 		Popup<CharacterFreeTrialController>("Character Free Trial");
+		Popup<RemoveAdsPopupController>("Remove Ads Popup");
 		var image = new GameObject("Animation Image", typeof(RectTransform)).AddComponent<ShopCharacterAnimationImageController>();
 		image.MainGrapic = Child(image.gameObject, "Main").transform;
 		image.SkeletonGraphic = image.gameObject.AddComponent<Spine.Unity.SkeletonGraphic>();
@@ -246,12 +247,25 @@ public class RewardTests : TestWorld
 	}
 
 	[Fact]
-	public void RemoveAdsIsNeverOfferedAndRestoreRunsOnce()
+	public void RemoveAdsIsOfferedToANewPlayerBoughtOnlyWhenPaidAndRestoreRunsOnce()
 	{
-		World.Build(() => { var canvas = Canvas(); Child(canvas, "RemoveAds", typeof(RemoveAdsButtonController)); Child(canvas, "Restore", typeof(RestorePurchaseButtonController)); });
+		World.Build(() => { IAP.init(); var canvas = Canvas(); Child(canvas, "RemoveAds", typeof(RemoveAdsButtonController)); Child(canvas, "Restore", typeof(RestorePurchaseButtonController)); });
 		World.Step();
+		Assert.Equal(1, StartScreenNotificationController.Notifications[1].NotificationCount());
+		long coins = GamePref.getCoin();
+		Object.FindObjectOfType<RemoveAdsButtonController>().ButtonClicked();
+		var popup = Object.FindObjectOfType<RemoveAdsPopupController>();
+		popup.BuyButton();
+		Assert.False(RemoveAdsPref.IsAdRemoved());
+		StandInStore.TestPurchasesPaid = true;
+		popup.BuyButton();
+		World.Step();
+		Assert.Equal(coins + 3500, GamePref.getCoin());
 		Assert.Null(Object.FindObjectOfType<RemoveAdsButtonController>());
 		Assert.Equal(0, StartScreenNotificationController.Notifications[1].NotificationCount());
+		World.Build(() => new GameObject("RemoveAds").AddComponent<RemoveAdsButtonController>());
+		World.Step();
+		Assert.Null(Object.FindObjectOfType<RemoveAdsButtonController>());
 
 		Object.FindObjectOfType<RestorePurchaseButtonController>().ButtonClicked();
 		World.Step();
@@ -376,7 +390,7 @@ public class RewardTests : TestWorld
 				World.Run(31);
 			}
 		}
-		Assert.Equal(new[] { "Buy Armor Notification(Clone)", "Free Video Benefit(Clone)", "Character Free Trial(Clone)", "Duplicate Coin Notification(Clone)", "Buy Armor Notification(Clone)" }, seen);
+		Assert.Equal(new[] { "Remove Ads Popup(Clone)", "Buy Armor Notification(Clone)", "Free Video Benefit(Clone)", "Character Free Trial(Clone)", "Duplicate Coin Notification(Clone)" }, seen);
 	}
 
 	[Fact]

@@ -229,6 +229,11 @@ public class ShopTests : TestWorld
 		ShopArmorItemController.UpdateUIAll();
 		Assert.True(rows[1].buyButton.gameObject.activeSelf);
 		Assert.Same(ShopArmorList.armors[3], ShopArmorList.getCurrentArmor());
+		rows[1].BuyPurchase(); // for money: billing answers unpaid, then paid
+		Assert.Same(ShopArmorList.armors[3], ShopArmorList.getCurrentArmor());
+		StandInStore.TestPurchasesPaid = true;
+		rows[1].BuyPurchase();
+		Assert.Same(ShopArmorList.armors[1], ShopArmorList.getCurrentArmor());
 
 		rows[2].trailButtonClicked();
 		World.Step();
@@ -237,7 +242,7 @@ public class ShopTests : TestWorld
 	}
 
 	[Fact]
-	public void DiamondPackAddsItsDiamondsAndBonus()
+	public void DiamondPackGrantsNothingUnpaidAndItsDiamondsAndBonusOncePaid()
 	{
 		LoadMenu();
 		var diamonds = Object.FindObjectOfType<DiamondController>();
@@ -247,6 +252,9 @@ public class ShopTests : TestWorld
 		var row = Object.FindObjectOfType<ShopDiamondItemController>();
 		Assert.Equal("1.99 $", row.Price.text);
 
+		row.ButtonClick();
+		Assert.Equal(0, GamePref.getDiamond());
+		StandInStore.TestPurchasesPaid = true;
 		row.ButtonClick();
 		Assert.Equal(220, GamePref.getDiamond());
 		World.Run(1f);
@@ -346,7 +354,7 @@ public class ShopTests : TestWorld
 	}
 
 	[Fact]
-	public void VideoRewardsGrantCoinsWithACooldownAndAdItemsOnlyWhenTheAdRewards()
+	public void VideoRewardsGrantCoinsWithACooldownAndAdItems()
 	{
 		LoadMenu();
 		CoinView.showShopCoin();
@@ -361,9 +369,6 @@ public class ShopTests : TestWorld
 		Shop.switchTab(2);
 		World.Step();
 		var items = Object.FindObjectOfType<VideoAdsShopPackageItemController>();
-		items.ButtonClicked();
-		Assert.Equal(5, ItemPref.getHealthItem());
-		MyAdManager.TestRewardsGranted = true;
 		items.ButtonClicked();
 		Assert.Equal(8, ItemPref.getHealthItem());
 	}

@@ -1,11 +1,8 @@
-// Stand-in for the game's ad service: shows no ad; a reward calls back the named object's method, and only while a test sets MyAdManager.TestRewardsGranted.
+// Stand-in for the game's ad service: shows no ad; a rewarded video counts as watched and calls back the named object's method, as the game's own VideoRewardAds answers.
 using UnityEngine;
 
 public static class MyAdManager
 {
-    // Test control: while true showReward grants its reward; false, as at start, grants none.
-    public static bool TestRewardsGranted;
-
     public static string bannerId = "banner";
     public static string interstialId = "interstitial";
     public static string rewardId = "reward";
@@ -24,14 +21,9 @@ public static class MyAdManager
 
     public static void loadReward(string objectName, string methodName, string id, string param) { }
 
-    // A granted reward calls objectName's methodName, with param when one is given; no reward calls nothing.
+    // No video is shown; it counts as watched: calls objectName's methodName, with param when one is given.
     public static void showReward(string objectName, string methodName, string id, string param = null)
     {
-        if (!TestRewardsGranted)
-        {
-            Debug.Log("Ads: no reward video shown (" + id + ")");
-            return;
-        }
         GameObject target = GameObject.Find(objectName);
         if (target == null) return;
         if (string.IsNullOrEmpty(param)) target.SendMessage(methodName);

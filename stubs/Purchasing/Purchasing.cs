@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable }
+    public enum ProductType { Consumable, NonConsumable }
 
     public enum PurchaseProcessingResult { Complete }
 

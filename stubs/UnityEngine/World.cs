@@ -46,7 +46,6 @@ namespace UnityEngine
 			Application.quitRequested = false;
 			Physics2D.Reset();
 			Purchasing.StandInStore.TestPurchasesPaid = false;
-			MyAdManager.TestRewardsGranted = false;
 		}
 
 		/// <summary>Registers a scene by name (its build index is the order of registration) and the
