@@ -10,11 +10,11 @@ public class BloodTestSwitchController : MonoBehaviour
 
     private void Awake()
     {
-        // Outside test mode the component removes itself, but the particle is still hidden below
-        // for this frame's Awake.
+        // Outside test mode the component removes itself and leaves the particle visible.
         if (!GamePref.isTest)
         {
             Destroy(this);
+            return;
         }
         else if (BloodType.value == 0)
         {

@@ -27,12 +27,11 @@ public class GameOverMenuController : MonoBehaviour
 
     public void setValue(int score, int best)
     {
-        // FirstPlayCoin is reset to 0 and nothing shown raises it, so the totals shown equal the
-        // coin reward alone.
         FirstPlayCoin = 0;
         if (!FirstPlayPref.isTodayRewarded())
         {
             FirstPlayButtonController.Reward();
+            FirstPlayCoin = FirstPlayButtonController.rewardCoin;
         }
         // The reward is twice the score, e.g. 15 points gives 30 coins.
         rewardedCoin = score * 2;

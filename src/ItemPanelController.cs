@@ -41,6 +41,7 @@ public class ItemPanelController : MonoBehaviour {
 			// Stock or coins are taken only when the effect actually applied.
 			if (player.addShield (false, true, 5)) {
 				ItemPref.addShieldItem (-1);
+				ArchievementList.instance.addUseItemArchievement (1);
 				UpdateItemNumber ();
 			}
 		} else {

@@ -73,10 +73,10 @@ public class LevelPlayingGameOverController : MonoBehaviour
 
     public void NextLevelButton()
     {
-        // GetLevel(1) is the level after this one; null means there is none and play returns to
-        // the menu.
+        // GetLevel(1) is the level after this one; it clamps, so on the last stage it is this one
+        // and play returns to the menu.
         StageList.Level nxLevel = LevelPlayingSceneController.Level.GetLevel(1);
-        if (nxLevel != null)
+        if (nxLevel != LevelPlayingSceneController.Level)
         {
             LevelPlayingSceneController.Level = nxLevel;
             GameSceneManager.LevelPlaying();

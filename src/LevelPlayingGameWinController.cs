@@ -249,7 +249,7 @@ public class LevelPlayingGameWinController : MonoBehaviour
     public void NextLevelButton()
     {
         StageList.Level nxLevel = LevelPlayingSceneController.Level.GetLevel(1);
-        if (nxLevel != null)
+        if (nxLevel != LevelPlayingSceneController.Level)
         {
             LevelPlayingSceneController.Level = nxLevel;
             GameSceneManager.LevelPlaying();

@@ -110,6 +110,7 @@ public class LevelPlayingSceneController : MonoBehaviour
         if (!playing) return;
 
         ++Score.KilledStickman;
+        Score.MaxKillStreak = Mathf.Max(Score.MaxKillStreak, ++Score.CurrentKillStreak);
         Score.Score += (archer.lastHitHeadshot) ? 2 : 1; //暴击时加2分
         scoreBar.addScore((archer.lastHitHeadshot) ? 2 : 1, new Vector2(0f, 0f));
 
@@ -138,6 +139,7 @@ public class LevelPlayingSceneController : MonoBehaviour
     public void onPlayerDie()
     {
         Debug.Log("onPlayerDie");
+        Score.CurrentKillStreak = 0;
         if (GamePlayGuideController.inGuide)
         {
             Debug.Log("inGuide");

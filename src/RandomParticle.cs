@@ -42,8 +42,7 @@ public class RandomParticle : MonoBehaviour
 	private void generateParticle()
 	{
 		ParticleSystem particle = Object.Instantiate(particles[Random.Range(0, particles.Length)].transform, base.transform, worldPositionStays: false).GetComponent<ParticleSystem>();
-		// A single lerp factor puts the point on the rect's diagonal, not anywhere in the rect.
-		Vector2 localPoint = Vector2.Lerp(rectTransform.rect.min, rectTransform.rect.max, Random.Range(0f, 1f));
+		Vector2 localPoint = new Vector2(Random.Range(rectTransform.rect.min.x, rectTransform.rect.max.x), Random.Range(rectTransform.rect.min.y, rectTransform.rect.max.y));
 		particle.transform.position = rectTransform.TransformPoint(localPoint);
 		particle.gameObject.SetActive(value: true);
 		audioSource.PlayOneShot(fireSound);

@@ -279,7 +279,7 @@ public class EndlessPlayTests : EndlessWorld
 		over.DuplicateCoin();
 		over.DuplicateCoin();
 		Assert.Equal(300 + 4 + FirstPlayButtonController.rewardCoin, GamePref.getCoin());
-		Assert.Equal("4", over.transform.Find("Param/Coin/Text").GetComponent<Text>().text);
+		Assert.Equal((4 + FirstPlayButtonController.rewardCoin).ToString(), over.transform.Find("Param/Coin/Text").GetComponent<Text>().text);
 		Assert.False(over.transform.Find("X2").gameObject.activeSelf);
 	}
 

@@ -347,6 +347,33 @@ public class LevelModeTests : TestWorld
 	}
 
 	[Fact]
+	public void TheKillStreakShownIsTheBestRunOfKillsBetweenThePlayersDeaths()
+	{
+		MyAdManager.TestRewardsGranted = true;
+		OpenMapAndChoose(0);
+		KillBots("Body", "Body");
+		KillPlayer();
+		World.Run(2f);
+		Object.FindObjectOfType<SaveMeMenuController>().buyByAds();
+		World.Run(1.5f);
+		KillBots("Body");
+		Assert.Equal("2", Object.FindObjectOfType<LevelPlayingGameWinController>().KillStreakText.text);
+	}
+
+	[Fact]
+	public void NextOnTheLastStageReturnsToTheMenu()
+	{
+		LevelPlayingSceneController.Level = StageList.levels[StageList.levels.Length - 1];
+		Scenes.LoadScene("LevelPlaying");
+		World.Run(0.5f);
+		KillPlayer();
+		World.Run(13f); // the revive offer runs out
+		Object.FindObjectOfType<LevelPlayingGameOverController>().NextLevelButton();
+		World.Step();
+		Assert.Equal("StartScene", Scenes.GetActiveScene().name);
+	}
+
+	[Fact]
 	public void ARevivedPlayerWhoDiesAgainLosesWithNoSecondOffer()
 	{
 		MyAdManager.TestRewardsGranted = true;

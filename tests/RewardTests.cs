@@ -326,6 +326,10 @@ public class RewardTests : TestWorld
 		Assert.False(santa.isHasBought());
 
 		GamePref.addCoin(7700);
+		PlayerPrefs.SetInt("ArmorNotificationCount", 4); // the fifth start shows the enough-coins offer
+		World.Build(() => new GameObject("Armor Offer").AddComponent<BuyArmorNotificationShow>());
+		World.Step(2);
+		Assert.Equal("You have enough coins to unlock Santa!", Object.FindObjectsOfType<BuyArmorNotificationController>().Single(o => o != offer).TitleDescription.text);
 		offer.BuyCoin();
 		offer.BuyCoin();
 		Assert.Equal(500, GamePref.getCoin());

@@ -332,6 +332,7 @@ public class SettingsAndItemsTests : TestWorld
 		Assert.NotNull(game.player.GetComponentInChildren<ShieldController>());
 		Assert.Equal(4, ItemPref.getShieldItem());
 		Assert.Equal("4", Count("Shield/shield"));
+		Assert.Equal(1, ArchievementList.instance.archievements[8].script.pref.getValue()); // "use items"
 
 		panel.touchedHealth();
 		Assert.Equal(5, ItemPref.getHealthItem());
