@@ -35,9 +35,5 @@ public class CoinTakeController : MonoBehaviour
         ));
         viewController.updateUI(latency + duration, .6f);
         Destroy(this.gameObject, latency + duration);
-        // These calls follow the delayed ones, so the UI updates at once and the object is
-        // destroyed this frame.
-        viewController.updateUI(0, .6f);
-        Destroy(this.gameObject, 0);
     }
 }

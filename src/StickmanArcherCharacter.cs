@@ -48,13 +48,13 @@ public class StickmanArcherCharacter : MonoBehaviour
     StickmanArcherCharacter lastAttacker;
 
     /// <summary>
-    /// Looked up once and kept, since the archer leaves this object when it dies.
+    /// Looked up once and kept, even after the archer object is destroyed when it dies.
     /// </summary>
     public StickmanArcherController archer
     {
         get
         {
-            if (_archer == null)
+            if (ReferenceEquals(_archer, null))
                 _archer = GetComponentInChildren<StickmanArcherController>(true);
             return _archer;
         }
@@ -137,8 +137,8 @@ public class StickmanArcherCharacter : MonoBehaviour
 
     void hit(float damage, Collider2D part, Vector2 force, bool headshot)
     {
-        // A dead, immortal or shielded character takes no damage.
-        if (health.currentHealth <= 0 || immortal || GetComponentInChildren<ShieldController>() != null)
+        // A dead or shielded character takes no damage.
+        if (health.currentHealth <= 0 || GetComponentInChildren<ShieldController>() != null)
             return;
         lastHitHeadshot = headshot;
         healthChanges.Add(headshot ? HealthChangeType.headshot : HealthChangeType.beHit);
@@ -162,6 +162,8 @@ public class StickmanArcherCharacter : MonoBehaviour
         if (health.currentHealth > 0)
             health.addHealth(-health.currentHealth);
         play(dieSound);
+        if (dieforCoin)
+            Instantiate(Resources.Load<CoinTakeController>("CoinTake"), transform.position, Quaternion.identity, UniGOFunc.uppderCanvas().transform);
         if (lastAttacker != null && FindObjectsOfType<DragConsoleController>().Any(console => console.archerCharacter == lastAttacker))
         {
             ArchievementList.instance.addKillEnemyArchievement(1);

@@ -137,6 +137,8 @@ public class TrialSceneController : MonoBehaviour
         scoreBar.initValue(score);
 
         playing = true;
+        // The bots' shots wait for this flag in every scene.
+        PlayingSceneController.playing = true;
 
         // The barrier first rotates at 60 s and stops at 120 s, then alternates every 60 s: on at
         // 180, off at 240, and so on.
@@ -305,6 +307,7 @@ public class TrialSceneController : MonoBehaviour
     void gameOver(float delay = 0)
     {
         playing = false;
+        PlayingSceneController.playing = false;
         // Stores points (score), not the hit count.
         GamePref.updateScore(score);
         if (delay == 0)

@@ -40,10 +40,7 @@ public abstract class EndlessWorld : TestWorld
 
 	static void RegisterPrefabs()
 	{
-		var arrow = new GameObject("Arrow", typeof(RectTransform), typeof(Rigidbody2D), typeof(FixedJoint2D), typeof(BoxCollider2D)).AddComponent<ArrowController>();
-		arrow.ignoreTags = arrow.collidableTags = new string[0];
-		arrow.destroyDelay = 5;
-		World.Prefab("Arrow", arrow);
+		var arrow = RegisterArrow();
 		var shield = new GameObject("Shield", typeof(RectTransform), typeof(BoxCollider2D)) { tag = "Shield" }.AddComponent<ShieldController>();
 		World.Prefab("Shield", shield);
 		var freeze = World.Prefab("Freeze", new GameObject("Freeze", typeof(RectTransform)).AddComponent<FreezeElement>());

@@ -96,6 +96,27 @@ public class SkillAndItemDropTests : EndlessWorld
 		Assert.Equal(1, game.score);
 	}
 
+	/// <summary>The dead bots' archers are gone a second after each kill; the skill and the freeze item
+	/// still find the next rival.</summary>
+	[Fact]
+	public void TheSkillAndTheFreezeItemKeepWorkingAfterKills()
+	{
+		WearCowboy();
+		StartEndless();
+		for (int i = 0; i < 3; i++)
+		{
+			var bot = Bot();
+			Hit(Shoot(), bot, "Body");
+			World.Run(0.3f);
+			Assert.False(bot.archer.alive);
+			World.Run(2.5f);
+		}
+		Assert.Equal(3, game.score);
+		game.ItemPanel.touchedFreeze();
+		World.Step();
+		Assert.True(Bot().freeze);
+	}
+
 	/// <summary>A skill's ray sets off a bomb in its way and goes on; a wall stops it, and nobody is hit.</summary>
 	[Fact]
 	public void ABombOnTheSkillsRayGoesOffAndAWallStopsTheShot()
@@ -326,29 +347,38 @@ public class SkillAndItemDropTests : EndlessWorld
 		Assert.Null(burst.parent);
 	}
 
-	/// <summary>A coin shown in play pays its value at once, counts toward the run's coins, and is gone
-	/// as the coin counter counts up.</summary>
+	/// <summary>A bot that dies for a coin shows it where it fell: it pays at once, counts toward the
+	/// run's coins, flies to the coin counter and is gone.</summary>
 	[Fact]
-	public void ACoinTakenInPlayPaysItsValue()
+	public void ABotThatDiesForACoinPaysItAndTheCoinFliesToTheCounter()
 	{
-		StartEndless();
-		CoinTakeController coin = null;
+		StartEndless(prefabs: () =>
+		{
+			var prefab = new GameObject("CoinTake", typeof(RectTransform)).AddComponent<CoinTakeController>();
+			Child(prefab.gameObject, "number", typeof(Text));
+			World.Prefab("CoinTake", prefab);
+		});
 		World.Build(() =>
 		{
-			var view = new GameObject("CoinView", typeof(RectTransform), typeof(CoinViewController));
-			Child(view, "Icon", typeof(Image));
+			var view = Child(GameObject.Find("Canvas"), "CoinView", typeof(CoinViewController));
+			Child(view, "Icon", typeof(Image)).transform.position = new Vector3(-400, 300);
 			Child(view, "Text", typeof(Text));
-			coin = new GameObject("Coin", typeof(RectTransform), typeof(CoinTakeController)).GetComponent<CoinTakeController>();
-			Child(coin.gameObject, "number", typeof(Text));
 		});
-		var number = coin.transform.Find("number").GetComponent<Text>();
+		var bot = Bot();
+		bot.dieforCoin = true; // as the bot's StickmanUpdater hands it on
+		Hit(Shoot(), bot, "Body");
+		World.Run(0.3f);
+		Hit(Shoot(), bot, "Body");
 		World.Step();
 
-		Assert.Equal(310, GamePref.getCoin());
-		Assert.Equal(10, game.collectedCoin);
-		Assert.Equal("10", number.text);
+		var coin = Object.FindObjectOfType<CoinTakeController>();
+		Assert.Equal((GameObject.Find("Canvas").transform, bot.transform.position), (coin.transform.parent, coin.transform.position));
+		Assert.Equal("10", coin.transform.Find("number").GetComponent<Text>().text);
+		Assert.Equal((310L, 10), (GamePref.getCoin(), game.collectedCoin));
+		World.Run(1.3f);
+		Assert.True(Vector3.Distance(coin.transform.position, new Vector3(-400, 300)) < 100);
+		World.Run(0.2f);
 		Assert.True(coin == null);
-		World.Run(0.7f);
 		Assert.Equal("310", GameObject.Find("CoinView/Text").GetComponent<Text>().text);
 	}
 }

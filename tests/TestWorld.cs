@@ -16,6 +16,15 @@ public abstract class TestWorld
 		return go;
 	}
 
+	/// <summary>The "Arrow" prefab that the stickmen's bows fire.</summary>
+	protected static ArrowController RegisterArrow()
+	{
+		var arrow = new GameObject("Arrow", typeof(RectTransform), typeof(Rigidbody2D), typeof(FixedJoint2D), typeof(BoxCollider2D)).AddComponent<ArrowController>();
+		arrow.ignoreTags = arrow.collidableTags = new string[0];
+		arrow.destroyDelay = 5;
+		return World.Prefab("Arrow", arrow);
+	}
+
 	/// <summary>The "Background Music" prefab that BackgroundAudioController.Init instantiates.</summary>
 	protected static void RegisterBackgroundMusic()
 	{

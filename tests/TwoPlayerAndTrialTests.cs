@@ -7,8 +7,9 @@ using Scenes = UnityEngine.SceneManagement.SceneManager;
 
 public class TwoPlayerAndTrialTests : TestWorld
 {
-	/// <summary>The stickman prefab: the character on the root, the archer with its clips, the health bar.</summary>
-	static StickmanArcherCharacter Stickman(string name, float health, ShieldController shield)
+	/// <summary>The stickman prefab: the character on the root, the archer with its clips, a body that
+	/// takes hits, a bow firing the arrow prefab, the health bar.</summary>
+	static StickmanArcherCharacter Stickman(string name, float health, ShieldController shield, ArrowController arrow)
 	{
 		var root = new GameObject(name, typeof(RectTransform));
 		var character = root.AddComponent<StickmanArcherCharacter>();
@@ -16,9 +17,12 @@ public class TwoPlayerAndTrialTests : TestWorld
 		var archer = Child(root, "Archer", typeof(Animation), typeof(StickmanArcherController));
 		foreach (var clip in new[] { "Idle", "Bowing", "Pulling", "Shot", "beHit" })
 			archer.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
+		Child(archer, "Body", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CharacterDamageReceiver));
+		Child(Child(archer, "Bow", typeof(WeaponIdentifier)), "ArrowPoint", typeof(WeaponGenerator)).GetComponent<WeaponGenerator>().arrowPrefab = (RectTransform)arrow.transform;
 		var bar = Child(root, "Health", typeof(HealthController));
 		bar.GetComponent<HealthController>().maximumHealth = health;
 		Child(bar, "Top", typeof(Image));
+		foreach (var t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = 5;
 		return World.Prefab(name, character);
 	}
 
@@ -28,8 +32,9 @@ public class TwoPlayerAndTrialTests : TestWorld
 		World.Build(() =>
 		{
 			var shield = World.Prefab("Shield", new GameObject("Shield", typeof(RectTransform)).AddComponent<ShieldController>());
-			foreach (var weapon in WeaponPref.weapons) Stickman(weapon.resourceName, 10, shield);
-			Stickman("Stickman_santa", 130, shield);
+			var arrow = RegisterArrow();
+			foreach (var weapon in WeaponPref.weapons) Stickman(weapon.resourceName, 10, shield, arrow);
+			Stickman("Stickman_santa", 130, shield, arrow);
 			World.Prefab("JointedStickman", new GameObject("JointedStickman"));
 		});
 	}
@@ -134,10 +139,14 @@ public class TwoPlayerAndTrialTests : TestWorld
 		trial.barrierPanel = Child(canvas, "Barrier", typeof(Animator)).transform;
 		trial.barrierPanel.gameObject.SetActive(false);
 		trial.playerPrefab = Slot(canvas, "Player").transform;
-		foreach (var point in new[] { "From", "To" }) Child(Child(trial.playerPrefab.gameObject, "StickmanMovePoint"), point);
+		var movePoint = Child(trial.playerPrefab.gameObject, "StickmanMovePoint");
+		foreach (var point in new[] { "From", "To" }) Child(movePoint, point);
 		var bots = Child(canvas, "Bots", typeof(AutomaticSpawnController)).GetComponent<AutomaticSpawnController>();
 		bots.TwoStickanPeriodCurve = new AnimationCurve();
-		Child(bots.gameObject, "Bot", typeof(StickmanUpdater)).SetActive(false);
+		var bot = Child(bots.gameObject, "Bot", typeof(StickmanUpdater), typeof(AutomaticStickmanController));
+		bot.GetComponent<StickmanUpdater>().normalType = bot.GetComponent<StickmanUpdater>().watchRight = false;
+		bot.GetComponent<AutomaticStickmanController>().stickmanUpdater = bot.GetComponent<StickmanUpdater>();
+		bot.SetActive(false);
 		Child(bots.gameObject, "StickmanMovePoint");
 		bots.dieEvent.AddListener(trial.addScore);
 		var two = Child(canvas, "TwoAutomaticStickman");
@@ -207,7 +216,10 @@ public class TwoPlayerAndTrialTests : TestWorld
 		bot.die(null, Vector2.zero);
 		Assert.Equal("3", Score());
 
-		trial.player.beHit(100f, Vector3.zero, Vector3.zero);
+		ArrowController arrow = null; // the bots shoot until an arrow hits the player
+		for (int i = 0; i < 2000 && (arrow = Object.FindObjectsOfType<ArrowController>().FirstOrDefault(a => a.status == ArrowController.ArrowStatus.simulating)) == null; i++) World.Step();
+		arrow.SendMessage("OnCollisionEnter2D", new Collision2D(trial.player.archer.transform.Find("Body").GetComponent<Collider2D>(), new Vector2(-500, 0)));
+		Assert.False(trial.player.archer.alive);
 		trial.addScore(bot);
 		Assert.Equal("3", Score());
 		World.Run(1f);

@@ -123,6 +123,7 @@ namespace UnityEngine
 			}
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
+			World.DefaultInstances(c);
 			components.Add(c);
 			World.Added(c);
 			return c;

@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			get { return Path.Combine(AppContext.BaseDirectory, "PersistentData"); }
 		}
-		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 

@@ -325,6 +325,20 @@ namespace UnityEngine
 			}
 		}
 
+		// Like the engine's serializer, a component added at run time gets a default instance in each
+		// serialized field of a serializable class (an AnimationCurve, a game's [Serializable] class).
+		internal static void DefaultInstances(Component c)
+		{
+			for (var type = c.GetType(); type.Assembly != engine; type = type.BaseType)
+				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					var t = f.FieldType;
+					if (Serialized(f) && f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(t) && !typeof(IDictionary).IsAssignableFrom(t)
+						&& (t.Assembly == engine || t.IsSerializable) && t.GetConstructor(Type.EmptyTypes) != null)
+						f.SetValue(c, Activator.CreateInstance(t));
+				}
+		}
+
 		internal static bool Serialized(FieldInfo f)
 		{
 			return !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
@@ -345,6 +359,12 @@ namespace UnityEngine
 			{
 				var copy = (IList)Activator.CreateInstance(type);
 				foreach (var item in list) copy.Add(CopyValue(item, map));
+				return copy;
+			}
+			if (value is IDictionary dictionary && type.IsGenericType)
+			{
+				var copy = (IDictionary)Activator.CreateInstance(type);
+				foreach (DictionaryEntry entry in dictionary) copy.Add(entry.Key, CopyValue(entry.Value, map));
 				return copy;
 			}
 			if ((type.IsSerializable || type.Assembly == engine) && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
