@@ -159,8 +159,8 @@ public class LevelPlayingGameWinController : MonoBehaviour
         BestScoreText.text = level.Score.value.ToString();
 
 
-        // Medal for the previous best; NA means the level had never been won, which adds a
-        // 200-coin first-clear bonus.
+        // Medal for the previous best; None (a best below the silver score, as when the level was
+        // never won) adds a 200-coin first-clear bonus.
         GameMedal.LevelMedal bestLevelMedal = level.getMedal(BestScore);
 
         if (bestLevelMedal == GameMedal.LevelMedal.None)

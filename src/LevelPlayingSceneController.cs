@@ -53,11 +53,16 @@ public class LevelPlayingSceneController : MonoBehaviour
             onPlayerDie();
         };
 
-        // Each new player's shots, and its arrows that stick in a stickman, are counted for the hit rate.
+        // Each new player's shots, and its arrows that stick in a stickman, are counted for the
+        // hit rate.
         PlayerGenerator.onPlayerChange += (stickman) =>
         {
             stickman.archer.OnArrowShoot.AddListener(() => ++Score.ShotArrow);
-            stickman.archer.onArrowHit.AddListener((damage, arrow, coll) => { if (coll.collider.GetComponentInParent<StickmanArcherCharacter>() != null) ++Score.HitArrow; });
+            stickman.archer.onArrowHit.AddListener((damage, arrow, coll) =>
+            {
+                if (coll.collider.GetComponentInParent<StickmanArcherCharacter>() != null)
+                    ++Score.HitArrow;
+            });
         };
 
         BotGenerator.MaximumStickman = Level.NumberOfBot;

@@ -29,7 +29,7 @@ public class StickmanStartGenerator : MonoBehaviour
         GameObject[] all = getAllTransformOfComponent(childs, typeof(Collider2D));
         // Collider list is rebuilt after capsule colliders are added so the new ones are included
         // in the ignore pass.
-        colliders = UniGOFunc.getAllCollider2D(all, false);
+        colliders = UniGOFunc.getAllCollider2D(all);
         
         ignoreAllCollider(colliders);
         // Must run once after colliders exist; the limitUpdated flag blocks a second shift, which

@@ -125,14 +125,14 @@ public static class UniGOFunc
     }
 
     /// <summary>
-    /// Every Collider2D on the listed objects; with includeChildren, those under them as well.
+    /// Every Collider2D on the listed objects.
     /// </summary>
-    public static Collider2D[] getAllCollider2D(GameObject[] gameObjects, bool includeChildren)
+    public static Collider2D[] getAllCollider2D(GameObject[] gameObjects)
     {
         List<Collider2D> colliders = new List<Collider2D>();
         foreach (GameObject gameObject in gameObjects)
         {
-            colliders.AddRange(includeChildren ? gameObject.GetComponentsInChildren<Collider2D>(true) : gameObject.GetComponents<Collider2D>());
+            colliders.AddRange(gameObject.GetComponents<Collider2D>());
         }
         return colliders.ToArray();
     }

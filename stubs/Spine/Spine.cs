@@ -40,14 +40,12 @@ namespace Spine
 		public event TrackEntryDelegate Start, End, Complete;
 
 		readonly SkeletonData data;
-		readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
 		public AnimationState(SkeletonData data) { this.data = data; }
 
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			return tracks[trackIndex] = new TrackEntry { Animation = data.FindAnimation(animationName), Loop = loop };
+			return new TrackEntry { Animation = data.FindAnimation(animationName), Loop = loop };
 		}
-		public TrackEntry GetCurrent(int trackIndex) { return tracks.TryGetValue(trackIndex, out var entry) ? entry : null; }
 	}
 }
 

@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
 	public enum SystemLanguage { English = 10, Unknown = 42 }
-	public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, LinuxPlayer = 13 }
 
 	public class AndroidJavaObject
 	{

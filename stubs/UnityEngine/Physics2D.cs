@@ -120,17 +120,10 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		static readonly HashSet<(Collider2D, Collider2D)> ignored = new HashSet<(Collider2D, Collider2D)>();
-
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
-		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true)
-		{
-			if (ignore) { ignored.Add((collider1, collider2)); ignored.Add((collider2, collider1)); }
-			else { ignored.Remove((collider1, collider2)); ignored.Remove((collider2, collider1)); }
-		}
-		internal static void Reset() { ignored.Clear(); gravity = new Vector2(0f, -9.81f); }
-		public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return ignored.Contains((collider1, collider2)); }
+		public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore = true) { }
+		internal static void Reset() { gravity = new Vector2(0f, -9.81f); }
 
 		// Enabled colliders whose unrotated box about their centre (a box's or capsule's size, a circle's diameter, times the
 		// world scale) the ray crosses within distance, nearest first, each with the point where the ray enters it.

@@ -15,10 +15,7 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		public static float fixedTime { get { return time; } }
 		public static int frameCount { get; private set; }
-		static float levelStart;
 
 		internal static void Advance(float step)
 		{
@@ -28,11 +25,10 @@ namespace UnityEngine
 			unscaledTime += step;
 			time += deltaTime;
 		}
-		internal static void LevelLoaded() { levelStart = time; }
 		internal static void Reset()
 		{
 			timeScale = 1f; fixedDeltaTime = 0.02f;
-			deltaTime = unscaledDeltaTime = time = unscaledTime = levelStart = 0f;
+			deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
 			frameCount = 0;
 		}
 	}
@@ -41,8 +37,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { LogError(exception); }
@@ -54,7 +48,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static int targetFrameRate = -1;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static bool quitRequested { get; internal set; }
@@ -74,14 +67,11 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { None = 0, Escape = 27, A = 97, E = 101, Q = 113, S = 115, W = 119, Mouse0 = 323 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input
@@ -92,13 +82,10 @@ namespace UnityEngine
 		/// <summary>Where the pointer is; the example or a test sets it.</summary>
 		public static Vector3 mousePosition { get; set; }
 		public static Touch[] touches { get; set; } = new Touch[0];
-		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return pressed[button]; }
 		public static bool GetMouseButtonUp(int button) { return released[button]; }
-		public static bool GetMouseButton(int button) { return held[button]; }
 
 		/// <summary>A key pressed for the next frame (set by the example or a test).</summary>
 		public static void PressKey(KeyCode key) { keysDown.Add(key); }
@@ -128,7 +115,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public bool orthographic = true;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
-		public Color backgroundColor;
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
 		public static Camera main
@@ -146,12 +132,6 @@ namespace UnityEngine
 			var c = transform.position;
 			return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * orthographicSize * aspect,
 				c.y + (p.y / Screen.height - 0.5f) * 2f * orthographicSize, c.z + p.z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			var c = transform.position;
-			return new Vector3(((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
-				((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
 		}
 	}
 

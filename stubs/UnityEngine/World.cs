@@ -247,7 +247,6 @@ namespace UnityEngine
 			foreach (var go in LiveObjects().Where(g => g.transform.parent == null && g.ownScene != keptScene).ToArray()) DestroyNow(go);
 			var scene = new Scene(name, sceneOrder.IndexOf(name));
 			SceneManager.active = scene;
-			Time.LevelLoaded();
 			scenes.TryGetValue(name, out var build);
 			if (build == null) Debug.Log("Scene '" + name + "' has no registered contents.");
 			else Build(build);

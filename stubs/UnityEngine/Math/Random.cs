@@ -9,7 +9,7 @@ namespace UnityEngine
 
 		// min inclusive, max exclusive; min when they are equal; (max, min] when reversed.
 		public static int Range(int min, int max) => min < max ? rng.Next(min, max) : min == max ? min : rng.Next(max + 1, min + 1);
-		// Both ends inclusive; either order.
+		// min inclusive, max exclusive (Unity's float Range includes max); (max, min] when reversed.
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's SceneManager: LoadScene by name or index replaces the scene's objects
 // (DontDestroyOnLoad ones stay) with the contents World holds for that scene, then raises sceneLoaded.
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
@@ -14,13 +13,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(string name, int buildIndex) { _name = name; _buildIndex = buildIndex; }
 		public string name { get { return _name; } }
 		public int buildIndex { get { return _buildIndex; } }
-		public bool isLoaded { get { return _name != null; } }
-		public bool IsValid() { return _name != null; }
-		public GameObject[] GetRootGameObjects()
-		{
-			var self = this;
-			return Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && t.gameObject.scene == self).Select(t => t.gameObject).ToArray();
-		}
 		public static bool operator ==(Scene a, Scene b) { return a._name == b._name && a._buildIndex == b._buildIndex; }
 		public static bool operator !=(Scene a, Scene b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -31,7 +23,6 @@ namespace UnityEngine.SceneManagement
 	{
 		internal static Scene active = new Scene("", -1);
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static int sceneCountInBuildSettings { get { return World.sceneOrder.Count; } }
 
 		public static Scene GetActiveScene() { return active; }
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
