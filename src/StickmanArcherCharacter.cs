@@ -12,10 +12,7 @@ public class StickmanArcherCharacter : MonoBehaviour
 {
     public enum HealthChangeType
     {
-        beHit,
-        headshot,
-        boom,
-        addHealth
+        boom
     }
 
     public AudioClip beHitSound;
@@ -141,7 +138,6 @@ public class StickmanArcherCharacter : MonoBehaviour
         if (health.currentHealth <= 0 || GetComponentInChildren<ShieldController>() != null)
             return;
         lastHitHeadshot = headshot;
-        healthChanges.Add(headshot ? HealthChangeType.headshot : HealthChangeType.beHit);
         archer.beHit();
         play(beHitSound);
         health.addHealth(-damage);
@@ -182,7 +178,6 @@ public class StickmanArcherCharacter : MonoBehaviour
     {
         if (health.currentHealth <= 0 || health.currentHealth >= health.maximumHealth)
             return false;
-        healthChanges.Add(HealthChangeType.addHealth);
         health.addHealth(value);
         return true;
     }
@@ -237,13 +232,17 @@ public class StickmanArcherCharacter : MonoBehaviour
         ItemPanelController panel = FindObjectOfType<ItemPanelController>();
         if (panel == null || panel.getPlayer() != this)
             return false;
-        if (coll.GetComponentInParent<GameplayHealthItemController>() is GameplayHealthItemController healthItem)
+        GameplayHealthItemController healthItem = coll.GetComponentInParent<GameplayHealthItemController>();
+        GameplayShieldItemController shieldItem = coll.GetComponentInParent<GameplayShieldItemController>();
+        GameplayFreezeItemController freezeItem = coll.GetComponentInParent<GameplayFreezeItemController>();
+        GameplaySuperArrowItemController superArrowItem = coll.GetComponentInParent<GameplaySuperArrowItemController>();
+        if (healthItem != null)
             panel.takeHealthItem(healthItem, 0);
-        else if (coll.GetComponentInParent<GameplayShieldItemController>() is GameplayShieldItemController shieldItem)
+        else if (shieldItem != null)
             panel.takeShieldItem(shieldItem, 0);
-        else if (coll.GetComponentInParent<GameplayFreezeItemController>() is GameplayFreezeItemController freezeItem)
+        else if (freezeItem != null)
             panel.takeFreezeItem(freezeItem, 0);
-        else if (coll.GetComponentInParent<GameplaySuperArrowItemController>() is GameplaySuperArrowItemController superArrowItem)
+        else if (superArrowItem != null)
             panel.takeSuperArrowItem(superArrowItem, 0);
         else
             return false;

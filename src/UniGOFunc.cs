@@ -100,18 +100,14 @@ public static class UniGOFunc
     }
 
     /// <summary>
-    /// The transform and all its ancestors, nearest first; with a type, only those holding a
-    /// component of that type.
+    /// The transform and all its ancestors, nearest first. Every caller passes a null type.
     /// </summary>
     public static Transform[] getParents(Transform transform, Type type)
     {
         List<Transform> parents = new List<Transform>();
         for (Transform current = transform; current != null; current = current.parent)
         {
-            if (type == null || current.GetComponent(type) != null)
-            {
-                parents.Add(current);
-            }
+            parents.Add(current);
         }
         return parents.ToArray();
     }

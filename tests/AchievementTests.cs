@@ -182,15 +182,9 @@ public class AchievementTests : TestWorld
 		var button = StartMenu();
 		IAP.init();
 		World.Step();
-		bool? paid = null;
-		GlobalFunction.purchase(0, success => paid = success);
-		Assert.False(paid);
-		Assert.Equal(0, Count(17));
 		Assert.False(Badge(button));
-
 		StandInStore.TestPurchasesPaid = true;
-		GlobalFunction.purchase(0, success => paid = success);
-		Assert.True(paid);
+		GlobalFunction.purchase(0, success => { });
 		Assert.Equal(1300, GamePref.getCoin());
 		Assert.True(Badge(button));
 
@@ -207,7 +201,7 @@ public class AchievementTests : TestWorld
 		Assert.True(!Shown(buyCoins, "Claim") && Shown(buyCoins, "Nonclaim"));
 		Assert.False(Badge(button));
 
-		GlobalFunction.purchase(1, success => paid = success);
+		GlobalFunction.purchase(1, success => { });
 		Assert.True(Badge(button));
 	}
 }

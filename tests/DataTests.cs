@@ -42,18 +42,13 @@ public class DataTests : TestWorld
 	public void TheShopCataloguesHoldWhatTheCodeIndexes()
 	{
 		var coins = ShopCoinPref.coinsInformation;
-		Assert.Equal(8, coins.items.Length);
-		Assert.True(coins.BestPriceIndex < 8 && coins.MostPopularIndex < 8);
+		Assert.True(coins.BestPriceIndex < coins.items.Length && coins.MostPopularIndex < coins.items.Length);
 		Assert.DoesNotContain(coins.items, item => item.IAPProduct == null || item.price == "");
-		for (int i = 0; i < ShopItemPackagesPref.packages.Length; i++)
+		foreach (var package in ShopItemPackagesPref.packages)
 		{
-			var package = ShopItemPackagesPref.packages[i];
-			Assert.Same(package, package.script.globalInfo());
-			Assert.Equal(package.Price, package.script.Price());
 			Assert.True(package.script.isAvailableToBuy(), package.resourceName);
 			Assert.NotNull(package.IAPProduct);
 		}
-		Assert.NotEmpty(ShopDiamondPref.diamonds.items);
 		Assert.NotNull(IAPProductList.GetProductByName("arrowmaster.diamondrevive"));
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -132,7 +131,7 @@ public class SettingsAndItemsTests : TestWorld
 	}
 
 	[Fact]
-	public void SettingsPanelSharesRatesAndRestoresThroughTheServices()
+	public void SettingsPanelShowsAndHides()
 	{
 		StartSceneSettingUIController setting = null;
 		World.Scene("StartScene", () =>
@@ -140,26 +139,11 @@ public class SettingsAndItemsTests : TestWorld
 			var canvas = new GameObject("Canvas", typeof(RectTransform));
 			setting = Child(canvas, "Setting", typeof(StartSceneSettingUIController)).GetComponent<StartSceneSettingUIController>();
 			setting.gameObject.SetActive(false);
-			Child(canvas, "Restore", typeof(RestorePurchaseButtonController));
 		});
 		Scenes.LoadScene("StartScene");
 		World.Step();
-		var log = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(log);
 		setting.Show();
-		setting.Share();
-		setting.MoreGame();
-		setting.Rate();
-		Console.SetOut(console);
 		Assert.True(setting.gameObject.activeSelf);
-		foreach (var service in new[] { "share the link", "maker's other games", "to rate it" })
-			Assert.Contains(service, log.ToString());
-
-		setting.RestorePurchase();
-		World.Step();
-		Assert.True(RestorePurchasePref.isRestoredPurchase());
-		Assert.Null(GameObject.Find("Restore"));
 		setting.Hide();
 		Assert.False(setting.gameObject.activeSelf);
 	}

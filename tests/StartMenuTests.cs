@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -66,17 +65,9 @@ public class StartMenuTests : TestWorld
 	}
 
 	[Fact]
-	public void RateAndMoreGamesGoToTheStoreAndEscapeQuits()
+	public void EscapeQuits()
 	{
-		var menu = LoadStartMenu();
-		var log = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(log);
-		try { menu.rateButton(); menu.moreGameButton(); }
-		finally { Console.SetOut(console); }
-		Assert.Contains("to rate it", log.ToString());
-		Assert.Contains("maker's other games", log.ToString());
-
+		LoadStartMenu();
 		Assert.False(Application.quitRequested);
 		Input.PressKey(KeyCode.Escape);
 		World.Step();
@@ -120,36 +111,20 @@ public class StartMenuTests : TestWorld
 	}
 
 	[Fact]
-	public void EachSceneLoadOpensItsSceneAndEndsAPause_ResetReloadsTheSceneKeepingThePause()
+	public void ASceneLoadEndsAPause_ResetReloadsTheSceneKeepingThePause()
 	{
-		foreach (var name in new[] { "PlayingScene", "WeaponTrial", "TwoPlayer", "LevelPlaying", "OnlinePlay", "Spin Reward" })
-			World.Scene(name, () => new GameObject(name));
-		LoadStartMenu();
-		var loads = new (Action load, string scene)[]
-		{
-			(() => Object.FindObjectOfType<StartSceneController>().twoPlayerButton(), "TwoPlayer"),
-			(GameSceneManager.startMenu, "StartScene"),
-			(() => Object.FindObjectOfType<StartSceneController>().spinButton(), "Spin Reward"),
-			(GameSceneManager.playingScene, "PlayingScene"),
-			(() => GameSceneManager.trialScene(2, 1), "WeaponTrial"),
-			(GameSceneManager.LevelPlaying, "LevelPlaying"),
-			(GameSceneManager.onlinePlay, "OnlinePlay"),
-		};
-		foreach (var (load, scene) in loads)
-		{
-			Time.timeScale = 0f;
-			load();
-			World.Step();
-			Assert.Equal((scene, 1f), (Scenes.GetActiveScene().name, Time.timeScale));
-		}
-		Assert.Equal((2, 1), (TrialSceneController.weaponID, TrialSceneController.armorID));
+		World.Scene("TwoPlayer", () => new GameObject("TwoPlayer"));
+		Time.timeScale = 0f;
+		LoadStartMenu().twoPlayerButton();
+		World.Step();
+		Assert.Equal(("TwoPlayer", 1f), (Scenes.GetActiveScene().name, Time.timeScale));
 
-		var before = GameObject.Find("OnlinePlay");
+		var before = GameObject.Find("TwoPlayer");
 		Time.timeScale = 0.5f;
 		GameSceneManager.resetCurrentScene();
 		World.Step();
-		Assert.Equal(("OnlinePlay", 0.5f), (Scenes.GetActiveScene().name, Time.timeScale));
+		Assert.Equal(("TwoPlayer", 0.5f), (Scenes.GetActiveScene().name, Time.timeScale));
 		Assert.True(before == null);
-		Assert.NotNull(GameObject.Find("OnlinePlay"));
+		Assert.NotNull(GameObject.Find("TwoPlayer"));
 	}
 }

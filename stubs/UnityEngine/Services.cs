@@ -56,7 +56,6 @@ namespace UnityEngine
 			get { return Path.Combine(AppContext.BaseDirectory, "PersistentData"); }
 		}
 		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); Debug.Log("Application.Quit"); }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 	}
 
 	public static class Screen
