@@ -14,30 +14,6 @@ public abstract class EndlessWorld : TestWorld
 	static readonly string[] StickmanNames = { "Bowman", "Spearman", "Snowboy", "StickmanKnife", "StickmanBigArrow", "StickmanMagicCard", "StickmanAxe", "StickmanGrenade" };
 	protected PlayingSceneController game;
 
-	/// <summary>A stickman prefab: the character on the root, the archer with its clips, body parts
-	/// that take hits, a bow that fires the arrow prefab, and a health bar.</summary>
-	protected static StickmanArcherCharacter Stickman(string name, RectTransform arrow, ShieldController shield, FreezeElement freeze)
-	{
-		var root = new GameObject(name, typeof(RectTransform), typeof(AudioSource));
-		var character = root.AddComponent<StickmanArcherCharacter>();
-		character.shieldPrefab = shield;
-		character.freezePrefab = freeze;
-		var archer = Child(root, "Archer", typeof(StickmanStartGenerator), typeof(Animation));
-		foreach (var clip in new[] { "Idle", "Bowing", "Pulling", "Shot", "beHit" })
-			archer.GetComponent<Animation>().AddClip(new AnimationClip { length = 0.5f }, clip);
-		var controller = archer.AddComponent<StickmanArcherController>();
-		controller.arrowLoadingTime = 0.2f;
-		controller.destroyDelay = -1;
-		foreach (var part in new[] { "Body", "Head" })
-			Child(archer, part, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CharacterDamageReceiver));
-		Child(Child(archer, "Bow", typeof(WeaponIdentifier)), "ArrowPoint", typeof(WeaponGenerator)).GetComponent<WeaponGenerator>().arrowPrefab = arrow;
-		Child(Child(root, "Health", typeof(HealthController)), "Top", typeof(Image));
-		root.GetComponentInChildren<HealthController>().maximumHealth = 150;
-		foreach (var t in root.GetComponentsInChildren<Transform>(true))
-			t.gameObject.layer = 5;
-		return character;
-	}
-
 	static void RegisterPrefabs()
 	{
 		var arrow = RegisterArrow();

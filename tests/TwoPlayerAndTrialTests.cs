@@ -7,23 +7,12 @@ using Scenes = UnityEngine.SceneManagement.SceneManager;
 
 public class TwoPlayerAndTrialTests : TestWorld
 {
-	/// <summary>The stickman prefab: the character on the root, the archer with its clips, a body that
-	/// takes hits, a bow firing the arrow prefab, the health bar.</summary>
-	static StickmanArcherCharacter Stickman(string name, float health, ShieldController shield, ArrowController arrow)
+	/// <summary>The stickman prefab with the given health.</summary>
+	static void Stickman(string name, float health, ShieldController shield, ArrowController arrow)
 	{
-		var root = new GameObject(name, typeof(RectTransform));
-		var character = root.AddComponent<StickmanArcherCharacter>();
-		character.shieldPrefab = shield;
-		var archer = Child(root, "Archer", typeof(Animation), typeof(StickmanArcherController));
-		foreach (var clip in new[] { "Idle", "Bowing", "Pulling", "Shot", "beHit" })
-			archer.GetComponent<Animation>().AddClip(new AnimationClip(), clip);
-		Child(archer, "Body", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CharacterDamageReceiver));
-		Child(Child(archer, "Bow", typeof(WeaponIdentifier)), "ArrowPoint", typeof(WeaponGenerator)).GetComponent<WeaponGenerator>().arrowPrefab = (RectTransform)arrow.transform;
-		var bar = Child(root, "Health", typeof(HealthController));
-		bar.GetComponent<HealthController>().maximumHealth = health;
-		Child(bar, "Top", typeof(Image));
-		foreach (var t in root.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = 5;
-		return World.Prefab(name, character);
+		var character = Stickman(name, (RectTransform)arrow.transform, shield, null);
+		character.GetComponentInChildren<HealthController>().maximumHealth = health;
+		World.Prefab(name, character);
 	}
 
 	/// <summary>A stickman for every weapon, the shield, the joints a falling stickman loads, the santa armor.</summary>
