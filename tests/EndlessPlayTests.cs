@@ -311,6 +311,30 @@ public class EndlessPlayTests : EndlessWorld
 		Assert.NotNull(Object.FindObjectOfType<GameOverMenuController>());
 	}
 
+	/// <summary>Once the connection check finishes, the revive menu's video button is tappable; the
+	/// video revives the player: a new, shielded player stands, the score is kept, no coins go.</summary>
+	[Fact]
+	public void TheVideoButtonBecomesTappableAndTheVideoRevivesThePlayer()
+	{
+		StartEndless();
+		KillBot(Bot());
+		var first = game.player;
+		KillPlayer();
+		World.Run(1.6f);
+		var saveMe = Object.FindObjectOfType<SaveMeMenuController>();
+		World.Step(3);
+		Assert.True(saveMe.transform.Find("Panel/VideoButton").GetComponent<Button>().interactable);
+
+		saveMe.buyByAds();
+		World.Step(2);
+		Assert.True(PlayingSceneController.playing);
+		Assert.NotEqual(first, game.player);
+		Assert.True(game.player.archer.alive);
+		Assert.NotNull(game.player.GetComponentInChildren<ShieldController>());
+		Assert.Equal(1, game.score);
+		Assert.Equal(300, GamePref.getCoin());
+	}
+
 	/// <summary>Diamonds buy a revive only once billing pays; the purchase then revives the first
 	/// death of later runs by itself.</summary>
 	[Fact]

@@ -1,9 +1,10 @@
-// Stand-in for Unity's WWW: reaches no host; the request is finished at once with an error.
+// Stand-in for Unity's WWW: sends no request (there is no network here); the request finishes at
+// once without an error, as on a connected device.
 namespace UnityEngine
 {
     public class WWW
     {
-        public WWW(string url) { error = "No network here: " + url + " was not requested"; }
+        public WWW(string url) { }
         public string error { get; }
     }
 }
