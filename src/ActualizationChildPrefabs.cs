@@ -55,7 +55,14 @@ public class ActualizationChildPrefabs : MonoBehaviour {
 		var components = childTransform.GetComponents<UpdatePrefab>();
 		foreach (var comp in components) {
 			// The copy's own UpdatePrefab components are removed so it is not processed as a
-			// placeholder itself.
+			// placeholder itself. In edit mode Destroy is not allowed, so they go once validation
+			// is over.
+#if UNITY_EDITOR
+			if (!Application.isPlaying) {
+				UnityEditor.EditorApplication.delayCall += () => DestroyImmediate(comp);
+				continue;
+			}
+#endif
 			Destroy(comp);
 		}
 	
@@ -104,9 +111,17 @@ public class ActualizationChildPrefabs : MonoBehaviour {
 	
 	//子オブジェクトの削除
 	private void clearChild(Transform trans) {
-		// Removal is deferred by a coroutine because objects cannot be destroyed immediately from
-		// within OnValidate.
+		// Removal is deferred because objects cannot be destroyed immediately from within
+		// OnValidate: by a coroutine in play mode, and once validation is over in edit mode, where
+		// coroutines do not advance.
 		for (int j = 0; j < trans.childCount; j++) {
+#if UNITY_EDITOR
+			if (!Application.isPlaying) {
+				GameObject child = trans.GetChild(j).gameObject;
+				UnityEditor.EditorApplication.delayCall += () => DestroyImmediate(child);
+				continue;
+			}
+#endif
 			StartCoroutine(Start(0.2f, trans.GetChild(j).gameObject));
 		}
 	}

@@ -123,7 +123,7 @@ public class ArchievementList
         OnlineTopAchievement TopAchievement = archievements.Where(ach =>
         {
             return ach.scriptName.Contains("OnlineTopAchievement") && ((OnlineTopAchievement)ach.script).rank == rank;
-        }).FirstOrDefault().script as OnlineTopAchievement;
+        }).FirstOrDefault()?.script as OnlineTopAchievement;
         if (TopAchievement != null)
         {
             TopAchievement.addCount(1);

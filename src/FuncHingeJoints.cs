@@ -227,9 +227,9 @@ public static class FuncHingeJoints
 
         target.connectedAnchor = source.connectedAnchor;
 
-        // Converts the target's current anchor, read as a point in the connected body's space,
-        // into the target's own space.
-        target.anchor = target.transform.InverseTransformPoint(target.connectedBody.transform.TransformPoint(target.anchor));
+        // Converts the copied connected anchor, a point in the connected body's space, into the
+        // target's own space, so both ends of the joint start at the same pivot.
+        target.anchor = target.transform.InverseTransformPoint(target.connectedBody.transform.TransformPoint(target.connectedAnchor));
         target.motor = source.motor;
         target.useMotor = source.useMotor;
         // The rest angle between each pair is compared so the limits are shifted to the

@@ -39,8 +39,10 @@ public class ItemPanelButton : MonoBehaviour
 		// These are fixed x positions for the shown and hidden states, set before the animator
 		// takes over.
 		panel.transform.position = new Vector3(-346.2f, panel.transform.position.y, panel.transform.position.z);
-		anim.SetBool ("show", true);
+		// The children are shown before the flag is set, because showPanel does nothing while
+		// "show" is true.
 		panel.showPanel (true);
+		anim.SetBool ("show", true);
 		setShow (true);
 	}
 	public void initHidePanel() {

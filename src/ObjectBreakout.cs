@@ -43,6 +43,7 @@ public class ObjectBreakout : MonoBehaviour
                 Destroy(newObj.gameObject, destroytime);
             }
             Destroy(this.gameObject);
+            onBreakOut.Invoke();
         }
         else
         {

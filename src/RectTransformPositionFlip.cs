@@ -25,8 +25,8 @@ public class RectTransformPositionFlip : MonoBehaviour
         Vector2 position = rectTransform.anchoredPosition;
         Vector2 size = rectTransform.rect.size;
 
-        rectTransform.anchorMin = new Vector2(1 - anchorMin.x, anchorMin.y);
-        rectTransform.anchorMax = new Vector2(1 - anchorMax.x, anchorMax.y);
+        rectTransform.anchorMin = new Vector2(1 - anchorMax.x, anchorMin.y);
+        rectTransform.anchorMax = new Vector2(1 - anchorMin.x, anchorMax.y);
         rectTransform.pivot = new Vector2(1 - pivot.x, pivot.y);
         // Size is set again because moving the anchors changes what sizeDelta means; a stretched
         // rect would otherwise change width.

@@ -90,7 +90,7 @@ public class SaveMeMenuController : MonoBehaviour {
 		UnityEvent actionFailed = new UnityEvent();
 		actionFailed.AddListener(buyByAdsFailed);
 		// The countdown is stopped and loses its closeMenu listener, so the menu cannot close
-		// while the ad plays. buyByAdsFailed attaches the listener again.
+		// while the ad plays. buyByAdsFailed restarts it and attaches the listener again.
 		counter.stop = true;
 		counter.onCountFinish = new UnityEvent();
 		GlobalFunction.saveMeRequest(action,actionFailed);
@@ -103,8 +103,11 @@ public class SaveMeMenuController : MonoBehaviour {
 	
 	public void buyByAdsFailed () {
 		requestingAdvert = false;
-		// Sets a fresh 10 second duration and reattaches closeMenu after a failed ad.
+		// Restarts the countdown with a fresh 10 second duration and reattaches closeMenu after a
+		// failed ad.
 		counter.duration = 10;
+		counter.resetTime(0);
+		counter.stop = false;
 		counter.onCountFinish = new UnityEvent();
 		counter.onCountFinish.AddListener(closeMenu);
 	}

@@ -65,7 +65,8 @@ public class SaveMeMenuController2 : MonoBehaviour {
 		action.AddListener(buyByAdsComplete);
 		UnityEvent actionFailed = new UnityEvent();
 		actionFailed.AddListener(buyByAdsFailed);
-		// Keeps the menu open while the ad runs. buyByAdsFailed reattaches closeMenu.
+		// Keeps the menu open while the ad runs. buyByAdsFailed restarts the count and reattaches
+		// closeMenu.
 		counter.stop = true;
 		counter.onCountFinish = new UnityEvent();
 		GlobalFunction.saveMeRequest(action,actionFailed);
@@ -79,6 +80,8 @@ public class SaveMeMenuController2 : MonoBehaviour {
 	public void buyByAdsFailed () {
 		requestingAdvert = false;
 		counter.duration = 10;
+		counter.resetTime(0);
+		counter.stop = false;
 		counter.onCountFinish = new UnityEvent();
 		counter.onCountFinish.AddListener(closeMenu);
 	}

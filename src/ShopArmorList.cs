@@ -208,6 +208,15 @@ public static class ShopArmorList
 		}
 	}
 
+	/// <summary>
+	/// The saved catalog: JsonUtility writes and reads objects only, not a bare array.
+	/// </summary>
+	[Serializable]
+	class ArmorArray
+	{
+		public Armor[] value;
+	}
+
 	public class IAPSaleInfo
 	{
 		public float SalePercentage;
@@ -276,8 +285,8 @@ public static class ShopArmorList
 
 	public static Armor[] getArmorsInformation()
 	{
-		var armorString = PlayerPrefs.GetString(armorsInformationKey);
-		Armor[] armorInfo = JsonUtility.FromJson<Armor[]>(armorString);
+		var armorString = PlayerPrefs.GetString(armorsInformationKey, "{}");
+		Armor[] armorInfo = JsonUtility.FromJson<ArmorArray>(armorString).value;
 		// A saved catalog with fewer than 11 entries, or none at all, is replaced by the built-in
 		// list below.
 		if (armorInfo == null || armorInfo.Length < 11)
@@ -505,7 +514,9 @@ public static class ShopArmorList
 		if (list == null || list.Length < 11)
 			return;
 
-		PlayerPrefs.SetString(armorsInformationKey, JsonUtility.ToJson(list));
+		PlayerPrefs.SetString(armorsInformationKey, JsonUtility.ToJson(new ArmorArray() { value = list }));
 		PlayerPrefs.Save();
+		// The next read of armors loads the saved catalog.
+		_armors = null;
 	}
 }

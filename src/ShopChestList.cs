@@ -61,9 +61,9 @@ public static class ShopChestList
     
     public static GlobalCoinFunction.ChestItem[] getPriceInformation()
     {
-        // JsonUtility does not parse a bare top-level array; null or empty results fall back to an
-        // empty array, which keeps the defaults.
-        var chests = JsonUtility.FromJson<GlobalCoinFunction.ChestItem[]>(PlayerPrefs.GetString(ChestPriceKey, ""));
+        // JsonUtility does not parse a bare top-level array, so the list is saved inside an object;
+        // a missing or empty list falls back to an empty array, which keeps the defaults.
+        var chests = JsonUtility.FromJson<ChestItemArray>(PlayerPrefs.GetString(ChestPriceKey, "{}")).value;
 
         if (chests == null || chests.Length == 0)
         {
@@ -75,7 +75,7 @@ public static class ShopChestList
 
     public static void setPriceInformation(GlobalCoinFunction.ChestItem[] chests)
     {
-        PlayerPrefs.SetString(ChestPriceKey, JsonUtility.ToJson(chests));
+        PlayerPrefs.SetString(ChestPriceKey, JsonUtility.ToJson(new ChestItemArray() { value = chests }));
         PlayerPrefs.Save();
 
         updatePriceInformation(chests);
@@ -106,6 +106,12 @@ public static class ShopChestList
         }
 
         return null;
+    }
+
+    [System.Serializable]
+    class ChestItemArray
+    {
+        public GlobalCoinFunction.ChestItem[] value;
     }
 
     public class Chest

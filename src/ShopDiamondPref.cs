@@ -12,8 +12,7 @@ public static class ShopDiamondPref
     {
         get
         {
-            // Loaded on first access only; later calls to setPriceInformation do not refresh this
-            // cache.
+            // Loaded on first access, and again after setPriceInformation clears this cache.
             if (_diamonds == null)
             {
                 _diamonds = getPriceInformation();
@@ -52,5 +51,6 @@ public static class ShopDiamondPref
     {
         PlayerPrefs.SetString(DiamondPriceKey, JsonUtility.ToJson(diamonds));
         PlayerPrefs.Save();
+        _diamonds = null;
     }
 }

@@ -174,22 +174,20 @@ public class StickmanArcherController : MonoBehaviour {
                 transform.localScale = new Vector3(UniversalFunc.laydau(rival.transform.position.x - transform.position.x) * Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
                 UsingSkill = true;
                 anim.Play(skillState); 
-                // Both timers run on the start generator, so without it the skill is never applied
-                // and UsingSkill is never cleared.
-                if (startGenerator != null)
+                // Both timers run on the start generator, or on this archer when it has none, so the
+                // skill is always applied and UsingSkill always cleared.
+                MonoBehaviour timers = startGenerator != null ? (MonoBehaviour)startGenerator : this;
+                timers.StartCoroutine(UniGOFunc.delayCoroutine(() =>
                 {
-                    startGenerator.StartCoroutine(UniGOFunc.delayCoroutine(() =>
-                    {
-                        ApplySkill();
-                    }, SkillApplyTime));
-                    startGenerator.StartCoroutine(UniGOFunc.delayCoroutine(() => {
-                        UsingSkill = false;
-                        setSpecialWeapon(false);
+                    ApplySkill();
+                }, SkillApplyTime));
+                timers.StartCoroutine(UniGOFunc.delayCoroutine(() => {
+                    UsingSkill = false;
+                    setSpecialWeapon(false);
 
-                        idle();
+                    idle();
 
-                    }, anim[skillState].length));
-                }
+                }, anim[skillState].length));
 
                 OnUseSkill.Invoke();
                 return true;

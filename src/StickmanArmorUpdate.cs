@@ -71,11 +71,11 @@ public class StickmanArmorUpdate : MonoBehaviour
 
     /// <summary>
     /// Path from just below parent down to _transform, for Transform.Find; an empty string is
-    /// returned for a direct child of parent, which Find resolves to the root itself.
+    /// returned for parent itself, which Find resolves to the root.
     /// </summary>
     public static string GetGameObjectPath(Transform _transform, Transform parent)
     {
-        if (_transform.parent == parent)
+        if (_transform == parent)
             return "";
         string path = _transform.name;
         Transform t = _transform;

@@ -10,8 +10,8 @@ public class StickmanSkillViewController : MonoBehaviour
     void Start()
     {
         // A character with neither a skill animation state nor a skill prefab has no meter, so it
-        // is removed.
-        if(Archer.archer.anim[Archer.archer.skillState] == null && Archer.archer.SkillStickmanPrefab == null)
+        // is removed. Without an archer yet, the meter waits for SetArcher.
+        if(Archer != null && Archer.archer.anim[Archer.archer.skillState] == null && Archer.archer.SkillStickmanPrefab == null)
         {
             Destroy(gameObject);
             return;

@@ -105,7 +105,7 @@ public class StickmanUpdater : MonoBehaviour
     public void updateType(bool normalType)
     {
         this.normalType = normalType;
-        Transform[] allTransforms = stickman.GetComponentsInChildren<Transform>();
+        Transform[] allTransforms = stickman.GetComponentsInChildren<Transform>(true);
         foreach(Transform t in allTransforms)
         {
             // Only objects in a layer listed in originLayers are moved, to the layer at the same
@@ -116,7 +116,7 @@ public class StickmanUpdater : MonoBehaviour
                 t.gameObject.layer = normalType ? type1Layers[id] : type2Layers[id];
             }
         }
-        ObjectSwitchImage[] switchImages = stickman.GetComponentsInChildren<ObjectSwitchImage>();
+        ObjectSwitchImage[] switchImages = stickman.GetComponentsInChildren<ObjectSwitchImage>(true);
         foreach (var switchImage in switchImages)
         {
             if (normalType)

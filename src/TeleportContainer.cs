@@ -119,11 +119,11 @@ public class TeleportContainer : MonoBehaviour
 
     bool isJointConnectedBodyInTransform(Joint2D joint, Transform parent)
     {
-        // Joint types that aren't listed give null here, and the transform lookup below then
-        // fails.
+        // Joint types that aren't listed, and joints anchored to the world, give null here and
+        // count as connected outside.
         Rigidbody2D connectedBody = getConnectedRigidbody(joint);
 
-        if (isChildOf(connectedBody.transform, parent))
+        if (connectedBody != null && isChildOf(connectedBody.transform, parent))
         {
             return true;
         }

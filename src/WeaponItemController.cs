@@ -148,14 +148,13 @@ public class WeaponItemController : MonoBehaviour
 				new string[]{ "取消", "确认" }, new System.Action<int>((int ID)=>{
 					if (ID == 1){
 						Debug.Log("video");
+						// One reward video: buyCallback grants the trial and loads the playing scene.
 						GlobalFunction.itemVideoRewardAds(()=>{
 						},(bool success)=>{
 							if (success){
-								WeaponPref.TrialWeapon = property.index;
-								GameSceneManager.playingScene();
+								MyAdManager.showReward ("WeaponItemController", "buyCallback", MyAdManager.rewardId, ""+ property.index);
 							}
 						});
-						MyAdManager.showReward ("WeaponItemController", "buyCallback", MyAdManager.rewardId, ""+ property.index);
 					}
 				}));
 		}

@@ -49,6 +49,16 @@ public class AchievementTests : TestWorld
 		shooter.stickman.archer.arrowHit(10, arrow, hit);
 	}
 
+	/// <summary>An online finish in the top five counts for its place's achievement; a lower place
+	/// counts for none.</summary>
+	[Fact]
+	public void AnOnlineTopPlaceCountsOnlyForItsOwnAchievement()
+	{
+		List.setOnlineTopAchievement(2);
+		List.setOnlineTopAchievement(7);
+		Assert.Equal(new[] { 0, 0, 1, 0, 0 }, List.archievements.Skip(18).Take(5).Select(a => a.script.pref.getValue()));
+	}
+
 	[Fact]
 	public void KillsAndHeadshotsByThePlayerMoveTheirAchievements()
 	{

@@ -387,6 +387,41 @@ public class EndlessPlayTests : EndlessWorld
 		Assert.NotNull(Object.FindObjectOfType<GameOverMenuController>());
 	}
 
+	/// <summary>A video that fails gives the revive menu a fresh 10 s countdown, which then ends the
+	/// run; the diamond revive menu does the same.</summary>
+	[Fact]
+	public void AFailedVideoRestartsTheReviveCountdown()
+	{
+		void FailedVideo(GameObject menu, System.Action buyByAdsFailed)
+		{
+			World.Run(8f);
+			// The video was asked for, which stops the countdown, and failed.
+			menu.transform.Find("Panel/Time/Value").GetComponent<CountdownController>().stop = true;
+			buyByAdsFailed();
+			World.Run(9.5f);
+			Assert.True(menu.activeSelf);
+			World.Run(0.7f);
+			Assert.False(menu.activeSelf);
+		}
+		StartEndless();
+		KillPlayer();
+		World.Run(1.6f);
+		var saveMe = Object.FindObjectOfType<SaveMeMenuController>();
+		FailedVideo(saveMe.gameObject, saveMe.buyByAdsFailed);
+		Assert.NotNull(Object.FindObjectOfType<GameOverMenuController>());
+
+		SaveMeMenuController2 diamondMenu = null;
+		World.Build(() =>
+		{
+			var menu = Child(GameObject.Find("Canvas"), "SaveMeMenu2", typeof(Animator));
+			Child(Child(Child(menu, "Panel"), "Time"), "Value", typeof(Text));
+			diamondMenu = menu.AddComponent<SaveMeMenuController2>();
+			diamondMenu.DiamondNumber = Child(menu, "Diamonds", typeof(Text)).GetComponent<Text>();
+		});
+		diamondMenu.startUI();
+		FailedVideo(diamondMenu.gameObject, diamondMenu.buyByAdsFailed);
+	}
+
 	/// <summary>Kills make the bots shoot better and faster at 7, 10, 20 and 30, bring a barrier
 	/// and a reward item, and give later bots more health at 50 and 60.</summary>
 	[Fact]

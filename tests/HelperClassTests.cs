@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's own helper classes, driven through the code that uses them.</summary>
+/// <summary>The game's own helper classes: saved money, joints, rect flips, teleported groups.</summary>
 public class HelperClassTests : TestWorld
 {
 	[Fact]
@@ -17,5 +17,52 @@ public class HelperClassTests : TestWorld
 		GamePref.addCoin(-351);
 		GamePref.addDiamond(-8);
 		Assert.Equal((0L, 0), (GamePref.getCoin(), GamePref.getDiamond()));
+	}
+
+	/// <summary>A joint added from a template hinge pivots where the template's connected anchor is.</summary>
+	[Fact]
+	public void AnAddedJointPivotsAtTheTemplatesConnectedAnchor()
+	{
+		var template = new GameObject("Template");
+		var hinge = Child(template, "Lower", typeof(Rigidbody2D), typeof(HingeJoint2D)).GetComponent<HingeJoint2D>();
+		hinge.connectedBody = Child(template, "Upper", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>();
+		hinge.connectedAnchor = new Vector2(10, 0);
+		var figure = new GameObject("Figure");
+		Child(figure, "Lower").transform.localPosition = new Vector3(30, 0);
+		Child(figure, "Upper");
+		var joint = (HingeJoint2D)FuncHingeJoints.addJointsContent(template.transform, figure.transform, 3).joints[0];
+		Assert.Equal((10f, -20f), (joint.connectedAnchor.x, joint.anchor.x));
+	}
+
+	/// <summary>Flipping a rect anchored on the left mirrors it onto the right of its parent.</summary>
+	[Fact]
+	public void AFlippedRectIsMirroredInItsParent()
+	{
+		var parent = new GameObject("Panel", typeof(RectTransform));
+		var rect = (RectTransform)Child(parent, "Button").transform;
+		(rect.anchorMin, rect.anchorMax, rect.pivot, rect.anchoredPosition) = (new Vector2(0, 0), new Vector2(0.2f, 1), new Vector2(0, 0.5f), new Vector2(10, 0));
+		var flip = parent.AddComponent<RectTransformPositionFlip>();
+		flip.rectTransforms = new[] { rect };
+		flip.flipAllRectTransforms();
+		Assert.Equal((0.8f, 1f, 1f, -10f), (rect.anchorMin.x, rect.anchorMax.x, rect.pivot.x, rect.anchoredPosition.x));
+	}
+
+	/// <summary>A group on its way to another station keeps the joints between its own bodies and
+	/// breaks those to a body outside or to the world.</summary>
+	[Fact]
+	public void ATeleportedGroupBreaksOnlyItsJointsToTheOutside()
+	{
+		var stations = new GameObject("Teleport", typeof(TeleportController));
+		var group = new GameObject("Group", typeof(Rigidbody2D));
+		var inner = Child(group, "Inner", typeof(HingeJoint2D)).GetComponent<HingeJoint2D>();
+		inner.connectedBody = group.GetComponent<Rigidbody2D>();
+		var toWorld = Child(group, "ToWorld", typeof(HingeJoint2D)).GetComponent<HingeJoint2D>();
+		var toWall = Child(group, "ToWall", typeof(HingeJoint2D)).GetComponent<HingeJoint2D>();
+		toWall.connectedBody = new GameObject("Wall", typeof(Rigidbody2D)).GetComponent<Rigidbody2D>();
+		var container = group.AddComponent<TeleportContainer>();
+		container.from = Child(stations, "From", typeof(TeleStation)).GetComponent<TeleStation>();
+		container.to = Child(stations, "To", typeof(TeleStation)).GetComponent<TeleStation>();
+		World.Step(2);
+		Assert.True(inner != null && toWorld == null && toWall == null);
 	}
 }

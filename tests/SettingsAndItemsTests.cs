@@ -376,6 +376,11 @@ public class SettingsAndItemsTests : TestWorld
 		Object.FindObjectOfType<ItemPanelButton>().switchPanel();
 		Assert.True(Shown("ItemPanel/Shield"));
 		Assert.Equal(1, PlayerPrefs.GetInt("panel", 0));
+
+		// A start with the panel saved as shown shows the items that the scene holds hidden.
+		Object.FindObjectOfType<ItemPanelButton>().initHidePanel();
+		Object.FindObjectOfType<ItemPanelButton>().initShowPanel();
+		Assert.True(Shown("ItemPanel/Shield"));
 	}
 
 	[Fact]

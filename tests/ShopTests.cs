@@ -147,6 +147,47 @@ public class ShopTests : TestWorld
 		World.Step();
 		Assert.True(menuView == null && CoinView != null);
 		Assert.Equal("2000", CoinText);
+
+		// Short of coins, the player may watch a video to try the weapon: play starts once, with it.
+		CoinView.showWeapons();
+		World.Step(2);
+		Row<WeaponItemController>(2).buyButtonClicked();
+		int loads = 0;
+		Scenes.sceneLoaded += (scene, mode) => loads++;
+		var buttons = Object.FindObjectOfType<YesNoPopup>().GetComponentsInChildren<Button>();
+		try
+		{
+			buttons.First(b => b.GetComponentInChildren<Text>().text == "确认").onClick.Invoke();
+			World.Step(2);
+			Assert.Equal((1, "PlayingScene", 2), (loads, Scenes.GetActiveScene().name, WeaponPref.TrialWeapon));
+		}
+		finally { WeaponPref.TrialWeapon = -1; }
+	}
+
+	/// <summary>A saved armor catalog and saved chest prices are read back, as on the next start;
+	/// saved diamond pack prices are shown at once.</summary>
+	[Fact]
+	public void SavedCatalogAndPriceListsAreReadBack()
+	{
+		var catalog = ShopArmorList.getArmorsInformation();
+		catalog[10].price = 123;
+		ShopArmorList.updateArmorsInformation(catalog);
+		Assert.Equal(123, ShopArmorList.getArmorsInformation()[10].price);
+
+		try
+		{
+			ShopChestList.setPriceInformation(new[] { new GlobalCoinFunction.ChestItem { Coin = 5000, DiamondPrice = 150, ArmorPercentage = 30 } });
+			Assert.Equal(5000, ShopChestList.getPriceInformation()[0].Coin);
+		}
+		finally { ShopChestList.setPriceInformation(new[] { new GlobalCoinFunction.ChestItem { Coin = 1000, DiamondPrice = 100, ArmorPercentage = 20 } }); }
+
+		Assert.Equal(6, ShopDiamondPref.diamonds.items.Length);
+		try
+		{
+			ShopDiamondPref.setPriceInformation(new GlobalCoinFunction.ShopDiamondInformation { items = new[] { new GlobalCoinFunction.DiamondItem { Diamond = 50, IAP = "0.49" } } });
+			Assert.Equal(50, ShopDiamondPref.diamonds.items[0].Diamond);
+		}
+		finally { ShopDiamondPref.setPriceInformation(new GlobalCoinFunction.ShopDiamondInformation()); }
 	}
 
 	[Fact]

@@ -96,6 +96,20 @@ public class SkillAndItemDropTests : EndlessWorld
 		Assert.Equal(1, game.score);
 	}
 
+	/// <summary>An archer without the ragdoll's start generator applies its skill as well, and is
+	/// free to shoot once it ends.</summary>
+	[Fact]
+	public void AnArcherWithoutAStartGeneratorFinishesItsSkill()
+	{
+		WearCowboy();
+		StartEndless(prefabs: () => Object.DestroyImmediate(Resources.Load<StickmanArcherCharacter>("Bowman").GetComponentInChildren<StickmanStartGenerator>()));
+		var bot = Bot();
+		Hit(Shoot(), bot, "Body");
+		World.Run(0.6f);
+		Assert.False(bot.archer.alive);
+		Assert.False(game.player.archer.UsingSkill);
+	}
+
 	/// <summary>The dead bots' archers are gone a second after each kill; the skill and the freeze item
 	/// still find the next rival.</summary>
 	[Fact]
@@ -196,17 +210,19 @@ public class SkillAndItemDropTests : EndlessWorld
 		Assert.Equal(150, bot.health.currentHealth);
 	}
 
-	/// <summary>Santa's skill hits the rival at every reload; the player's skill meter
-	/// fills over the reload and starts over at each use.</summary>
+	/// <summary>Santa's skill, a piece that the armor's archer holds itself, goes onto the player's
+	/// archer and hits the rival at every reload; the player's skill meter, given the player by the
+	/// register, fills over the reload and starts over at each use.</summary>
 	[Fact]
 	public void SantaHitsTheRivalAtEachReloadAndTheMeterStartsOver()
 	{
-		WearArmor<SantaSkillController>(1, 0.5f);
+		WearArmor<SantaSkillController>(1, 0.5f, santa => santa.transform.SetParent(santa.transform.parent.parent, false));
 		StartEndless();
+		Assert.NotNull(game.player.archer.transform.Find("Piece"));
 		var bot = Bot();
 		var meter = Child(game.player.health.gameObject, "Skill", typeof(StickmanSkillViewController)).GetComponent<StickmanSkillViewController>();
-		meter.Archer = game.player;
 		meter.TopImage = Child(meter.gameObject, "Top", typeof(Image)).GetComponent<Image>();
+		Child(game.player.gameObject, "SkillRegister", typeof(StickmanSkillViewRegister)).GetComponent<StickmanSkillViewRegister>().Archer = game.player;
 		World.Run(0.6f);
 		Assert.Equal(1f, meter.TopImage.fillAmount);
 		Shoot();

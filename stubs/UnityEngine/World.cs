@@ -23,7 +23,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
 		internal static readonly Scene keptScene = new Scene("DontDestroyOnLoad", -1);
 		static int deferDepth;
-		static string pendingScene;
+		static readonly Queue<string> pendingScenes = new Queue<string>();
 		static float fixedClock;
 
 		class Invocation { public MonoBehaviour target; public string method; public float due, rate; }
@@ -35,7 +35,7 @@ namespace UnityEngine
 			foreach (var go in objects) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
 			objects.Clear(); coroutines.Clear(); invocations.Clear(); doomed.Clear();
 			scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); Resources.cache.Clear();
-			deferDepth = 0; pendingScene = null; fixedClock = 0f;
+			deferDepth = 0; pendingScenes.Clear(); fixedClock = 0f;
 			Time.Reset();
 			Random.Reset();
 			Input.Reset();
@@ -92,7 +92,7 @@ namespace UnityEngine
 
 		static void Frame()
 		{
-			if (pendingScene != null) LoadPending();
+			for (int n = pendingScenes.Count; n > 0; n--) LoadPending();
 			Time.Advance(FrameTime);
 			foreach (var mb in Behaviours()) if (mb.awoken && !mb.started && mb.isActiveAndEnabled) { mb.started = true; StartOf(mb); }
 			fixedClock += Time.deltaTime;
@@ -115,7 +115,7 @@ namespace UnityEngine
 			foreach (var d in doomed.ToArray())
 				if (d.Value <= Time.time) { doomed.Remove(d); DestroyNow(d.Key); }
 			Input.EndFrame();
-			if (pendingScene != null) LoadPending();
+			for (int n = pendingScenes.Count; n > 0; n--) LoadPending();
 		}
 
 		static IEnumerable<MonoBehaviour> Behaviours()
@@ -238,12 +238,12 @@ namespace UnityEngine
 		}
 
 		// ---- scenes ----
-		internal static void RequestScene(string name) { pendingScene = name; }
+		// Like the engine, each request is queued and loaded in turn, the next frame.
+		internal static void RequestScene(string name) { pendingScenes.Enqueue(name); }
 
 		static void LoadPending()
 		{
-			var name = pendingScene;
-			pendingScene = null;
+			var name = pendingScenes.Dequeue();
 			foreach (var go in LiveObjects().Where(g => g.transform.parent == null && g.ownScene != keptScene).ToArray()) DestroyNow(go);
 			var scene = new Scene(name, sceneOrder.IndexOf(name));
 			SceneManager.active = scene;
