@@ -70,7 +70,7 @@ public class ActualizationChildPrefabs : MonoBehaviour {
 		childTransform.name = "[U] " + prefab.name + "_" + name;
 		
 		//基本的に1, 1, 1
-		childTransform.localScale = new Vector2(1, 1);
+		childTransform.localScale = new Vector3(1, 1, 1);
 		
 		//生成したオブジェクトをOriginの番号に
 		childTransform.SetSiblingIndex(origin.GetSiblingIndex());

@@ -416,7 +416,8 @@ public class ArrowController : MonoBehaviour
             var from = Vector3.LerpUnclamped(pos2, pos, 10);
             var to = pos + (pos2 - pos).normalized * 1000;
             hit = getHitPoint(from, to, collision.collider.gameObject);
-            if (hit == to) {
+            // The ray works in 2D, so a miss returns to without its z.
+            if ((Vector2)hit == (Vector2)to) {
                 if (collision.contacts.Length != 0)
                 {
                     hit = collision.contacts[0].point;

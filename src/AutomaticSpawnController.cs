@@ -244,9 +244,10 @@ public class AutomaticSpawnController : MonoBehaviour
 
     bool isOverlap(Vector3 position, RectTransform archerRectTransform, RectTransform anotherRectTransform)
     {
-        // The candidate is measured with the archer template's own scale, placed at position.
-        var archerWorldMin = (Vector2)(position + archerRectTransform.TransformVector(archerRectTransform.rect.min));
-        var archerWorldMax = (Vector2)(position + archerRectTransform.TransformVector(archerRectTransform.rect.max));
+        // The candidate is measured with the archer template's own scale, its rect centred on
+        // position as spawnStickarcher places it.
+        var archerWorldMin = (Vector2)(position + archerRectTransform.TransformVector(archerRectTransform.rect.min - archerRectTransform.rect.center));
+        var archerWorldMax = (Vector2)(position + archerRectTransform.TransformVector(archerRectTransform.rect.max - archerRectTransform.rect.center));
         var anotherWorldMin = (Vector2)anotherRectTransform.TransformPoint(anotherRectTransform.rect.min);
         var anotherWorldMax = (Vector2)anotherRectTransform.TransformPoint(anotherRectTransform.rect.max);
 

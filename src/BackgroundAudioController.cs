@@ -88,10 +88,14 @@ public class BackgroundAudioController : MonoBehaviour
 
     void UpdateSound(float _duration = 0.3f, AnimationCurve curve = null)
     {
-        // The previous loud fade is removed so two fades don't set the same volume.
+        // The previous fades are removed so two fades don't set the same volume.
         if (this.TweenAction != null)
         {
             Destroy(this.TweenAction);
+        }
+        if (TweenSilentAction != null)
+        {
+            Destroy(TweenSilentAction);
         }
 
 
@@ -117,14 +121,14 @@ public class BackgroundAudioController : MonoBehaviour
         this.TweenAction = TweenAction.addTweenAction(this.gameObject, (value) =>
         {
             AudioSource.volume = Mathf.Lerp(currentVolume, volumeTo, value);
-        }, new Vector2(0, 1), duration)
+        }, new Vector2(0, 1), duration, curve)
             .ignoreTimeScale(true);
         TweenAction.clampDeltaTime = 0.03f;
 
         TweenSilentAction = TweenAction.addTweenAction(this.gameObject, (value) =>
         {
             SilentAudioSource.volume = Mathf.Lerp(currentVolumeSilent, SilentVolumeTo, value);
-        }, new Vector2(0, 1), duration)
+        }, new Vector2(0, 1), duration, curve)
         .ignoreTimeScale(true);
         TweenSilentAction.clampDeltaTime = 0.03f;
 

@@ -23,7 +23,7 @@ public class ExecuteOnMainThreadController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Drains every queued action in one frame; an action that throws is swallowed so the rest
+        // Drains every queued action in one frame; an action that throws is logged and the rest
         // of the queue still runs.
         while (GlobalFunction.ExecuteOnMainThread.Count > 0)
         {
@@ -35,8 +35,8 @@ public class ExecuteOnMainThreadController : MonoBehaviour
                     a();
 
             }
-            catch (Exception)
-            { }
+            catch (Exception e)
+            { Debug.LogException(e); }
         }
 
     }

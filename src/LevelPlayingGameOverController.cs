@@ -30,9 +30,8 @@ public class LevelPlayingGameOverController : MonoBehaviour
         int Kill = LevelPlayingSceneController.i.Score.KilledStickman;
         int KillStreak = LevelPlayingSceneController.i.Score.MaxKillStreak;
         int Headshot = LevelPlayingSceneController.i.Score.HeadShot;
-        // With ShotArrow at zero this is a float divide, so HitArrow of zero gives NaN and any
-        // hits give infinity before rounding.
-        int HitRate = Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / (float)LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
+        // No arrow shot shows a hit rate of 0.
+        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / (float)LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
 
         // Coins are twice the score; a run with score zero or below pays nothing and hides the
         // coin row.

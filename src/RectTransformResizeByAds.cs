@@ -33,9 +33,8 @@ public class RectTransformResizeByAds : MonoBehaviour
             ShowAds();
         }
 
-        // Subscribed to a static event and never removed. Unity's overloaded null check skips
-        // instances that were destroyed but are still subscribed.
-        BannerAdsVisibility.OnBannerAdsVisibilityChange += delegate(Boolean visible) {
+        // Subscribed to a static event until this is destroyed.
+        BannerAdsVisibility.OnBannerAdsVisibilityChange += onBannerAdsVisibilityChange = delegate(Boolean visible) {
 			if (this != null) {
                 if (!isShowAds())
                 {
@@ -47,6 +46,13 @@ public class RectTransformResizeByAds : MonoBehaviour
                 }
             }
         };
+    }
+
+    private Action<Boolean> onBannerAdsVisibilityChange;
+
+    void OnDestroy()
+    {
+        BannerAdsVisibility.OnBannerAdsVisibilityChange -= onBannerAdsVisibilityChange;
     }
 
     private Boolean isShowAds()

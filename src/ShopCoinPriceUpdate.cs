@@ -15,6 +15,9 @@ public class ShopCoinPriceUpdate : MonoBehaviour {
 	/// </summary>
 	public void UpdatePrice()
 	{
+		// The handlers of the last refresh are replaced by this one's.
+		ShopCoinPref.onCoinValueChanged -= onCoinValueChanged;
+		onCoinValueChanged = null;
 		for(int i = 0; i < items.Length; i++){
 			Transform item = items [i];
 			int index = i;
@@ -39,9 +42,8 @@ public class ShopCoinPriceUpdate : MonoBehaviour {
 			price.text = ShopCoinItem.price + " $";
 
 
-			// Every call adds a new handler per item, so handlers pile up with each price refresh;
-			// the null checks skip destroyed views.
-			ShopCoinPref.onCoinValueChanged += delegate() {
+			// The null checks skip destroyed views.
+			onCoinValueChanged += delegate() {
 				if(this != null && coin != null && price != null){
 					numberFreeCoin = ShopCoinItem.freecoin;
 					if (numberFreeCoin > 0) {
@@ -60,5 +62,12 @@ public class ShopCoinPriceUpdate : MonoBehaviour {
 			};
 
 		}
+		ShopCoinPref.onCoinValueChanged += onCoinValueChanged;
+	}
+
+	System.Action onCoinValueChanged;
+
+	void OnDestroy () {
+		ShopCoinPref.onCoinValueChanged -= onCoinValueChanged;
 	}
 }

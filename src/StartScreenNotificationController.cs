@@ -51,9 +51,9 @@ public static class StartScreenNotificationController
 
         int last = count;
         // The search starts one past the last shown entry and checks Length - 1 candidates, so the
-        // entry shown last time is never shown twice in a row. With count -1 and six entries the
-        // first pass checks indexes 0 to 4.
-        for (int c = 1; c < notificationArr.Length; c++) {
+        // entry shown last time is never shown twice in a row. With nothing shown yet (count -1)
+        // every entry is checked.
+        for (int c = 1; c < notificationArr.Length + (last < 0 ? 1 : 0); c++) {
             int i = (count + c) % notificationArr.Length;
             int notificationCount = notificationArr [i].NotificationCount ();
             Debug.Log ("Show notification" + count + "_" + notificationCount);

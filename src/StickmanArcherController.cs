@@ -163,8 +163,7 @@ public class StickmanArcherController : MonoBehaviour {
         // Blocks a new skill while one is running; UsingSkill also blocks shooting through
         // isShootable.
         if (UsingSkill) return false;
-        // The special weapon is turned on before the idle check, so a call made when not idle
-        // still leaves it on.
+        // The special weapon is turned on before the idle check and off again when no skill starts.
         setSpecialWeapon(true);
         if (anim.IsPlaying(idleState)) {
             updateRival(true);
@@ -192,10 +191,9 @@ public class StickmanArcherController : MonoBehaviour {
                 OnUseSkill.Invoke();
                 return true;
             }
-            else
-                return false;
         }
-        else return false;
+        setSpecialWeapon(false);
+        return false;
     }
     void ApplySkill()
     {
@@ -232,6 +230,9 @@ public class StickmanArcherController : MonoBehaviour {
         {
             regChild.gameObject.SetActive(regChild.Identity == id);
         }
+        // The shown register's spawn points, with those hidden until their reload; setWeapon
+        // narrows them to the chosen weapon.
+        arrowPosition = transform.GetComponentsInChildren<WeaponGenerator>(true).Where(wp => !wp.Destroyed && wp.transform.parent.gameObject.activeInHierarchy).ToArray();
     }
     void setWeapon(int weaponID) {
 
@@ -256,8 +257,8 @@ public class StickmanArcherController : MonoBehaviour {
                 unfit.gameObject.SetActive(false);
             }
             // Arrow spawn points are gathered again after each weapon swap, leaving out destroyed
-            // generators.
-            arrowPosition = transform.GetComponentsInChildren<WeaponGenerator>().Where(wp => !wp.Destroyed).ToArray();
+            // generators and keeping those hidden until their reload.
+            arrowPosition = transform.GetComponentsInChildren<WeaponGenerator>(true).Where(wp => !wp.Destroyed && wp.transform.parent.gameObject.activeInHierarchy).ToArray();
         }
     }
     void OnArrowTriggerEnter(GameObject arrow, Collider2D coll) {
@@ -485,6 +486,8 @@ public class StickmanArcherController : MonoBehaviour {
             inShooting = true;
 
             yield return new WaitForSeconds(delay);
+            // An archer killed during the delay fires nothing.
+            if (!alive) { inShooting = false; yield break; }
             WeaponGenerator[] generators = arrowPosition;
 
             foreach (WeaponGenerator generator in generators) {
@@ -534,12 +537,15 @@ public class StickmanArcherController : MonoBehaviour {
         yield break;
     }
     IEnumerator reloadArrow(float time) {
+        // The spawn points of the shot are reloaded, even if the weapon changes meanwhile; those
+        // a prefab swap has destroyed are gone.
+        WeaponGenerator[] generators = arrowPosition;
         yield return new WaitForSeconds(time);
 
-        
-        WeaponGenerator[] generators = arrowPosition;
+
         foreach (WeaponGenerator generator in generators) {
-            generator.gameObject.SetActive(true);
+            if (generator != null)
+                generator.gameObject.SetActive(true);
         }
         
     }

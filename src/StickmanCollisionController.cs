@@ -50,6 +50,8 @@ public class StickmanCollisionController : MonoBehaviour
             // Blood sprays along the bisector of the reversed impact velocity and the inward
             // contact normal.
             bc.angle = (normalAngle + velocityAngle) / 2;
+            // Angles on either side of 0/360 degrees: the mean points away, so it turns half a turn.
+            if (Mathf.Abs(normalAngle - velocityAngle) > 180) bc.angle += 180;
             bc.duration = duration;
             bc.rateOverTimeScale = Mathf.Lerp(1, maximumRateOverTime, maxfac);
         }

@@ -20,13 +20,14 @@ public class StickmanSkillViewController : MonoBehaviour
     }
     public void SetArcher(StickmanArcherCharacter Archer)
     {
+        // The previous archer's skill no longer restarts the meter.
+        if (this.Archer != null)
+            this.Archer.archer.OnApplySkill.RemoveListener(ReCount);
         this.Archer = Archer;
         ReCount();
         if (Archer!=null)
         {
-            Archer.archer.OnApplySkill.AddListener(() => {
-                ReCount();
-            });
+            Archer.archer.OnApplySkill.AddListener(ReCount);
 
         }
     }

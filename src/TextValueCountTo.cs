@@ -25,7 +25,7 @@ public class TextValueCountTo : MonoBehaviour {
 			text.text = ((long)currentValue).ToString();
 			return;
 		}
-		if (time < duration) {
+		if (time <= duration) {
 			time += Time.unscaledDeltaTime;
 
 			if (time >= duration) {

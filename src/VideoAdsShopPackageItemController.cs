@@ -43,17 +43,16 @@ public class VideoAdsShopPackageItemController : MonoBehaviour
     {
         if (type.Equals ("item_health")) {
             Debug.Log ("RewardHealth");
-            // The grant is always one more than the configured value, so a reward of 0 still gives
-            // one item; with RewardHealth 2 the player gets 3.
-            ItemPref.addHealthItem (RewardHealth + 1);
+            // The configured count is granted; with RewardHealth 2 the player gets 2.
+            ItemPref.addHealthItem (RewardHealth);
             GlobalFunction.PushEvent ("Success Ads Health");
         } else if (type.Equals ("item_power")) {
             Debug.Log ("RewardPower");
-            ItemPref.addSuperDamageItem (RewardPower + 1);
+            ItemPref.addSuperDamageItem (RewardPower);
             GlobalFunction.PushEvent ("Success Ads Power");
         } else if (type.Equals ("item_shield")) {
             Debug.Log ("RewardShield");
-            ItemPref.addShieldItem (RewardShield + 1);
+            ItemPref.addShieldItem (RewardShield);
             GlobalFunction.PushEvent ("Success Ads Shield");
         }
         ItemPanelController.UpdateUIAll ();

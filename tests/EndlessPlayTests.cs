@@ -190,6 +190,22 @@ public class EndlessPlayTests : EndlessWorld
 		Assert.NotEqual(bot, Bot());
 	}
 
+	/// <summary>Stickmen whose bow carries no weapon identifier shoot as well; an arrow whose ray
+	/// misses the part it touched, off the canvas plane, sticks where it touched.</summary>
+	[Fact]
+	public void ArrowsFlyFromABowWithoutIdentifierAndStickWhereTheyTouch()
+	{
+		StartEndless(prefabs: () => Object.DestroyImmediate(Resources.Load<StickmanArcherCharacter>("Bowman").GetComponentInChildren<WeaponIdentifier>()));
+		var arrow = Shoot();
+		Assert.NotNull(arrow);
+		arrow.transform.position += new Vector3(0, 0, 5);
+		World.Step(3);
+		var body = Bot().archer.transform.Find("Body");
+		body.position += new Vector3(0, 300);
+		Hit(arrow, Bot(), "Body");
+		Assert.True(Vector2.Distance(arrow.transform.position, body.position) < 100);
+	}
+
 	[Fact]
 	public void AHeadshotKillScoresTwo()
 	{

@@ -187,9 +187,9 @@ public class SettingsAndItemsTests : TestWorld
 			Child(archer, "Body", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CharacterDamageReceiver));
 			for (int id = 0; id < 2; id++)
 			{
-				var bow = Child(archer, "Bow" + id, typeof(WeaponIdentifier), typeof(WeaponGenerator));
+				var bow = Child(archer, "Bow" + id, typeof(WeaponIdentifier));
 				bow.GetComponent<WeaponIdentifier>().identifier = id;
-				bow.GetComponent<WeaponGenerator>().arrowPrefab = (RectTransform)arrow.transform;
+				Child(bow, "ArrowPoint", typeof(WeaponGenerator)).GetComponent<WeaponGenerator>().arrowPrefab = (RectTransform)arrow.transform;
 			}
 			Child(Child(character.gameObject, "Health", typeof(HealthController)), "Top", typeof(Image));
 			character.health.maximumHealth = 100;
@@ -399,9 +399,22 @@ public class SettingsAndItemsTests : TestWorld
 		Assert.Equal("4", Count("Super Arrow/superarrow"));
 		Assert.False(PowerButtonPref.IsPower());
 		Assert.True(power.IconNormal.gameObject.activeSelf);
+		int Arrows() => System.Linq.Enumerable.Count(Object.FindObjectsOfType<ArrowController>(), a => a.gameObject.layer == LayerMask.NameToLayer("ArrowA"));
 		Shoot();
 		Assert.Equal(4, ItemPref.getSuperDamageItem());
-		Assert.Equal(2, System.Linq.Enumerable.Count(Object.FindObjectsOfType<ArrowController>(), a => a.gameObject.layer == LayerMask.NameToLayer("ArrowA")));
+		Assert.Equal(2, Arrows());
+		// The powered bow, put away while its spawn point waited for the reload, shoots again.
+		power.ButtonTouched();
+		Shoot();
+		Assert.Equal(3, ItemPref.getSuperDamageItem());
+		// A bow shown again while its spawn point waits for the reload keeps it.
+		game.player.archer.arrowLoadingTime = 1;
+		Shoot();
+		power.ButtonTouched();
+		power.ButtonTouched();
+		World.Run(1);
+		Shoot();
+		Assert.Equal(5, Arrows());
 
 		power.ButtonTouched();
 		GameSceneManager.resetCurrentScene();

@@ -411,6 +411,6 @@ public class ShopTests : TestWorld
 		World.Step();
 		var items = Object.FindObjectOfType<VideoAdsShopPackageItemController>();
 		items.ButtonClicked();
-		Assert.Equal(8, ItemPref.getHealthItem());
+		Assert.Equal(7, ItemPref.getHealthItem());
 	}
 }
