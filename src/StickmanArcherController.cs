@@ -208,6 +208,9 @@ public class StickmanArcherController : MonoBehaviour {
             SetRegisterWeapon(1);
         else
             setWeapon(weaponID);
+        // Arrow spawn points of the shown weapon are gathered again after each weapon swap, leaving
+        // out destroyed generators and keeping those hidden until their reload.
+        arrowPosition = transform.GetComponentsInChildren<WeaponGenerator>(true).Where(wp => !wp.Destroyed && wp.transform.parent.gameObject.activeInHierarchy).ToArray();
     }
     public void SetSpecialControllableSkill(bool IsControllableSkill)
     {
@@ -230,9 +233,6 @@ public class StickmanArcherController : MonoBehaviour {
         {
             regChild.gameObject.SetActive(regChild.Identity == id);
         }
-        // The shown register's spawn points, with those hidden until their reload; setWeapon
-        // narrows them to the chosen weapon.
-        arrowPosition = transform.GetComponentsInChildren<WeaponGenerator>(true).Where(wp => !wp.Destroyed && wp.transform.parent.gameObject.activeInHierarchy).ToArray();
     }
     void setWeapon(int weaponID) {
 
@@ -256,9 +256,6 @@ public class StickmanArcherController : MonoBehaviour {
             foreach (var unfit in unfitID) {
                 unfit.gameObject.SetActive(false);
             }
-            // Arrow spawn points are gathered again after each weapon swap, leaving out destroyed
-            // generators and keeping those hidden until their reload.
-            arrowPosition = transform.GetComponentsInChildren<WeaponGenerator>(true).Where(wp => !wp.Destroyed && wp.transform.parent.gameObject.activeInHierarchy).ToArray();
         }
     }
     void OnArrowTriggerEnter(GameObject arrow, Collider2D coll) {
