@@ -135,19 +135,6 @@ public class ShopCoinController : MonoBehaviour {
 	float lastShowTime = 0;
 	public void show(int id=1){
 
-		// PreferWeaponID is cleared two frames later, giving panels enabled by this show time to
-		// read it.
-		if (PreferWeaponID >= 0) {
-
-			StartCoroutine (
-				UniGOFunc.JumpFrame (
-					delegate() {
-						PreferWeaponID = -1;
-					}, 2
-				)
-			);
-		}
-
 		CoinViewController.UpdateUIAll (0, 0.6f);
 
 		transform.SetAsLastSibling ();
@@ -176,6 +163,19 @@ public class ShopCoinController : MonoBehaviour {
 
 		lastShowTime = Time.realtimeSinceStartup;
 		gameObject.SetActive (true);
+
+		// PreferWeaponID is cleared two frames later, giving panels enabled by this show time to
+		// read it; the coroutine starts once the shop is active.
+		if (PreferWeaponID >= 0) {
+
+			StartCoroutine (
+				UniGOFunc.JumpFrame (
+					delegate() {
+						PreferWeaponID = -1;
+					}, 2
+				)
+			);
+		}
 	}
 
 

@@ -24,7 +24,7 @@ public class StickmanCollisionController : MonoBehaviour
 
         // Bodies without a Rigidbody2D count as mass 1.
         float cmass = collision.collider.attachedRigidbody == null ? 1 : collision.collider.attachedRigidbody.mass;
-        float mmass = collision.contacts[0].collider.attachedRigidbody == null ? 1 : collision.contacts[0].collider.attachedRigidbody.mass;
+        float mmass = collision.contacts[0].otherCollider.attachedRigidbody == null ? 1 : collision.contacts[0].otherCollider.attachedRigidbody.mass;
         // Mass factor: when this body is lighter it lies between 1 and 2 (mmass 1, cmass 4 gives
         // 1.75), otherwise it is cmass/mmass and at most 1 (mmass 4, cmass 1 gives 0.25).
         float cm = (mmass) < (cmass) ? (2 - (mmass/ cmass)) : (cmass / mmass);

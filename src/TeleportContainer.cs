@@ -37,7 +37,7 @@ public class TeleportContainer : MonoBehaviour
             Vector2 distFrom = from.transform.position - transform.position;
             // ClampMagnitude limits each step to fromSpeed times deltaTime, so the object lands on
             // the station instead of overshooting it.
-            transform.Translate(Vector2.ClampMagnitude(distFrom, fromSpeed * deltaTime));
+            transform.Translate(Vector2.ClampMagnitude(distFrom, fromSpeed * deltaTime), Space.World);
             // The distance here is measured before the move, so the switch happens one frame after
             // arrival.
             if (distFrom.magnitude <= 0.01f)

@@ -62,7 +62,34 @@ public class HelperClassTests : TestWorld
 		var container = group.AddComponent<TeleportContainer>();
 		container.from = Child(stations, "From", typeof(TeleStation)).GetComponent<TeleStation>();
 		container.to = Child(stations, "To", typeof(TeleStation)).GetComponent<TeleStation>();
+		container.from.transform.position = new Vector3(1, 0);
+		container.to.transform.position = new Vector3(5, 0);
+		container.fromSpeed = 10;
+		group.transform.rotation = Quaternion.Euler(0, 0, 180);
 		World.Step(2);
 		Assert.True(inner != null && toWorld == null && toWall == null);
+
+		// Turned around, the group still heads for the from station, then jumps to the to station.
+		World.Run(1);
+		Assert.Equal(new Vector3(5, 0), group.transform.position);
+	}
+
+	/// <summary>A part hit by a heavier body bleeds at a speed that a hit from a body as light as
+	/// itself leaves without blood.</summary>
+	[Fact]
+	public void AStickmanPartBleedsSoonerWhenAHeavierBodyHitsIt()
+	{
+		var blood = new GameObject("Blood2", typeof(RectTransform), typeof(BloodController));
+		Child(blood, "BloodParticleSystem", typeof(ParticleSystem));
+		World.Prefab("Blood2", blood);
+		var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+		var part = Child(canvas, "Arm", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(StickmanCollisionController)).GetComponent<BoxCollider2D>();
+		var rock = new GameObject("Rock", typeof(Rigidbody2D), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+		rock.attachedRigidbody.mass = 4;
+		var pebble = new GameObject("Pebble", typeof(Rigidbody2D), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>();
+
+		foreach (var body in new[] { pebble, rock })
+			part.SendMessage("OnCollisionEnter2D", new Collision2D(body, new Vector2(150, 0), new ContactPoint2D(Vector2.zero, new Vector2(-1, 0), body, part)));
+		Assert.Single(canvas.GetComponentsInChildren<BloodController>());
 	}
 }

@@ -219,7 +219,8 @@ public class ShopTests : TestWorld
 	{
 		SetCoins(120);
 		LoadMenu();
-		Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false).show(2);
+		var shop = Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+		shop.show(2);
 		World.Step();
 		var items = Object.FindObjectOfType<ItemShopController>();
 
@@ -233,6 +234,14 @@ public class ShopTests : TestWorld
 		Assert.Equal(20, GamePref.getCoin());
 		Assert.Equal(5, ItemPref.getFreezeItem());
 		Assert.NotNull(CoinView.GetComponent<iTween>());
+
+		// Hidden, then shown on a preferred weapon, the shop clears the preference two frames later.
+		World.Run(0.6f);
+		shop.close();
+		ShopCoinController.PreferWeaponID = 1;
+		shop.show(0);
+		World.Step(3);
+		Assert.Equal(-1, ShopCoinController.PreferWeaponID);
 	}
 
 	[Fact]

@@ -89,10 +89,12 @@ namespace UnityEngine
 
 	public struct ContactPoint2D
 	{
-		public ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider) { this.point = point; this.normal = normal; this.collider = collider; }
+		// collider is the incoming body's, otherCollider the receiving one's.
+		public ContactPoint2D(Vector2 point, Vector2 normal, Collider2D collider, Collider2D otherCollider) { this.point = point; this.normal = normal; this.collider = collider; this.otherCollider = otherCollider; }
 		public Vector2 point { get; }
 		public Vector2 normal { get; }
 		public Collider2D collider { get; }
+		public Collider2D otherCollider { get; }
 	}
 
 	// The engine makes these; here a test builds one to deliver a collision to OnCollisionEnter2D and the like.
