@@ -52,7 +52,7 @@ public class AchievementItemController : MonoBehaviour
                 archievement.script.maximumValue;
             // The float cast avoids integer division, which would leave the bar empty until the
             // goal was fully reached.
-            Count.Find("Process/Top").GetComponent<Image>().fillAmount = Mathf.Clamp((float)value / (float)archievement.script.maximumValue, 0f, 1f);
+            Count.Find("Process/Top").GetComponent<Image>().fillAmount = Mathf.Clamp((float)value / archievement.script.maximumValue, 0f, 1f);
         }
         else if (value >= archievement.script.maximumValue)
         {

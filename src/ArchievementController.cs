@@ -33,36 +33,36 @@ public class ArchievementController : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        AchievementItemController achievementPrefab = GetComponentInChildren<AchievementItemController>(true);
+        AchievementItemController achievementTemplate = GetComponentInChildren<AchievementItemController>(true);
         // The template is switched off before copying so that it never shows its own unset view.
-        achievementPrefab.gameObject.SetActive(false);
+        achievementTemplate.gameObject.SetActive(false);
         achievements = new AchievementItemController[ArchievementList.instance.archievements.Length];
         for (int i = 0; i < ArchievementList.instance.archievements.Length; ++i)
         {
             achievements[i] = Instantiate(
-                achievementPrefab,
-                achievementPrefab.transform.parent,
+                achievementTemplate,
+                achievementTemplate.transform.parent,
                 false
             );
             achievements[i].achievementID = i;
             achievements[i].gameObject.SetActive(true);
         }
-        Destroy(achievementPrefab.gameObject);
+        Destroy(achievementTemplate.gameObject);
     }
 
     public void UpdateView()
     {
         // Checks every row index; each type's group is rebuilt once for each row of that type, and
         // later passes give the same result.
-        int CurrentAchievementType = 0;
-        while (CurrentAchievementType < achievements.Length)
+        int rowIndex = 0;
+        while (rowIndex < achievements.Length)
         {
             // Rows are grouped by the type of the achievement at the current index, not by row
             // order.
             AchievementItemController[] achievementsOfCurrentType =
                 achievements.Where(
                     achievement => ArchievementList.instance.archievements[achievement.achievementID].type ==
-                        ArchievementList.instance.archievements[CurrentAchievementType].type
+                        ArchievementList.instance.archievements[rowIndex].type
                 ).ToArray();
             AchievementItemController[] unRewardAchievementOfCurrentType =
                     achievementsOfCurrentType.Where(achievement => !ArchievementList.instance.archievements[achievement.achievementID].script.isPickedRewardToday()).ToArray();
@@ -77,7 +77,7 @@ public class ArchievementController : MonoBehaviour
                     unRewardAchievementOfCurrentType[i].gameObject.SetActive(false);
                 }
             }
-            ++CurrentAchievementType;
+            ++rowIndex;
         }
     }
 
@@ -200,9 +200,8 @@ public class ArchievementController : MonoBehaviour
             ArchievementController[] achievementPopups = canvas.GetComponentsInChildren<ArchievementController>(true);
             for (int i = 0; i < achievementPopups.Length; ++i)
             {
-                ArchievementController achievementPopup = achievementPopups[i];
                 // Returns the first popup found on any canvas, whether it is active or not.
-                return achievementPopup;
+                return achievementPopups[i];
             }
         }
         return null;

@@ -109,8 +109,7 @@ public class ArchievementList
     }
     public int AchievementWeaponKillEnemy()
     {
-        int weaponID = (archievements.Where(achievement => achievement.type == 5).FirstOrDefault().script as UseWeaponKillEnemyArchievement).weaponID.getValue();
-        return weaponID;
+        return (archievements.Where(achievement => achievement.type == 5).FirstOrDefault().script as UseWeaponKillEnemyArchievement).weaponID.getValue();
     }
     public bool addBuyCoinsAchievement(int add)
     {

@@ -156,8 +156,7 @@ public class ArrowController : MonoBehaviour
         
     }
     private Collider2D[] getColliders() {
-        Collider2D[] myCollider = GetComponentsInChildren<Collider2D>(true);
-        return myCollider;
+        return GetComponentsInChildren<Collider2D>(true);
     }
     private void UpdateRaycast()
     { 
@@ -186,9 +185,9 @@ public class ArrowController : MonoBehaviour
             if ( rigidBody.velocity.magnitude > 5 ) {
                 // The sign of lossyScale.x flips the velocity for mirrored arrows so the target
                 // angle matches the sprite's facing.
-                float value = UniversalFunc.vector2toQuaternion(Mathf.Sign(transform.lossyScale.x) * rigidBody.velocity, 0).eulerAngles.z;
-                float value2 = transform.eulerAngles.z;
-                float offset = offsetOfAngle(value2, value);
+                float headingAngle = UniversalFunc.vector2toQuaternion(Mathf.Sign(transform.lossyScale.x) * rigidBody.velocity, 0).eulerAngles.z;
+                float currentAngle = transform.eulerAngles.z;
+                float offset = offsetOfAngle(currentAngle, headingAngle);
                 // Torque grows with speed and with how far off the heading is; an offset of 90
                 // degrees at speed 10 gives about 750 times the sign of the offset.
                 rigidBody.AddTorque(UniversalFunc.laydau(offset) * rigidBody.velocity.magnitude * torqueScale * (Mathf.Abs(offset) / 180.0f) );
@@ -334,21 +333,21 @@ public class ArrowController : MonoBehaviour
     /// </summary>
     void OnJointBreak2D(Joint2D _brokenJoint)
     {
-        FixedJoint2D scaled = _brokenJoint as FixedJoint2D;
-        if (scaled == null)
+        FixedJoint2D brokenFixedJoint = _brokenJoint as FixedJoint2D;
+        if (brokenFixedJoint == null)
             return;
         Debug.Log("break");
         transform.SetParent(UniGOFunc.getParent(transform, typeof(Canvas)));
         enableTrigger(false);
         FixedJoint2D newFixed = gameObject.AddComponent<FixedJoint2D>();
-        newFixed.connectedBody = scaled.connectedBody;
+        newFixed.connectedBody = brokenFixedJoint.connectedBody;
         newFixed.enabled = false;
         // Infinite values are replaced with float.MaxValue before they are copied to the new
         // joint.
-        newFixed.frequency = outInfinity(scaled.frequency);
-        newFixed.dampingRatio = outInfinity(scaled.dampingRatio);
-        newFixed.breakForce = outInfinity(scaled.breakForce);
-        newFixed.breakTorque = outInfinity(scaled.breakTorque);
+        newFixed.frequency = outInfinity(brokenFixedJoint.frequency);
+        newFixed.dampingRatio = outInfinity(brokenFixedJoint.dampingRatio);
+        newFixed.breakForce = outInfinity(brokenFixedJoint.breakForce);
+        newFixed.breakTorque = outInfinity(brokenFixedJoint.breakTorque);
         status = ArrowStatus.simulating;
     }
     private float outInfinity(float value)
@@ -358,14 +357,14 @@ public class ArrowController : MonoBehaviour
     private void enableTrigger(bool isTrigger)
     {
     }
-    void OnCollisionEnter2D(Collision2D collider)
+    void OnCollisionEnter2D(Collision2D collision)
     {
         // When raycast mode is on, contacts do not produce hits here.
         if (!RaycastCalculate)
         {
             // This flag keeps Update from sampling the record while the hit is being handled.
             collisionChecking = true;
-            hit(collider);
+            hit(collision);
             collisionChecking = false;
         }
     }
@@ -402,34 +401,34 @@ public class ArrowController : MonoBehaviour
         }
 
         var velocity = -UniGOFunc.collisionVelocity(collision);
-        Rigidbody2D furthRibody = collision.collider.attachedRigidbody;
-        Rigidbody2D thisRibody = GetComponent<Rigidbody2D>();
-        var pos = record.statuses[0].position;
+        Rigidbody2D otherRigidbody = collision.collider.attachedRigidbody;
+        Rigidbody2D thisRigidbody = GetComponent<Rigidbody2D>();
+        var rayStart = record.statuses[0].position;
         // Extrapolates to twice the recorded path, so the ray reaches past the recorded span into
         // the collider.
-        var pos2 = (Vector3)Vector2.LerpUnclamped(record.statuses[0].position, record.statuses[record.statuses.Length - 1].position, 2);
-        Vector3 hit = getHitPoint(pos, pos2, collision.collider.gameObject);
+        var rayEnd = (Vector3)Vector2.LerpUnclamped(record.statuses[0].position, record.statuses[record.statuses.Length - 1].position, 2);
+        Vector3 hitPoint = getHitPoint(rayStart, rayEnd, collision.collider.gameObject);
         // If the ray misses, it is recast from far behind along the same line. If that also
         // misses, the first contact point is used, or the collider's position when there are no
         // contacts.
-        if ( hit == pos2) {
-            var from = Vector3.LerpUnclamped(pos2, pos, 10);
-            var to = pos + (pos2 - pos).normalized * 1000;
-            hit = getHitPoint(from, to, collision.collider.gameObject);
+        if ( hitPoint == rayEnd) {
+            var from = Vector3.LerpUnclamped(rayEnd, rayStart, 10);
+            var to = rayStart + (rayEnd - rayStart).normalized * 1000;
+            hitPoint = getHitPoint(from, to, collision.collider.gameObject);
             // The ray works in 2D, so a miss returns to without its z.
-            if ((Vector2)hit == (Vector2)to) {
+            if ((Vector2)hitPoint == (Vector2)to) {
                 if (collision.contacts.Length != 0)
                 {
-                    hit = collision.contacts[0].point;
+                    hitPoint = collision.contacts[0].point;
                 }
                 else {
-                    hit = collision.collider.transform.position;
+                    hitPoint = collision.collider.transform.position;
                 }
             }
         }
-        var directionQuanternion = record.statuses[record.statuses.Length - 1].rotation;
+        var directionQuaternion = record.statuses[record.statuses.Length - 1].rotation;
         // Folded into 0 to 90 degrees so a reversed heading counts like an aligned one.
-        var angle = Quaternion.Angle(Quaternion.FromToRotation(Vector2.right, UniGOFunc.collisionVelocity(collision)), directionQuanternion);
+        var angle = Quaternion.Angle(Quaternion.FromToRotation(Vector2.right, UniGOFunc.collisionVelocity(collision)), directionQuaternion);
         if (angle > 90)
             angle = 180 - angle;
         var forceRate = Mathf.Pow(Mathf.Min( maxVelocity, UniGOFunc.collisionVelocity(collision).magnitude) / maxVelocity, 0.95f);
@@ -452,14 +451,14 @@ public class ArrowController : MonoBehaviour
                 return;
             status = ArrowStatus.fixedjoint;
             if (refixPosition)
-                transform.rotation = directionQuanternion;
+                transform.rotation = directionQuaternion;
             RectTransform rectTransform = GetComponent<RectTransform>();
             // Embed depth is rate times piercing times the rect width in world units. Example: 0.5
             // * 0.3 * 100 = 15.
-            var pierceingValue = (alwaysMaxPiercing ? 1.0f : rate) * piercing * rectTransform.rect.width * transform.lossyScale.x;
+            var piercingDepth = (alwaysMaxPiercing ? 1.0f : rate) * piercing * rectTransform.rect.width * transform.lossyScale.x;
             if (refixPosition)
-                transform.position = hit + transform.rotation * new Vector2(pierceingValue, 0);
-            transform.SetParent( furthRibody != null &&  furthRibody.transform != null ? furthRibody.transform : collision.collider.transform);
+                transform.position = hitPoint + transform.rotation * new Vector2(piercingDepth, 0);
+            transform.SetParent( otherRigidbody != null &&  otherRigidbody.transform != null ? otherRigidbody.transform : collision.collider.transform);
             Fixed(collision.collider);
             if (destroyDelay >= 0)
                 invokeDestroy(destroyDelay);
@@ -470,14 +469,14 @@ public class ArrowController : MonoBehaviour
     /// Solves for a launch velocity along forceVector that reaches dest under constant
     /// acceleration. This yields NaN when the square root is negative or forceVector.y is zero.
     /// </summary>
-    Vector2 getForceByVector(Vector2 forceVector , Vector2 dest, Vector2 accleration)
+    Vector2 getForceByVector(Vector2 forceVector , Vector2 dest, Vector2 acceleration)
     {
-        float detX = dest.x; float detY = dest.y;
-        float anchorX = forceVector.x / forceVector.y;
-        float accelX = accleration.x; float accelY = accleration.y;
-        float time = Mathf.Sqrt(-2f * (detX- detY * anchorX ) / (accelY * anchorX - accelX));
-        float resultX = (detY / time - ( accelY * time / 2)) * anchorX;
-        float resultY = resultX / anchorX;
+        float destX = dest.x; float destY = dest.y;
+        float xyRatio = forceVector.x / forceVector.y;
+        float accelX = acceleration.x; float accelY = acceleration.y;
+        float time = Mathf.Sqrt(-2f * (destX- destY * xyRatio ) / (accelY * xyRatio - accelX));
+        float resultX = (destY / time - ( accelY * time / 2)) * xyRatio;
+        float resultY = resultX / xyRatio;
         return new Vector2(resultX, resultY);
     }
     /// <summary>

@@ -106,14 +106,14 @@ public class AutomaticSpawnController : MonoBehaviour
         Vector3 spawnPosition = getRandomPosition(spawner, archerRectTransform);
         // Gathers live stickmen under every spawner, so spawners do not place stickmen on top of
         // each other.
-        var existed = allStickman(System.Linq.Enumerable.Select(GameObject.FindObjectsOfType<AutomaticSpawnController>(), stkm => stkm.transform).ToArray());
+        var existed = allStickman(System.Linq.Enumerable.Select(GameObject.FindObjectsOfType<AutomaticSpawnController>(), spawnController => spawnController.transform).ToArray());
 
-        int num = 0; // 혹시 모를 중복방지
+        int retryCount = 0; // 혹시 모를 중복방지
 
         // Tries up to 10 more times; after that the last position is used even if it overlaps.
-        while (isOverlap(spawnPosition, archerRectTransform, existed) && num < 10)
+        while (isOverlap(spawnPosition, archerRectTransform, existed) && retryCount < 10)
         {
-            num++;
+            retryCount++;
             spawnPosition = getRandomPosition(spawner, archerRectTransform);
         }
 
@@ -153,10 +153,10 @@ public class AutomaticSpawnController : MonoBehaviour
         // Upgrade100 스테이지 6에서는 움직이는 스틱맨을 반드시 스튜핏이 되게 하라는 요청으로 의한 작업 - [230411]
         if (isMove && Difficulity >= 3 && (UnityEngine.Random.Range(0, 7) == 0))
         {
-            var comp = newStickmanUpdater.gameObject.AddComponent<MovableObject>();
+            var movableObject = newStickmanUpdater.gameObject.AddComponent<MovableObject>();
             
-            comp.speed = 120f;
-            comp.loopType = iTween.LoopType.pingPong;
+            movableObject.speed = 120f;
+            movableObject.loopType = iTween.LoopType.pingPong;
 
             // 핑퐁 구현.
             var movePoint = moveableStickmanPoint;
@@ -167,7 +167,7 @@ public class AutomaticSpawnController : MonoBehaviour
                 movePoint.position.y,
                 movePoint.position.z);
 
-            comp.points = movePoint;            
+            movableObject.points = movePoint;            
         }    
 
         currentStickman = newStickmanTransform;
@@ -219,12 +219,12 @@ public class AutomaticSpawnController : MonoBehaviour
     /// <summary>
     /// GameObject의 자식 오브젝트 RectTransform
     /// </summary>
-    public static RectTransform[] getChildrens(Transform gameObject)
+    public static RectTransform[] getChildrens(Transform parent)
     {
-        RectTransform[] childrens = new RectTransform[gameObject.transform.childCount];
-        for (int i = 0; i < gameObject.transform.childCount; i++)
+        RectTransform[] childrens = new RectTransform[parent.transform.childCount];
+        for (int i = 0; i < parent.transform.childCount; i++)
         {
-            childrens[i] = gameObject.transform.GetChild(i).GetComponent<RectTransform>();
+            childrens[i] = parent.transform.GetChild(i).GetComponent<RectTransform>();
         }
         return childrens;
     }
@@ -264,9 +264,7 @@ public class AutomaticSpawnController : MonoBehaviour
         Vector3 halfArcherSizeBase = rectTransform.TransformVector(archerRectTransform.rect.size / 2);
         Vector2 minRange = rectTransform.TransformPoint(rectTransform.rect.min) + halfArcherSizeBase;
         Vector2 maxRange = rectTransform.TransformPoint(rectTransform.rect.max) - halfArcherSizeBase;
-        Vector3 randomPosition = new Vector2(UnityEngine.Random.Range(minRange.x, maxRange.x), UnityEngine.Random.Range(minRange.y, maxRange.y));
-
-        return randomPosition;
+        return new Vector2(UnityEngine.Random.Range(minRange.x, maxRange.x), UnityEngine.Random.Range(minRange.y, maxRange.y));
     }
 
     [Serializable]
@@ -316,13 +314,13 @@ public class AutomaticSpawnController : MonoBehaviour
     /// </summary>
     public bool superHealth()
     {
-        var stk = automaticStickarcher.GetComponentInChildren<StickmanUpdater>(true);
+        var stickmanUpdater = automaticStickarcher.GetComponentInChildren<StickmanUpdater>(true);
 
         // Only the first call changes the scale. It applies to the template, so only later spawns
         // get it.
-        if (stk.healthScale == 1)
+        if (stickmanUpdater.healthScale == 1)
         {
-            stk.healthScale = 1.5f;
+            stickmanUpdater.healthScale = 1.5f;
             return true;
         }
         return false;

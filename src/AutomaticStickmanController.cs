@@ -34,7 +34,7 @@ public class AutomaticStickmanController : MonoBehaviour
     public float maximumAngle = 49.9f;
 
     int rivalPerfectShotCount = 3;
-    int currentRivalPerfaceShotCount = 1;
+    int currentRivalPerfectShotCount = 1;
 
     [System.NonSerialized]
     public UnityEvent onDie = new UnityEvent();
@@ -133,9 +133,9 @@ public class AutomaticStickmanController : MonoBehaviour
             // The threshold is redrawn on each shot; Random.Range with ints excludes the maximum,
             // so it falls between 3 and 5. A hit value of 1 marks a perfect shot and -1 marks a
             // deliberate miss.
-            if (currentRivalPerfaceShotCount >= (Random.Range(perfectShotCountMin, perfectShotCountMax)))
+            if (currentRivalPerfectShotCount >= (Random.Range(perfectShotCountMin, perfectShotCountMax)))
             {
-                currentRivalPerfaceShotCount = 0;
+                currentRivalPerfectShotCount = 0;
                 rivalPerfectShotCount = Random.Range(3, 6);
                 randomHit = 1f;
             }
@@ -144,7 +144,7 @@ public class AutomaticStickmanController : MonoBehaviour
                 randomHit = -1f;
             }
             // Reset to 0 and then incremented, so counting restarts at 1 after a perfect shot.
-            currentRivalPerfaceShotCount++;
+            currentRivalPerfectShotCount++;
 
             // Archers whose name contains "MagicCard" always use a low angle range.
             if (archer.name.Contains("MagicCard"))
@@ -171,10 +171,10 @@ public class AutomaticStickmanController : MonoBehaviour
             }
             else
             {
-                float c = Random.Range(randomHit, -randomHit);
+                float missOffset = Random.Range(randomHit, -randomHit);
                 // A negative hit value picks a factor outside 0 to 1. For example, -0.3 lands
                 // below the rect and 0.3 becomes 1.3, above it, so the aim misses.
-                dest = target.TransformPoint(Vector2.LerpUnclamped(target.rect.min, target.rect.max, c < 0 ? c : (1f + c)));
+                dest = target.TransformPoint(Vector2.LerpUnclamped(target.rect.min, target.rect.max, missOffset < 0 ? missOffset : (1f + missOffset)));
             }
             // Only the height is randomized; the x coordinate is kept at the target's own
             // position.
@@ -198,8 +198,7 @@ public class AutomaticStickmanController : MonoBehaviour
             }
             startPoint += new Vector2(0, halfSize.y);
             endPoint += new Vector2(0, halfSize.y);
-            Vector2 randomPosition = Vector2.Lerp(startPoint, endPoint, Random.Range(0f, 1f));
-            return randomPosition;
+            return Vector2.Lerp(startPoint, endPoint, Random.Range(0f, 1f));
         }
     }
 
@@ -225,9 +224,9 @@ public class AutomaticStickmanController : MonoBehaviour
         // axis, so -50.1 to 49.9 becomes 230.1 to 130.1.
         if (archer.archer.transform.lossyScale.x < 0)
         {
-            var nminmum = 180f - minimumAngle;
-            var nmxaimum = 180f - maximumAngle;
-            return Mathf.Lerp(nminmum, nmxaimum, normalizedAngle);
+            var mirroredMinimum = 180f - minimumAngle;
+            var mirroredMaximum = 180f - maximumAngle;
+            return Mathf.Lerp(mirroredMinimum, mirroredMaximum, normalizedAngle);
         }
         return Mathf.Lerp(minimumAngle, maximumAngle, normalizedAngle);
     }

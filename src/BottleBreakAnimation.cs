@@ -16,12 +16,12 @@ public class BottleBreakAnimation : MonoBehaviour
     public void PlayParticle()
     {
         // The copy is parented to the canvas so it survives after the source object is destroyed.
-        BottleBreakAnimation particle = Instantiate(this, GetComponentInParent<Canvas>().transform, false);
+        BottleBreakAnimation copy = Instantiate(this, GetComponentInParent<Canvas>().transform, false);
         // Set directly because the copy's Start runs only later, and Update would otherwise read a
         // null system.
-        particle.particleSystem = particle.GetComponentInChildren<ParticleSystem>(true);
-        particle.gameObject.SetActive(true);
-        particle.transform.position = this.transform.position;
+        copy.particleSystem = copy.GetComponentInChildren<ParticleSystem>(true);
+        copy.gameObject.SetActive(true);
+        copy.transform.position = this.transform.position;
     }
 
     private void Update()

@@ -59,9 +59,9 @@ public class BowGuideController : MonoBehaviour
             var ratio = i / (dots.Length - 1f);
             var scale = scaleCurve.Evaluate(ratio);
             dots[i].transform.localScale = new Vector3(scale, scale, scale);
-            var image = dots[i].transform.GetComponentInChildren<SpriteRenderer>();
+            var spriteRenderer = dots[i].transform.GetComponentInChildren<SpriteRenderer>();
             Color newColor = new Color(_color.r, _color.g, _color.b, _color.a * colorCurve.Evaluate(ratio));
-            image.color = newColor;
+            spriteRenderer.color = newColor;
         }
     }
 

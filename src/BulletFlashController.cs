@@ -35,15 +35,15 @@ public class BulletFlashController : MonoBehaviour {
         };
         
     }
-    private void Play(Transform ParticleSystem) {
+    private void Play(Transform root) {
         // Includes inactive child systems.
-        ParticleSystem[] particles = ParticleSystem.GetComponentsInChildren<ParticleSystem>(true);
+        ParticleSystem[] particles = root.GetComponentsInChildren<ParticleSystem>(true);
         foreach(ParticleSystem particle in particles) {
             particle.Play();
         }
     }
-    private void Stop(Transform ParticleSystem) {
-        ParticleSystem[] particles = ParticleSystem.GetComponentsInChildren<ParticleSystem>(true);
+    private void Stop(Transform root) {
+        ParticleSystem[] particles = root.GetComponentsInChildren<ParticleSystem>(true);
         foreach (ParticleSystem particle in particles) {
             particle.Stop();
         }

@@ -52,10 +52,10 @@ public class ButtonLurchController : MonoBehaviour {
 			if (evt == null) {
 				evt = gameObject.AddComponent<EventTrigger>();
 			}
-			EventTrigger.Entry entryEnter = new EventTrigger.Entry();
-			entryEnter.eventID = EventTriggerType.PointerDown;
-			entryEnter.callback.AddListener(onPointerEnter);
-			evt.triggers.Add(entryEnter);
+			EventTrigger.Entry entryDown = new EventTrigger.Entry();
+			entryDown.eventID = EventTriggerType.PointerDown;
+			entryDown.callback.AddListener(onPointerDown);
+			evt.triggers.Add(entryDown);
 
 			EventTrigger.Entry entryClick = new EventTrigger.Entry();
 			entryClick.eventID = EventTriggerType.PointerClick;
@@ -82,7 +82,7 @@ public class ButtonLurchController : MonoBehaviour {
 				Vector2 min =  rt.TransformPoint(rt.rect.min);
 				Vector2 max =  rt.TransformPoint(rt.rect.max);
 				if (pos.x > min.x && pos.x < max.x && pos.y > min.y && pos.y < max.y) {
-					onPointerEnter();
+					onPointerDown();
 					handon = true;
 				} else {
 					handon = false;
@@ -105,7 +105,7 @@ public class ButtonLurchController : MonoBehaviour {
 	void onPointerClicked (BaseEventData data = null) {
 		onClicked.Invoke();
 	}
-	void onPointerEnter (BaseEventData data = null) {
+	void onPointerDown (BaseEventData data = null) {
 		// A disabled component ignores presses.
 		if (!this.enabled) {
 			return;
@@ -137,16 +137,16 @@ public class ButtonLurchController : MonoBehaviour {
 		float lastFramePlayingTime=0f;
 		float currentPlayingTime=0f;
 		float realtimeSinceStartup = 0;
-		float tt=0;
+		float frameDelta=0;
 		animation.Play(clipName);
 		lastFramePlayingTime = Time.realtimeSinceStartup;
 
 		while(isRunning)
 		{
 			realtimeSinceStartup = Time.realtimeSinceStartup;
-			tt = realtimeSinceStartup-lastFramePlayingTime;
+			frameDelta = realtimeSinceStartup-lastFramePlayingTime;
 			lastFramePlayingTime = realtimeSinceStartup;
-			currentPlayingTime+=tt;
+			currentPlayingTime+=frameDelta;
 			animState.normalizedTime = currentPlayingTime / animState.length;
 			animation.Sample(); //Samples the animation at the current state;
 			
