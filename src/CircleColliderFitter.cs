@@ -2,15 +2,12 @@ using UnityEngine;
 
 //円形形状のコライダを、親要素の矩形にフィットする
 public class CircleColliderFitter : MonoBehaviour {
-	/// <summary>
-	/// Despite its name, this field holds a CircleCollider2D.
-	/// </summary>
-	private CircleCollider2D boxCollider;
+	private CircleCollider2D circleCollider;
 	private RectTransform rectTransform;
 	
 	void Awake () {
-		boxCollider = GetComponent<CircleCollider2D>();
-		if (boxCollider == null) boxCollider = gameObject.AddComponent<CircleCollider2D>();
+		circleCollider = GetComponent<CircleCollider2D>();
+		if (circleCollider == null) circleCollider = gameObject.AddComponent<CircleCollider2D>();
 		rectTransform = GetComponent<RectTransform>();
 		updateSize();
 	}
@@ -20,10 +17,10 @@ public class CircleColliderFitter : MonoBehaviour {
 	}
 	
 	void updateSize() {
-		if(boxCollider == null || rectTransform == null) return;
-		boxCollider.offset = rectTransform.rect.center;
+		if(circleCollider == null || rectTransform == null) return;
+		circleCollider.offset = rectTransform.rect.center;
 		// The radius is half the shorter side, so the circle fits inside the rect.
-		boxCollider.radius = Mathf.Min(rectTransform.rect.width, rectTransform.rect.height) / 2;
+		circleCollider.radius = Mathf.Min(rectTransform.rect.width, rectTransform.rect.height) / 2;
 	}
 
 }

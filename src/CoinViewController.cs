@@ -63,15 +63,15 @@ public class CoinViewController : MonoBehaviour {
 	}
 
 	public static void UpdateUIAll (float delay = 0, float duration = 0.6f) {
-		CoinViewController[] coins = GameObject.FindObjectsOfType<CoinViewController>();
-		foreach (CoinViewController coin in coins) {
-			coin.updateUI(delay, duration);
+		CoinViewController[] coinViews = GameObject.FindObjectsOfType<CoinViewController>();
+		foreach (CoinViewController coinView in coinViews) {
+			coinView.updateUI(delay, duration);
 		}
 	}
 
 	public static void NotEnoughCoinAll () {
-		foreach (CoinViewController coin in GameObject.FindObjectsOfType<CoinViewController>()) {
-			iTween.ShakePosition(coin.gameObject, new Vector2(8, 8), 0.5f);
+		foreach (CoinViewController coinView in GameObject.FindObjectsOfType<CoinViewController>()) {
+			iTween.ShakePosition(coinView.gameObject, new Vector2(8, 8), 0.5f);
 		}
 	}
 

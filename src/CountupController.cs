@@ -51,8 +51,7 @@ public class CountupController : MonoBehaviour {
 	public static string secondsToString(float time)
 	{
 		var span = System.TimeSpan.FromSeconds(time);
-		string format = string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
-		return format;
+		return string.Format("{0:D2}:{1:D2}", span.Minutes, span.Seconds);
 	}
 
 	/// <summary>

@@ -27,34 +27,33 @@ public class CowboySkillController : MonoBehaviour {
     /// </summary>
     public void ApplySkill() {
 
-        StickmanArcherCharacter RayArcher = Archer.archer.rival;//always ir the rival
-        if (RayArcher != null && RayArcher.archer.alive) {
+        StickmanArcherCharacter Rival = Archer.archer.rival;//always ir the rival
+        if (Rival != null && Rival.archer.alive) {
 
-            AnimateShotController Logo = Instantiate(ShotPrefab, null);
-            Logo.MuzzleParticle.position = transform.position;
+            AnimateShotController Shot = Instantiate(ShotPrefab, null);
+            Shot.MuzzleParticle.position = transform.position;
             // By default the shot lands on the rival's rect centre, in the rival's local space.
-            Logo.DestinationLocalPosition = RayArcher.rectTransform.rect.center;
-            Logo.Destination = RayArcher.transform;
+            Shot.DestinationLocalPosition = Rival.rectTransform.rect.center;
+            Shot.Destination = Rival.transform;
             Vector3 from = transform.position;
-            Vector3 to = RayArcher.transform.TransformPoint(RayArcher.rectTransform.rect.center);
+            Vector3 to = Rival.transform.TransformPoint(Rival.rectTransform.rect.center);
             // Hits are walked nearest first.
             RaycastHit2D[] hits = Physics2D.RaycastAll(from, (to - from));
 
-            StickmanArcherCharacter HitArcher = RayArcher;
+            StickmanArcherCharacter HitArcher = Rival;
             bool isBeHit = true;
             for (int j = 0; j < hits.Length; j++) {
-                StickmanArcherCharacter Rayar = hits[j].collider.GetComponentInParent<StickmanArcherCharacter>();
+                StickmanArcherCharacter HitColliderArcher = hits[j].collider.GetComponentInParent<StickmanArcherCharacter>();
                 // Layer 9 colliders and this character's own colliders never stop the shot.
-                if (hits[j].collider.gameObject.layer == 9 || Archer == Rayar) continue;
+                if (hits[j].collider.gameObject.layer == 9 || Archer == HitColliderArcher) continue;
                 // Another character in the way takes the hit instead of the rival, and the visual
                 // is aimed at the hit point.
-                if (Rayar != null) {
-                    HitArcher = Rayar;
-                    Logo.Destination = hits[j].collider.transform;
-                    Logo.DestinationLocalPosition = hits[j].collider.transform.InverseTransformPoint(hits[j].point);
+                if (HitColliderArcher != null) {
+                    HitArcher = HitColliderArcher;
+                    Shot.Destination = hits[j].collider.transform;
+                    Shot.DestinationLocalPosition = hits[j].collider.transform.InverseTransformPoint(hits[j].point);
                     break;
                 } else {
-                    string name = hits[j].collider.transform.name.ToLower();
                     // A bomb is set off, and the ray keeps going past it.
                     if (hits[j].collider.GetComponentInParent<BoomController>()) {
                         hits[j].collider.GetComponentInParent<BoomController>().OnBoomCollision(null, null);
@@ -62,8 +61,8 @@ public class CowboySkillController : MonoBehaviour {
                         continue;
                     } else {
                         isBeHit = false;
-                        Logo.Destination = hits[j].collider.transform;
-                        Logo.DestinationLocalPosition = hits[j].collider.transform.InverseTransformPoint(hits[j].point);
+                        Shot.Destination = hits[j].collider.transform;
+                        Shot.DestinationLocalPosition = hits[j].collider.transform.InverseTransformPoint(hits[j].point);
                         break;
                     }
                 }
@@ -73,7 +72,7 @@ public class CowboySkillController : MonoBehaviour {
                 // direction is taken at that moment.
                 StartCoroutine(UniGOFunc.delayCoroutine(()=> {
                     HitArcher.beHit(damage, transform.position, (HitArcher.transform.TransformPoint(HitArcher.rectTransform.rect.center) - transform.position).normalized * Force);
-                }, Logo.duration));
+                }, Shot.duration));
             }
         }
     }

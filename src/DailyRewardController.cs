@@ -49,14 +49,11 @@ public class DailyRewardController : MonoBehaviour
         // Parents the popup to the canvas with the highest sorting order so it draws on top;
         // throws if no canvas exists.
         Canvas canvas = FindObjectsOfType<Canvas>().OrderBy(canvas => canvas.sortingOrder).LastOrDefault();
-        T instance = Instantiate(Resources.Load<T>(resourceName), canvas.transform, false);
-        return instance;
+        return Instantiate(Resources.Load<T>(resourceName), canvas.transform, false);
     }
 
     private void UpdateUI(int dayID)
     {
-        bool todayRewarded = DailyRewardPref.isTodayRewarded();
-
         // Days before dayID are claimed and show a tick; every other day shows its day text.
         for (int i = 0; i < items.Length; i++)
         {

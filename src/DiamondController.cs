@@ -99,7 +99,7 @@ public class DiamondController : MonoBehaviour {
 		// Waiting one frame lets the destroyed tweens finish restoring the position, so oldVect is
 		// not captured mid-shake.
 		StartCoroutine (
-			NormalCoroutine (
+			NextFrameCoroutine (
 				delegate() {
 					Vector3 oldVect = this.transform.localPosition;
 					TweenAction act = TweenAction.addTweenAction (
@@ -120,20 +120,20 @@ public class DiamondController : MonoBehaviour {
 			)
 		);
 	}
-	IEnumerator NormalCoroutine(System.Action action){
+	IEnumerator NextFrameCoroutine(System.Action action){
 		yield return null;
 		action ();
 	}
 
 	public static void UpdateUIAll(float delay=0, float duration=0.6f){
-		foreach (DiamondController coinView in UnityEngine.Object.FindObjectsOfType<DiamondController>()) {
-			coinView.updateUI (delay, duration);
+		foreach (DiamondController diamondView in UnityEngine.Object.FindObjectsOfType<DiamondController>()) {
+			diamondView.updateUI (delay, duration);
 		}
 	}
 
 	public static void NotEnoughDiamondAll(){
-		foreach (DiamondController coinView in UnityEngine.Object.FindObjectsOfType<DiamondController>()) {
-			coinView.NotEnoughDiamond ();
+		foreach (DiamondController diamondView in UnityEngine.Object.FindObjectsOfType<DiamondController>()) {
+			diamondView.NotEnoughDiamond ();
 		}
 	}
 }

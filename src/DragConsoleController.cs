@@ -270,17 +270,15 @@ public class DragConsoleController : MonoBehaviour
 	private void startDrag(Vector2 position)
 	{
 		inDrag = true;
-		Vector2 dragPosition = position;
 		showContent(true);
-		startPosition = dragPosition;
+		startPosition = position;
 	}
 
 	private void Dragging(Vector2 position)
 	{
 		if (inDrag)
 		{
-			Vector2 dragPosition = position;
-			setLine(startPosition, dragPosition);
+			setLine(startPosition, position);
 		}
 	}
 
@@ -291,10 +289,9 @@ public class DragConsoleController : MonoBehaviour
 			return;
 		}
 		inDrag = false;
-		Vector2 dragPosition = position;
 		showContent(false);
 		// The pull runs opposite to the shot: dragging back and left aims forward and right.
-		Vector3 vector = startPosition - dragPosition;
+		Vector3 vector = startPosition - position;
 		if (showGuide)
 		{
 			// Clamp first so that an overlong pull can still land within guideMagnitudeRange of
@@ -445,8 +442,7 @@ public class DragConsoleController : MonoBehaviour
 
 	private Vector2 getValue(Vector2 vector)
 	{
-		Vector3 lossyScale = archerCharacter.archer.transform.lossyScale;
-		if (lossyScale.x < 0f)
+		if (archerCharacter.archer.transform.lossyScale.x < 0f)
 		{
 			return getInverseValue(vector);
 		}

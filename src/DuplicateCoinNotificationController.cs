@@ -75,9 +75,8 @@ public class DuplicateCoinNotificationController : MonoBehaviour
 
         if (!PrefDate.Equals(today))
         {
-            int Package = DuplicateCoinNotificationPref.getDuplicatePackage();
             // Shown only once a package ID of zero or more is stored and nothing was bought today.
-            return Package >= 0;
+            return DuplicateCoinNotificationPref.getDuplicatePackage() >= 0;
 
         }
 

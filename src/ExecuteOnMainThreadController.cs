@@ -27,12 +27,12 @@ public class ExecuteOnMainThreadController : MonoBehaviour
         // of the queue still runs.
         while (GlobalFunction.ExecuteOnMainThread.Count > 0)
         {
-            Action a = GlobalFunction.ExecuteOnMainThread.Dequeue();
+            Action action = GlobalFunction.ExecuteOnMainThread.Dequeue();
             // Null entries are skipped rather than invoked.
-            if (a!=null)
+            if (action!=null)
             try
             {
-                    a();
+                    action();
 
             }
             catch (Exception e)

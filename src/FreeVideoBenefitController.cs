@@ -160,9 +160,9 @@ public class FreeVideoBenefitController : MonoBehaviour
     /// </summary>
     public static FreeVideoBenefitController ShowNotification()
     {
-        var v = GetFreeVideoBenefitCount();
+        var claimedCount = GetFreeVideoBenefitCount();
         var pop= UniGOFunc.InstantiatePopupAdsSize<FreeVideoBenefitController>("Free Video Benefit");
-        pop.SetView(v);
+        pop.SetView(claimedCount);
         return pop; 
     }
 }

@@ -98,8 +98,7 @@ public static class FuncHingeJoints
                 copyHingeJointContent(originHingeJoints[i], HingeJoint, accretionLimits);
             }
         }
-        JointedInformation ji = new JointedInformation { joints = joints.ToArray(), rigidbodies = rigidbodys.ToArray() };
-        return ji;
+        return new JointedInformation { joints = joints.ToArray(), rigidbodies = rigidbodys.ToArray() };
     }
 
     public class JointedInformation
@@ -132,14 +131,14 @@ public static class FuncHingeJoints
     /// </summary>
     public static void copyRigidbodysDrag(Rigidbody2D[] fromRigidbody, Rigidbody2D[] toRigidbody, bool scalebyMass = false)
     {
-        List<Rigidbody2D> listToJoints = new List<Rigidbody2D>(toRigidbody);
+        List<Rigidbody2D> listToRigidbodies = new List<Rigidbody2D>(toRigidbody);
 
-        foreach (Rigidbody2D fromJoint in fromRigidbody)
+        foreach (Rigidbody2D fromBody in fromRigidbody)
         {
-            Rigidbody2D findJoint = listToJoints.Find(x => x.transform.name.Equals(fromJoint.transform.name));
-            if (findJoint != null)
+            Rigidbody2D toBody = listToRigidbodies.Find(x => x.transform.name.Equals(fromBody.transform.name));
+            if (toBody != null)
             {
-                copyRigidbodyDrag(fromJoint, findJoint, scalebyMass);
+                copyRigidbodyDrag(fromBody, toBody, scalebyMass);
             }
         }
     }
@@ -184,8 +183,7 @@ public static class FuncHingeJoints
 
     public static Transform getTransformByName(string name, Transform[] list)
     {
-        Transform target = list.Find<Transform>(x => x.name.Equals(name, StringComparison.OrdinalIgnoreCase));
-        return target;
+        return list.Find<Transform>(x => x.name.Equals(name, StringComparison.OrdinalIgnoreCase));
     }
 
     /// <summary>
@@ -262,9 +260,9 @@ public static class FuncHingeJoints
         if (flipX)
         {
             // Mirroring swaps and negates the bounds; limits of -30 to 60 become -60 to 30.
-            float temp2 = limits.min;
+            float oldMin = limits.min;
             limits.min = -limits.max;
-            limits.max = -temp2;
+            limits.max = -oldMin;
         }
         target.limits = limits;
         target.useLimits = source.useLimits;

@@ -39,8 +39,7 @@ public static class GameLanguage
             txt = loadLanguageFile(SystemLanguage.English);
         }
 
-        GameTexts ret = new GameTexts(txt);
-        return ret;
+        return new GameTexts(txt);
     }
     /// <summary>
     /// Tries three names in order: the enum number, the lowercase name, the name as written; e.g.

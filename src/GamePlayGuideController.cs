@@ -35,7 +35,7 @@ public class GamePlayGuideController : MonoBehaviour
         yield return new WaitForSeconds(0.01f);
         yield return new WaitForEndOfFrame();
         {
-            var playing = false;
+            var anyGuideRan = false;
             inGuide = true;
             if (!GuidePref.isAimingGuided.getValue())
             {
@@ -50,7 +50,7 @@ public class GamePlayGuideController : MonoBehaviour
                     yield return new WaitForEndOfFrame();
                     yield return null;
                 }
-                playing = true;
+                anyGuideRan = true;
                 stopAim = false;
                 startAimingGuide(() => stopAim = true);
                 // Polls every 0.1 s until the guide's completion callback sets the flag.
@@ -64,7 +64,7 @@ public class GamePlayGuideController : MonoBehaviour
             if (!GuidePref.isBoomGuided.getValue())
             {
                 var stopBoom = false;
-                playing = true;
+                anyGuideRan = true;
                 stopBoom = false;
                 startBoomGuide(() => stopBoom = true);
                 while (!stopBoom)
@@ -78,7 +78,7 @@ public class GamePlayGuideController : MonoBehaviour
             if (!GuidePref.isItemGuided.getValue())
             {
                 var stopItem = false;
-                playing = true;
+                anyGuideRan = true;
                 stopItem = false;
                 itemPanelButton.showPanel();
                 startSuperDamageGuide(() => stopItem = true);
@@ -91,7 +91,7 @@ public class GamePlayGuideController : MonoBehaviour
 
 
             // The congratulation view appears only if at least one guide actually ran this time.
-            if (playing)
+            if (anyGuideRan)
             {
                 yield return new WaitForSeconds(0.8f);
                 congratulationView.gameObject.SetActive(true);

@@ -13,8 +13,8 @@ public class GameplayHealthItemController : MonoBehaviour
 		// Unparented so it outlives the item; Destroy cleans it up after five seconds.
 		ExplodeParticle.transform.SetParent(null);
 		ExplodeParticle.gameObject.SetActive(value: true);
-		ParticleSystem[] componentsInChildren = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
-		foreach (ParticleSystem particle in componentsInChildren)
+		ParticleSystem[] particles = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
+		foreach (ParticleSystem particle in particles)
 		{
 			particle.Play();
 		}

@@ -14,8 +14,8 @@ public class GameplayShieldItemController : MonoBehaviour
 		// after five seconds.
 		ExplodeParticle.transform.SetParent(null);
 		ExplodeParticle.gameObject.SetActive(value: true);
-		ParticleSystem[] componentsInChildren = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
-		foreach (ParticleSystem particle in componentsInChildren)
+		ParticleSystem[] particles = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
+		foreach (ParticleSystem particle in particles)
 		{
 			particle.Play();
 		}

@@ -13,8 +13,8 @@ public class GameplaySuperArrowItemController : MonoBehaviour
 		// Detached so the burst outlives the item, then destroyed five seconds later.
 		ExplodeParticle.transform.SetParent(null);
 		ExplodeParticle.gameObject.SetActive(value: true);
-		ParticleSystem[] componentsInChildren = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
-		foreach (ParticleSystem particle in componentsInChildren)
+		ParticleSystem[] particles = ExplodeParticle.GetComponentsInChildren<ParticleSystem>(includeInactive: true);
+		foreach (ParticleSystem particle in particles)
 		{
 			particle.Play();
 		}

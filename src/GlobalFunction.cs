@@ -31,16 +31,15 @@ public static class GlobalFunction
     {
 
         float bannerH;
-        float sh = Screen.height / Screen.dpi * 160;
-        if (sh <= 400)
+        float screenHeightDp = Screen.height / Screen.dpi * 160;
+        if (screenHeightDp <= 400)
             bannerH = 32;
-        else if (sh <= 720)
+        else if (screenHeightDp <= 720)
             bannerH = 50;
         else //>720
             bannerH = 90;
 
-        float bannerPixH = bannerH * (Screen.dpi / 160);
-        return bannerPixH;
+        return bannerH * (Screen.dpi / 160);
     }
     #endregion
 

@@ -28,8 +28,8 @@ public class GrenadeExplodeAnimationController : MonoBehaviour {
 	public void EndShoot()
 	{
 		image.enabled = false;
-		float gunTime = Time.realtimeSinceStartup - startTime;
-		if (startTime != 0 && gunTime > 0.5f) {
+		float elapsed = Time.realtimeSinceStartup - startTime;
+		if (startTime != 0 && elapsed > 0.5f) {
 			BottleBreakAnimation.PlayParticle();
 		}
 
