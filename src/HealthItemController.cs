@@ -37,9 +37,9 @@ public class HealthItemController : ItemInterface
 	/// Hides the base setOwner rather than overriding it, so a call through an ItemInterface
 	/// reference skips the Destroy here.
 	/// </summary>
-	public new bool setOwner(GameObject boss)
+	public new bool setOwner(GameObject newOwner)
 	{
-		bool owned = base.setOwner(boss);
+		bool owned = base.setOwner(newOwner);
 		if (owned)
 		{
 			// Destroyed only on the first claim; later claims return false and leave the item

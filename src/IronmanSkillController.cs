@@ -29,33 +29,32 @@ public class IronmanSkillController : MonoBehaviour {
             Lazer.gameObject.SetActive(true);
             StickmanArcherCharacter LazerAppliedArcher = null;
             // Declared before the assignment so the lambda can destroy the tween.
-            TweenAction TweenAction = null;
+            TweenAction tween = null;
             // Recasts every tick for 0.23 s, so the beam follows both characters.
-            TweenAction = global::TweenAction.addTweenAction(Lazer.gameObject, (value) => {
+            tween = TweenAction.addTweenAction(Lazer.gameObject, (value) => {
                          
                 Vector3 from = transform.position;
                 Vector3 to = Rival.transform.TransformPoint(Rival.rectTransform.rect.center);
                 RaycastHit2D[] hits = Physics2D.RaycastAll(from, (to - from));
                 for (int j = 0; j < hits.Length; j++) {
-                    StickmanArcherCharacter Rayar = hits[j].collider.GetComponentInParent<StickmanArcherCharacter>();
-                    if (hits[j].collider.gameObject.layer == 9 || Archer == Rayar) continue;
-                    if (Rayar != null) {
+                    StickmanArcherCharacter HitColliderArcher = hits[j].collider.GetComponentInParent<StickmanArcherCharacter>();
+                    if (hits[j].collider.gameObject.layer == 9 || Archer == HitColliderArcher) continue;
+                    if (HitColliderArcher != null) {
                         // If a different character from the first one hit now blocks the beam, the
                         // beam and the tween are destroyed.
-                        if (LazerAppliedArcher != null && LazerAppliedArcher != Rayar) {
+                        if (LazerAppliedArcher != null && LazerAppliedArcher != HitColliderArcher) {
                             Destroy(Lazer.gameObject);
-                            Destroy(TweenAction);
+                            Destroy(tween);
                         } else {
                             // Damage is applied once, on the first character the beam reaches.
                             if (LazerAppliedArcher == null) {
-                                Rayar.beHit(damage, transform.position, (Rayar.transform.TransformPoint(Rayar.rectTransform.rect.center) - transform.position).normalized * Force);
+                                HitColliderArcher.beHit(damage, transform.position, (HitColliderArcher.transform.TransformPoint(HitColliderArcher.rectTransform.rect.center) - transform.position).normalized * Force);
                             }
-                            LazerAppliedArcher = Rayar;
+                            LazerAppliedArcher = HitColliderArcher;
                             to = hits[j].point;
                             break;
                         }
                     } else {
-                        string name = hits[j].collider.transform.name.ToLower();
                         if (hits[j].collider.GetComponentInParent<BoomController>()) {
                             hits[j].collider.GetComponentInParent<BoomController>().OnBoomCollision(null, null);
                         } else if (Archer._OnArrowTriggerEnter(null, hits[j].collider)) {
@@ -73,8 +72,8 @@ public class IronmanSkillController : MonoBehaviour {
             }, new Vector2(0, 1), 0.23f);
             // Runs the first tick at once, so the beam and its damage appear without waiting for
             // the tween.
-            TweenAction.action.Invoke(0);
-            TweenAction.onFinish = () => {
+            tween.action.Invoke(0);
+            tween.onFinish = () => {
                 Destroy(Lazer.gameObject);
             };
         }

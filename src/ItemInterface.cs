@@ -7,13 +7,13 @@ public class ItemInterface : MonoBehaviour
 	/// <summary>
 	/// First owner wins: once set, the owner is never replaced.
 	/// </summary>
-	public virtual bool setOwner(GameObject gameObject)
+	public virtual bool setOwner(GameObject newOwner)
 	{
 		if (owner != null)
 		{
 			return false;
 		}
-		owner = gameObject;
+		owner = newOwner;
 		return true;
 	}
 }

@@ -169,12 +169,12 @@ public class ItemPanelController : MonoBehaviour {
 	}
 
 	private void updateShield() {
-		var sheildItem = transform.Find ("Shield/shield");
-		if (sheildItem == null)
+		var shieldItem = transform.Find ("Shield/shield");
+		if (shieldItem == null)
 			return;
 		
 		var value = ItemPref.getShieldItem ();
-		updateUI (sheildItem, value);
+		updateUI (shieldItem, value);
 	}
 	private void updateHealth() {
 		var healthItem = transform.Find ("Health/health");
@@ -239,7 +239,7 @@ public class ItemPanelController : MonoBehaviour {
 	public StickmanArcherCharacter getPlayer() {
 		// Returns the first console whose sibling updater has a living stickman with a living
 		// archer. Returns null if there is none, and the touch handlers then do nothing.
-		var player = FindObjectsOfType<DragConsoleController> ()
+		return FindObjectsOfType<DragConsoleController> ()
 			.Where ((DragConsoleController DragConsole) => {
 				var updater = DragConsole.transform.parent.GetComponentInChildren<StickmanUpdater> ();
 				if (updater == null)
@@ -259,11 +259,10 @@ public class ItemPanelController : MonoBehaviour {
 				return DragConsole.stickman.stickman;
 			})
 			.FirstOrDefault ();
-		return player;
 	}
 
 	public static void UpdateUIAll() {
-		foreach (var ItemPanelController in FindObjectsOfType<ItemPanelController> ())
-			ItemPanelController.updateUI ();
+		foreach (var itemPanel in FindObjectsOfType<ItemPanelController> ())
+			itemPanel.updateUI ();
 	}
 }

@@ -64,8 +64,7 @@ public class ItemSpawnController : MonoBehaviour
 
     private float getDelay()
     {
-        float delay = Random.Range(delayRangeMin, delayRangeMax);
-        return delay;
+        return Random.Range(delayRangeMin, delayRangeMax);
     }
 
     /// <summary>

@@ -31,7 +31,7 @@ public class LevelPlayingGameOverController : MonoBehaviour
         int KillStreak = LevelPlayingSceneController.i.Score.MaxKillStreak;
         int Headshot = LevelPlayingSceneController.i.Score.HeadShot;
         // No arrow shot shows a hit rate of 0.
-        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / (float)LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
+        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
 
         // Coins are twice the score; a run with score zero or below pays nothing and hides the
         // coin row.

@@ -130,19 +130,19 @@ public class LevelPlayingGameWinController : MonoBehaviour
         int Score = LevelPlayingSceneController.i.Score.Score;
 
         // Medal earned by this run's score, used for display, experience and the analytics event.
-        GameMedal.LevelMedal nextLevelMedal = level.getMedal(Score);
+        GameMedal.LevelMedal newLevelMedal = level.getMedal(Score);
 
         int Kill = LevelPlayingSceneController.i.Score.KilledStickman;
         int KillStreak = LevelPlayingSceneController.i.Score.MaxKillStreak;
         int Headshot = LevelPlayingSceneController.i.Score.HeadShot;
-        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / (float)LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
+        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
 
         int Gold = Score * 2;
         int difBonus = 0;
 
-        string colorStr = GameMedal.GetMedalColor(nextLevelMedal);
-        MedalName.text = "<color=#" + colorStr + ">" + GameMedal.GetMedalName(nextLevelMedal) + "</color>";
-        MedalImage.sprite = GameMedal.GetMedalImage(nextLevelMedal);
+        string colorStr = GameMedal.GetMedalColor(newLevelMedal);
+        MedalName.text = "<color=#" + colorStr + ">" + GameMedal.GetMedalName(newLevelMedal) + "</color>";
+        MedalImage.sprite = GameMedal.GetMedalImage(newLevelMedal);
         KillText.text = Kill.ToString();
         KillStreakText.text = KillStreak.ToString();
         // Headshot share of kills; with Kill at zero this divides by zero.
@@ -171,7 +171,7 @@ public class LevelPlayingGameWinController : MonoBehaviour
 
         // Experience pays only the difference between the new medal's reward and the old one, so
         // replays for the same or a lower medal give none.
-        int rewardEXP = Mathf.Max(GameMedal.GetRewardEXP(nextLevelMedal) - GameMedal.GetRewardEXP(bestLevelMedal), 0);
+        int rewardEXP = Mathf.Max(GameMedal.GetRewardEXP(newLevelMedal) - GameMedal.GetRewardEXP(bestLevelMedal), 0);
 
         if (rewardEXP > 0)
         {
@@ -179,15 +179,15 @@ public class LevelPlayingGameWinController : MonoBehaviour
             UserLevelList.Level lastLevel = UserLevelList.GetLevel();
             // Progress fraction before the gain is read before EXP is changed; amount2 is read
             // after.
-            int minEXP1 = lastLevel.GetLevelEXP();
-            float amount1 = (float)minEXP1 / lastLevel.ToNextEXP;
+            int levelEXP1 = lastLevel.GetLevelEXP();
+            float amount1 = (float)levelEXP1 / lastLevel.ToNextEXP;
 
             UserLevelList.EXP.value = UserLevelList.EXP.value + rewardEXP;
 
             UserLevelList.Level nextLevel = UserLevelList.GetLevel();
 
-            int minEXP2 = nextLevel.GetLevelEXP();
-            float amount2 = (float)minEXP2 / nextLevel.ToNextEXP;
+            int levelEXP2 = nextLevel.GetLevelEXP();
+            float amount2 = (float)levelEXP2 / nextLevel.ToNextEXP;
 
             // Levels are shown one-based, hence Index + 1.
             LevelUp.Animate(amount1, amount2, lastLevel.Index + 1, nextLevel.Index + 1);
@@ -229,7 +229,7 @@ public class LevelPlayingGameWinController : MonoBehaviour
                 StageList.LastPlayLevel.value = nexLevel.Index;
             }
         }
-        GlobalFunction.PushEvent("Win Level " + (level.Index + 1) + "_" + Score + "_" + nextLevelMedal.ToString());
+        GlobalFunction.PushEvent("Win Level " + (level.Index + 1) + "_" + Score + "_" + newLevelMedal.ToString());
     }
 
 

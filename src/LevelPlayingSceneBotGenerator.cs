@@ -39,7 +39,7 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
     bool Generating = true;
 
     int BarrierShowCount = 0;
-    int ScoreShowCount = 0;
+    int BarrierWaitCount = 0;
 
     /// <summary>
     /// These statics outlive a scene reload and AddDifficulity lowers them, so each level starts
@@ -185,7 +185,7 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
         });
 
         mainAutomatic.Spawn(true);
-        ScoreShowCount = UnityEngine.Random.Range(3, 30);
+        BarrierWaitCount = UnityEngine.Random.Range(3, 30);
     }
 
     /// <summary>
@@ -280,10 +280,10 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
             return;
         }
 
-        ScoreShowCount--;
-        if (ScoreShowCount <= 0)
+        BarrierWaitCount--;
+        if (BarrierWaitCount <= 0)
         {
-            ScoreShowCount = UnityEngine.Random.Range(3, 30);
+            BarrierWaitCount = UnityEngine.Random.Range(3, 30);
             BarrierShowCount = UnityEngine.Random.Range(6, 8);
             ShowBarrier();
         }
@@ -359,9 +359,9 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
 
         // Needs a child named StickmanMovePoint beside the archer. Its x is set to the archer's,
         // so the ping-pong path keeps the archer's x.
-        Transform t = player.transform.parent.Find("StickmanMovePoint");
-        t.position = new Vector3(player.transform.position.x, t.position.y, t.position.z);
-        mo.points = t;
+        Transform pointsContainer = player.transform.parent.Find("StickmanMovePoint");
+        pointsContainer.position = new Vector3(player.transform.position.x, pointsContainer.position.y, pointsContainer.position.z);
+        mo.points = pointsContainer;
     }
 
 
@@ -383,9 +383,9 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
     /// </summary>
     public Transform find(string name)
     {
-        foreach (var i in FindObjectsOfType<Canvas>())
+        foreach (var canvas in FindObjectsOfType<Canvas>())
         {
-            var t = i.transform.Find(name);
+            var t = canvas.transform.Find(name);
             if (t != null)
             {
                 return t;
@@ -425,27 +425,27 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
             return;
         }
 
-        var am = Instantiate(mainAutomatic, holder, false);
-        am.transform.SetParent(holder);
+        var centerSpawner = Instantiate(mainAutomatic, holder, false);
+        centerSpawner.transform.SetParent(holder);
         // Copies the first clone, which is already parented, so both start from the same setup.
-        var ans = Instantiate(am.transform, am.transform.parent, false).GetComponent<AutomaticSpawnController>();
+        var sideSpawner = Instantiate(centerSpawner.transform, centerSpawner.transform.parent, false).GetComponent<AutomaticSpawnController>();
 
         // Clones are appended as last children, so indices 0 and 1 are still the two original
         // placeholders here.
-        RectTransform d = holder.GetChild(0).GetComponent<RectTransform>();
-        RectTransform e = holder.GetChild(1).GetComponent<RectTransform>();
+        RectTransform firstPlaceholder = holder.GetChild(0).GetComponent<RectTransform>();
+        RectTransform secondPlaceholder = holder.GetChild(1).GetComponent<RectTransform>();
 
-        updateSameSize(e, am.transform);
-        updateSameSize(d, ans.transform);
+        updateSameSize(secondPlaceholder, centerSpawner.transform);
+        updateSameSize(firstPlaceholder, sideSpawner.transform);
 
         // With a new name, the holder is no longer found by GameObject.Find under the old name.
         holder.name = holder.name + "[Updated]";
 
-        Destroy(d.gameObject);
-        Destroy(e.gameObject);
+        Destroy(firstPlaceholder.gameObject);
+        Destroy(secondPlaceholder.gameObject);
 
-        AutomaticStickmanCenter = am;
-        AutomaticStickmanSide = ans;
+        AutomaticStickmanCenter = centerSpawner;
+        AutomaticStickmanSide = sideSpawner;
     }
 
     /// <summary>
@@ -464,9 +464,7 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
         c.name = spawner.transform.GetChild(0).name;
         m.name = spawner.transform.GetChild(1).name;
 
-        var component = spawner.CopyComponent(g);
-
-        return component;
+        return spawner.CopyComponent(g);
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ public class NotEnoughCoinController : MonoBehaviour {
 		ShopCoinController ShopCoin = Instantiate(
 			Resources.Load<ShopCoinController>("ShopCoins")
 			, UniGOFunc.uppderCanvas().transform
-			, false) as ShopCoinController;
+			, false);
 		ShopCoin.DestroyOnClose = true;
 		popup.hide ();
 	}

@@ -21,7 +21,7 @@ public class OnlineButtonAnimationSceneController : MonoBehaviour
     /// </summary>
     IEnumerator AnimationCoroutine()
     {
-        bool Left = count % 2 == 1;
+        bool Right = count % 2 == 1;
         // E.g. counts 4 and 5 both use index 2.
         int index = Mathf.FloorToInt(count / 2f);
         OnlineButtonAnimationController anim = null;
@@ -29,7 +29,7 @@ public class OnlineButtonAnimationSceneController : MonoBehaviour
             anim = StartAnimation[index];
         else
             anim = RandomAnimation[UnityEngine.Random.Range(0, RandomAnimation.Length)];
-        float time = anim.Play(!Left);
+        float time = anim.Play(!Right);
         count++;
         yield return new WaitForSeconds(time);
         // Restarts itself instead of looping, so the count carries over and the sequence never
