@@ -120,12 +120,12 @@ public class PlayingSceneController : MonoBehaviour {
 			{
 				Destroy(player.transform.parent.parent.gameObject);
 
-				foreach (StickmanArcherController a in FindObjectsOfType<StickmanArcherController>())
+				foreach (StickmanArcherController archer in FindObjectsOfType<StickmanArcherController>())
 				{
 					// Only dead bodies on the player's layer are removed; enemy corpses stay.
-					if (!a.alive && a.gameObject.layer == LayerMask.NameToLayer("StickmanA"))
+					if (!archer.alive && archer.gameObject.layer == LayerMask.NameToLayer("StickmanA"))
 					{
-						Destroy(a.gameObject);
+						Destroy(archer.gameObject);
 					}
 				}
 			}
@@ -208,9 +208,9 @@ public class PlayingSceneController : MonoBehaviour {
 				// The main spawner stops while the two side spawners take over, one at once and
 				// one after up to 10 s.
 				mainAutomatic.Spawn(false);
-				bool v = UnityEngine.Random.Range(0, 2) == 1;
-				AutomaticSpawnController MainStickman = v ? AutomaticStickmanCenter : AutomaticStickmanSide;
-				AutomaticSpawnController SubStickman = !v ? AutomaticStickmanCenter : AutomaticStickmanSide;
+				bool centerIsMain = UnityEngine.Random.Range(0, 2) == 1;
+				AutomaticSpawnController MainStickman = centerIsMain ? AutomaticStickmanCenter : AutomaticStickmanSide;
+				AutomaticSpawnController SubStickman = !centerIsMain ? AutomaticStickmanCenter : AutomaticStickmanSide;
 				SubStickman.Spawn(true);
 				StartCoroutine(UniGOFunc.delayCoroutine(() =>
 				{
@@ -315,8 +315,8 @@ public class PlayingSceneController : MonoBehaviour {
 		{
 			// Counts item kinds with fewer than 5 held; a reward item spawns only if at least two
 			// kinds are low.
-			int have_tools = new int[] { ItemPref.getHealthItem(), ItemPref.getShieldItem(), ItemPref.getSuperDamageItem(), ItemPref.getFreezeItem() }.Where(number => number < 5).Count();
-			if (have_tools >= 2)
+			int lowItemKinds = new int[] { ItemPref.getHealthItem(), ItemPref.getShieldItem(), ItemPref.getSuperDamageItem(), ItemPref.getFreezeItem() }.Where(number => number < 5).Count();
+			if (lowItemKinds >= 2)
 			{
 				videoRewardSpawner.genNewItem();
 			}
@@ -425,9 +425,9 @@ public class PlayingSceneController : MonoBehaviour {
 		// height.
 		movableObject.speed = 120 ;
 		movableObject.loopType = iTween.LoopType.pingPong;
-		Transform t = player.transform.parent.Find("StickmanMovePoint");
-		t.position = new Vector3(player.transform.position.x, t.position.y, t.position.z);
-		movableObject.points = t;
+		Transform movePoint = player.transform.parent.Find("StickmanMovePoint");
+		movePoint.position = new Vector3(player.transform.position.x, movePoint.position.y, movePoint.position.z);
+		movableObject.points = movePoint;
 	}
 
 	[NonSerialized]
@@ -639,11 +639,11 @@ public class PlayingSceneController : MonoBehaviour {
 
 	public Transform find(string name)
 	{
-		foreach (var c in FindObjectsOfType<Canvas>())
+		foreach (var canvas in FindObjectsOfType<Canvas>())
 		{
-			var p = c.transform.Find(name);
-			if (p != null)
-				return p;
+			var found = canvas.transform.Find(name);
+			if (found != null)
+				return found;
 		}
 		return null;
 	}
@@ -651,9 +651,9 @@ public class PlayingSceneController : MonoBehaviour {
 	void stickmanSuperHealth()
     {
 		// Stops at the first spawner whose superHealth returns true.
-		foreach(AutomaticSpawnController i in FindObjectsOfType<AutomaticSpawnController>())
+		foreach(AutomaticSpawnController spawner in FindObjectsOfType<AutomaticSpawnController>())
         {
-			if (i.superHealth())
+			if (spawner.superHealth())
 				break;
 		}
     }
@@ -669,21 +669,20 @@ public class PlayingSceneController : MonoBehaviour {
 		Transform StickmanPointB = Instantiate(spawner.transform.GetChild(1), gb.transform, false);
 		StickmanPointA.name = spawner.transform.GetChild(0).name;
 		StickmanPointB.name = spawner.transform.GetChild(1).name;
-		AutomaticSpawnController NewSpawner = UniGOFunc.CopyComponent(spawner, gb);
-		return NewSpawner;
+		return UniGOFunc.CopyComponent(spawner, gb);
 	}
 
 	static void updateSameSize(Transform original, Transform newTransform)
 	{
-		var myRectTransform = original.GetComponent<RectTransform>();
-		var rtTransform = newTransform.GetComponent<RectTransform>();
+		var originalRect = original.GetComponent<RectTransform>();
+		var newRect = newTransform.GetComponent<RectTransform>();
 		// Anchors and offsets are copied only when the source has a RectTransform.
-		if (myRectTransform != null)
+		if (originalRect != null)
 		{
-			rtTransform.offsetMax = myRectTransform.offsetMax;
-			rtTransform.offsetMin = myRectTransform.offsetMin;
-			rtTransform.anchorMin = myRectTransform.anchorMin;
-			rtTransform.anchorMax = myRectTransform.anchorMax;
+			newRect.offsetMax = originalRect.offsetMax;
+			newRect.offsetMin = originalRect.offsetMin;
+			newRect.anchorMin = originalRect.anchorMin;
+			newRect.anchorMax = originalRect.anchorMax;
 		}
 		newTransform.position = original.position;
 		newTransform.localRotation = original.localRotation;

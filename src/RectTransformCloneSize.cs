@@ -28,7 +28,7 @@ public class RectTransformCloneSize : MonoBehaviour
 	{
 		// follow must be assigned before Awake. Each Awake adds another callback component to
 		// follow.
-		follow.gameObject.AddComponent<RectTransformDimensionsCallback>().onDimensionChanged = delegate(RectTransform _rectTransform) {
+		follow.gameObject.AddComponent<RectTransformDimensionsCallback>().onDimensionChanged = delegate(RectTransform followRect) {
 			Boolean changeWidth = false;
 			Boolean changeHeight = false;
 
@@ -36,11 +36,11 @@ public class RectTransformCloneSize : MonoBehaviour
 			// to match.
 			if (smaller) {
 				if (FitWidth) {
-					rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, _rectTransform.rect.width);
+					rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, followRect.rect.width);
 				}
 
 				if (FitHeight) {
-					rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, _rectTransform.rect.height);
+					rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, followRect.rect.height);
 				}
 
 				changeWidth = true;
@@ -48,15 +48,15 @@ public class RectTransformCloneSize : MonoBehaviour
 			}
 			else {
 				if (FitWidth) {
-					if (rectTransform.rect.width < _rectTransform.rect.width) {
-						rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, Mathf.Max (rectTransform.rect.width, _rectTransform.rect.width));
+					if (rectTransform.rect.width < followRect.rect.width) {
+						rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, Mathf.Max (rectTransform.rect.width, followRect.rect.width));
 						changeWidth = true;
 					}
 				}
 
 				if (FitHeight) {
-					if (rectTransform.rect.height < _rectTransform.rect.height) {
-						rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, Mathf.Max (rectTransform.rect.height, _rectTransform.rect.height));
+					if (rectTransform.rect.height < followRect.rect.height) {
+						rectTransform.SetSizeWithCurrentAnchors (RectTransform.Axis.Vertical, Mathf.Max (rectTransform.rect.height, followRect.rect.height));
 						changeHeight = true;
 					}
 				}
@@ -68,10 +68,10 @@ public class RectTransformCloneSize : MonoBehaviour
 			{
 				Vector3 newPosition = new Vector3(rectTransform.position.x, rectTransform.position.y, rectTransform.position.z);
 				if (FitWidth && changeWidth) {
-					newPosition.x = _rectTransform.position.x;
+					newPosition.x = followRect.position.x;
 				}
 				if (FitHeight && changeHeight) {
-					newPosition.y = _rectTransform.position.y;
+					newPosition.y = followRect.position.y;
 				}
 				rectTransform.position = newPosition;
 			}

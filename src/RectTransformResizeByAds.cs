@@ -86,18 +86,18 @@ public class RectTransformResizeByAds : MonoBehaviour
 	/// units, which gives 50 units, or 150 px. A dpi of 0 yields 0.
 	/// </summary>
 	public static float GetBannerAdsPixelHeight() {
-		float resolutionAbstract = Screen.height / Screen.dpi * 160;
-		float bannerDevicePixel;
-		if (resolutionAbstract <= 400) {
-			bannerDevicePixel = 32;
-		} else if (resolutionAbstract <= 720) {
+		float screenHeightDp = Screen.height / Screen.dpi * 160;
+		float bannerHeightDp;
+		if (screenHeightDp <= 400) {
+			bannerHeightDp = 32;
+		} else if (screenHeightDp <= 720) {
 			//320×50 for phones
-			bannerDevicePixel = 50;
+			bannerHeightDp = 50;
 		} else {
 			//728 x 90
-			bannerDevicePixel = 90;
+			bannerHeightDp = 90;
 		}
-		return bannerDevicePixel * (Screen.dpi / 160);
+		return bannerHeightDp * (Screen.dpi / 160);
     }
 
     public static void RequestBannerAdsVisibility (System.Action<Boolean> returnVisibility) {

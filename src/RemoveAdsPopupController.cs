@@ -47,8 +47,6 @@ public class RemoveAdsPopupController : MonoBehaviour
    
     public static RemoveAdsPopupController ShowPopup()
     {
-        var popup = UniGOFunc.InstantiatePopupAdsSize<RemoveAdsPopupController>("Remove Ads Popup");
-
-        return popup;
+        return UniGOFunc.InstantiatePopupAdsSize<RemoveAdsPopupController>("Remove Ads Popup");
     }
 }

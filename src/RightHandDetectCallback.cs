@@ -15,8 +15,8 @@ public class RightHandDetectCallback : MonoBehaviour
         }
         Destroy(this);
     }
-    public void Destroy(Object gameObject)
+    public void Destroy(Object target)
     {
-        UnityEngine.Object.Destroy(gameObject);
+        UnityEngine.Object.Destroy(target);
     }
 }

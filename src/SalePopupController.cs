@@ -82,8 +82,8 @@ public class SalePopupController : MonoBehaviour
         // check always pass.
         long prefDateTime = long.Parse( PlayerPrefs.GetString (timelyPopupKey,"0"));
         long currentDataTime = System.DateTime.Now.Ticks/10000;
-        long ticksDif = currentDataTime - prefDateTime;
-        TimeSpan time =  TimeSpan.FromMilliseconds (ticksDif);
+        long elapsedMilliseconds = currentDataTime - prefDateTime;
+        TimeSpan time =  TimeSpan.FromMilliseconds (elapsedMilliseconds);
 
         // Compared as total minutes, so 5 means at least five full minutes since the last show.
         if (time.TotalMinutes >= minutes ){
@@ -151,8 +151,7 @@ public class SalePopupController : MonoBehaviour
         foreach (Canvas canvas in FindObjectsOfType<Canvas> ()) {
             SalePopupController[] controllers = canvas.GetComponentsInChildren<SalePopupController> (true);
             for (int i = 0; i < controllers.Length; i++) {
-                SalePopupController controller = controllers [i];
-                return controller;
+                return controllers [i];
             }
         }
         return null;

@@ -21,9 +21,9 @@ public class SantaSkillController : MonoBehaviour {
     /// </summary>
     public void ApplySkill() {
 
-        StickmanArcherCharacter RayArcher = Archer.archer.rival;//always ir the rival
-        if (RayArcher != null && RayArcher.archer.alive) {   
-            RayArcher.beHit(damage, transform.position, (RayArcher.transform.TransformPoint(RayArcher.rectTransform.rect.center) - transform.position).normalized * Force);
+        StickmanArcherCharacter rival = Archer.archer.rival;//always ir the rival
+        if (rival != null && rival.archer.alive) {   
+            rival.beHit(damage, transform.position, (rival.transform.TransformPoint(rival.rectTransform.rect.center) - transform.position).normalized * Force);
         }
     }
 }

@@ -136,9 +136,9 @@ public class ScrollRectButtonController : MonoBehaviour
         var parentRect = parentTransform.GetComponent<RectTransform>().rect;
         return parentTransform.TransformPoint(parentRect.center);
     }
-    Vector2 getMidPosition(RectTransform transform)
+    Vector2 getMidPosition(RectTransform rectTransform)
     {
-        return transform.TransformPoint((transform.rect.min + (transform.rect.max - transform.rect.min) / 2));
+        return rectTransform.TransformPoint((rectTransform.rect.min + (rectTransform.rect.max - rectTransform.rect.min) / 2));
     }
 
     void onBeginDrag()
@@ -179,9 +179,9 @@ public class ScrollRectButtonController : MonoBehaviour
     /// </summary>
     void stopiTween() {
         var itweens = scrollRect.content.GetComponents<iTween>();
-            foreach (var i in itweens)
+            foreach (var tween in itweens)
             {
-                GameObject.Destroy(i);
+                GameObject.Destroy(tween);
             }
     }
 }

@@ -53,13 +53,13 @@ public class ScrollRectChildTitleColor : MonoBehaviour
 
             // Half width is scaled by lossyScale so it is in the same world units as the centre
             // distance.
-            float scale = getScale(distance.x, rectTransform.lossyScale.x * rectTransform.rect.width / 2f);
+            float alpha = getScale(distance.x, rectTransform.lossyScale.x * rectTransform.rect.width / 2f);
 
             // Each child must have a "Title" descendant holding a Text; the returned value is used
             // as alpha only.
             Text title = child.transform.Find("Title").GetComponentInChildren<Text>();
             Color color = title.color;
-            color.a = scale;
+            color.a = alpha;
             title.color = color;
         }
     }
@@ -89,8 +89,8 @@ public class ScrollRectChildTitleColor : MonoBehaviour
         {
             // Same as (x - startScale) / (endScale - startScale); assumes endScale > startScale
             // and halfwidth > 0.
-            float f = (distanceX - startScale * halfwidth) / ((endScale - startScale) * halfwidth);
-            return scaleFrom + (scaleTo - scaleFrom) * f;
+            float progress = (distanceX - startScale * halfwidth) / ((endScale - startScale) * halfwidth);
+            return scaleFrom + (scaleTo - scaleFrom) * progress;
         }
     }
 }

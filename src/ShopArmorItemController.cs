@@ -73,26 +73,26 @@ public class ShopArmorItemController : MonoBehaviour
 		Vector2 myCenter = transform.TransformPoint(rectTransform.rect.center);
 		Vector2 viewCenter = scrollRect.transform.TransformPoint(svRect.rect.center);
 
-		Vector2 viewSettings = scrollRect.transform.TransformPoint(svRect.rect.min);
-		Vector2 viewSettings2 = scrollRect.transform.TransformPoint(svRect.rect.max);
+		Vector2 viewMin = scrollRect.transform.TransformPoint(svRect.rect.min);
+		Vector2 viewMax = scrollRect.transform.TransformPoint(svRect.rect.max);
 
 		RectTransform contentRt = scrollRect.content.GetComponent<RectTransform>();
-		Vector2 myContentCenter = contentRt.TransformPoint(contentRt.rect.min);
-		Vector2 myContentCenter2 = contentRt.TransformPoint(contentRt.rect.max);
+		Vector2 contentMin = contentRt.TransformPoint(contentRt.rect.min);
+		Vector2 contentMax = contentRt.TransformPoint(contentRt.rect.max);
 
 		// The shift that would center this row, clamped below so the content never scrolls past
 		// its own edges.
-		Vector2 view = viewCenter - myCenter;
-		if (view.x >= 0)
+		Vector2 shift = viewCenter - myCenter;
+		if (shift.x >= 0)
 		{
-			view.x = Mathf.Min(view.x, viewSettings.x - myContentCenter.x);
+			shift.x = Mathf.Min(shift.x, viewMin.x - contentMin.x);
 		}
 		else
 		{
-			view.x = -Mathf.Min(Mathf.Abs(view.x), myContentCenter2.x - viewSettings2.x);
+			shift.x = -Mathf.Min(Mathf.Abs(shift.x), contentMax.x - viewMax.x);
 		}
 
-		scrollRect.content.position = new Vector3(scrollRect.content.position.x + view.x, scrollRect.content.position.y, scrollRect.content.position.z);
+		scrollRect.content.position = new Vector3(scrollRect.content.position.x + shift.x, scrollRect.content.position.y, scrollRect.content.position.z);
 	}
 
 	public void UpdateUI()
@@ -321,8 +321,7 @@ public class ShopArmorItemController : MonoBehaviour
 		iTween[] iTweens = gameObject.GetComponents<iTween>();
 		for (int i = 0; i < iTweens.Length; i++)
 		{
-			iTween iTween = iTweens[i];
-			Destroy(iTween);
+			Destroy(iTweens[i]);
 		}
 	}
 
@@ -350,9 +349,9 @@ public class ShopArmorItemController : MonoBehaviour
 	public static void UpdateUIAll()
 	{
 		ShopArmorItemController[] all = FindObjectsOfType<ShopArmorItemController>();
-		foreach (ShopArmorItemController obj in all)
+		foreach (ShopArmorItemController row in all)
 		{
-			obj.UpdateUI();
+			row.UpdateUI();
 		}
 	}
 }
