@@ -63,22 +63,22 @@ public static class ShopChestList
     {
         // JsonUtility does not parse a bare top-level array, so the list is saved inside an object;
         // a missing or empty list falls back to an empty array, which keeps the defaults.
-        var chests = JsonUtility.FromJson<ChestItemArray>(PlayerPrefs.GetString(ChestPriceKey, "{}")).value;
+        var informations = JsonUtility.FromJson<ChestItemArray>(PlayerPrefs.GetString(ChestPriceKey, "{}")).value;
 
-        if (chests == null || chests.Length == 0)
+        if (informations == null || informations.Length == 0)
         {
             return new GlobalCoinFunction.ChestItem[] { };
         }
 
-        return chests;
+        return informations;
     }
 
-    public static void setPriceInformation(GlobalCoinFunction.ChestItem[] chests)
+    public static void setPriceInformation(GlobalCoinFunction.ChestItem[] informations)
     {
-        PlayerPrefs.SetString(ChestPriceKey, JsonUtility.ToJson(new ChestItemArray() { value = chests }));
+        PlayerPrefs.SetString(ChestPriceKey, JsonUtility.ToJson(new ChestItemArray() { value = informations }));
         PlayerPrefs.Save();
 
-        updatePriceInformation(chests);
+        updatePriceInformation(informations);
     }
 
     static private void updatePriceInformation(GlobalCoinFunction.ChestItem[] informations)

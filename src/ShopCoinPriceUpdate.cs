@@ -20,8 +20,7 @@ public class ShopCoinPriceUpdate : MonoBehaviour {
 		onCoinValueChanged = null;
 		for(int i = 0; i < items.Length; i++){
 			Transform item = items [i];
-			int index = i;
-			GlobalCoinFunction.ShopCoinItem ShopCoinItem = ShopCoinPref.coinsInformation.items [index];
+			GlobalCoinFunction.ShopCoinItem ShopCoinItem = ShopCoinPref.coinsInformation.items [i];
 			Text coin = item.Find ("Preview/NumberOfCoin").GetComponentInChildren<Text> ();
 			Text price = item.Find ("Preview/Cost").GetComponent<Text> ();
 

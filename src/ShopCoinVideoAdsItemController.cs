@@ -37,8 +37,8 @@ public class ShopCoinVideoAdsItemController : MonoBehaviour {
 			{
 				// Local time is used, so changing the device clock moves the cooldown.
 				System.DateTime dt = System.DateTime.Now;
-				long duration = dt.Ticks/10000;
-				LastVideoAdsTime.setValue(duration);
+				long nowMilliseconds = dt.Ticks/10000;
+				LastVideoAdsTime.setValue(nowMilliseconds);
 				GamePref.addCoin(200);
 				CoinViewController.UpdateUIAll (0, 0.6f);
 				UpdateUI();
@@ -55,10 +55,10 @@ public class ShopCoinVideoAdsItemController : MonoBehaviour {
 		long lastPlayTimeMilisecond = LastVideoAdsTime.value;
 		System.DateTime dt = System.DateTime.Now;
 		long currentTimeMilisecond = dt.Ticks/10000;
-		long duration = currentTimeMilisecond - lastPlayTimeMilisecond;
+		long elapsedMilliseconds = currentTimeMilisecond - lastPlayTimeMilisecond;
 
 		// Example: a reward 450000 ms ago leaves 600 - 450 = 150 s on the countdown.
-		if(duration > VideoAdsWait*1000)
+		if(elapsedMilliseconds > VideoAdsWait*1000)
 		{
 			BuyTranform.gameObject.SetActive (true);
 			CountTransform.gameObject.SetActive (false);
@@ -67,15 +67,15 @@ public class ShopCoinVideoAdsItemController : MonoBehaviour {
 		{
 			BuyTranform.gameObject.SetActive (false);
 			CountTransform.gameObject.SetActive (true);
-			float Duration = VideoAdsWait - ((float)duration)/1000f;
+			float remainingSeconds = VideoAdsWait - elapsedMilliseconds/1000f;
 
 			countDownAction = TweenAction.addTweenAction (
 				gameObject,
 				delegate (float value) {
-					TimeCountText.text = FuncStr.secondToString(Mathf.Lerp(Duration, 0, value));
+					TimeCountText.text = FuncStr.secondToString(Mathf.Lerp(remainingSeconds, 0, value));
 				},
 				new Vector2(0,1),
-				Duration
+				remainingSeconds
 			).ignoreTimeScale (true);
 		
 			// When the countdown ends the check runs again, so the button returns without

@@ -52,15 +52,15 @@ public class SpidermanSkillController : MonoBehaviour
                 bool IsFreez = true;
                 for (int i = 0; i < hits.Length; i++)
                 {
-                    var Archer = hits[i].collider.GetComponentInParent<StickmanArcherCharacter>();
+                    var HitColliderArcher = hits[i].collider.GetComponentInParent<StickmanArcherCharacter>();
                     // Colliders on layer 9 and the caster's own colliders never block the silk.
-                    if(hits[i].collider.gameObject.layer == 9 || this.Archer == Archer)
+                    if(hits[i].collider.gameObject.layer == 9 || this.Archer == HitColliderArcher)
                     {
                         continue;
                     }
-                    if(Archer!=null)
+                    if(HitColliderArcher!=null)
                     {
-                        HitArcher = Archer;
+                        HitArcher = HitColliderArcher;
                         SpiderSilk.Destination = hits[i].collider.transform;
                         // The end point is stored in the hit collider's local space so the silk
                         // stays attached if that collider moves.

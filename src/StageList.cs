@@ -132,16 +132,16 @@ public static class StageList
         /// </summary>
         public Level GetLevel(int Offset)
         {
-            int Index = this.Index + Offset;
-            if (Index < 0)
+            int TargetIndex = this.Index + Offset;
+            if (TargetIndex < 0)
             {
                 return levels[0];
             }
-            else if (Index >= levels.Length)
+            else if (TargetIndex >= levels.Length)
             {
                 return levels[levels.Length - 1];
             }
-            return levels[Index];
+            return levels[TargetIndex];
         }
     }
 
@@ -208,15 +208,15 @@ public static class StageList
         _level.ResourceName = "GameLevel_" + (Index + 1);
         _level.NumberOfBot = NumberOfBot;
 
-        int Bot1 = _level.NumberOfBot;
-        int Bot2 = _level.NumberOfBot * 2;
+        int SilverScore = _level.NumberOfBot;
+        int MasterScore = _level.NumberOfBot * 2;
 
         _level.ScoreMedalRange = new int[] {
             0,
-            Bot1,
-            Mathf.FloorToInt(Mathf.Lerp(Bot1,Bot2,0.5f)),
-            Mathf.FloorToInt(Mathf.Lerp(Bot1,Bot2,0.8f)),
-            Bot2
+            SilverScore,
+            Mathf.FloorToInt(Mathf.Lerp(SilverScore,MasterScore,0.5f)),
+            Mathf.FloorToInt(Mathf.Lerp(SilverScore,MasterScore,0.8f)),
+            MasterScore
         };
 
         return _level;

@@ -39,7 +39,7 @@ public class StartSceneController : MonoBehaviour {
         }
 			GameObject.Find ("SinglePlayer/Score").GetComponent<Text> ().text = GameLanguage.getText ("SSBestScore")+": " + GamePref.getScore ();
             
-            bool x = SoundButtonController.isSoundEnable();
+            bool soundEnabled = SoundButtonController.isSoundEnable();
 
             // These flags are set by other scenes before returning here, to reopen the shop at a
             // given tab: 0 for weapons, 3 for armor.
@@ -120,8 +120,7 @@ public class StartSceneController : MonoBehaviour {
         // integer Range is exclusive.
         GiftPrefs.setDay(getDay());
         GamePref.addCoin(UnityEngine.Random.Range(10,31));
-        long coin = GamePref.getCoin();
-        GameObject.Find("CoinManager").GetComponent<CoinViewController>().applyView(coin);
+        GameObject.Find("CoinManager").GetComponent<CoinViewController>().applyView(GamePref.getCoin());
         startTimer();
     }
 

@@ -7,11 +7,10 @@ public class StartScreenNotificationChecker : MonoBehaviour
         DailyRewardController.checkDailyReward ();
         RateMeController.showRateMe ();
         // Unscaled time keeps the cooldown running during pause or slowed time scale.
-        float current = Time.unscaledTime;
-        float deltalTime = current - StartSceneController.lastNotificationTime;
+        float elapsed = Time.unscaledTime - StartSceneController.lastNotificationTime;
         // At most one start-screen notification per 30 seconds of unscaled time across scene
         // loads, kept in StartSceneController.lastNotificationTime.
-        if (deltalTime > 30) {
+        if (elapsed > 30) {
             StartScreenNotificationController.ShowNotification ();
             StartSceneController.lastNotificationTime = Time.unscaledTime;
         }

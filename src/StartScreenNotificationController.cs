@@ -29,9 +29,8 @@ public static class StartScreenNotificationController
     {
         InitNotification ();
         // The saved queue is JSON of indexes into Notifications; by default all six in order.
-        int[] output = JsonUtility.FromJson <QueueArray> (PlayerPrefs.GetString (StartScreenNotificationKey + "queue",
+        return JsonUtility.FromJson <QueueArray> (PlayerPrefs.GetString (StartScreenNotificationKey + "queue",
             "{\"value\":[0,1,2,3,4,5]}")).value;
-        return output;
     }
 
     public static void SetNotificationQueue (int[] queue)
@@ -41,26 +40,26 @@ public static class StartScreenNotificationController
         PlayerPrefs.Save ();
     }
 
-    static int count = -1;
+    static int lastShownIndex = -1;
 
     public static void ShowNotification ()
     {
-        int[] a = GetNotificationQueue ();
+        int[] queue = GetNotificationQueue ();
         // Every queued index must be valid for Notifications or this throws.
-        NotificationInfo[] notificationArr = a.Select (index => Notifications [index]).ToArray ();
+        NotificationInfo[] notificationArr = queue.Select (index => Notifications [index]).ToArray ();
 
-        int last = count;
+        int last = lastShownIndex;
         // The search starts one past the last shown entry and checks Length - 1 candidates, so the
-        // entry shown last time is never shown twice in a row. With nothing shown yet (count -1)
+        // entry shown last time is never shown twice in a row. With nothing shown yet (lastShownIndex -1)
         // every entry is checked.
         for (int c = 1; c < notificationArr.Length + (last < 0 ? 1 : 0); c++) {
-            int i = (count + c) % notificationArr.Length;
+            int i = (lastShownIndex + c) % notificationArr.Length;
             int notificationCount = notificationArr [i].NotificationCount ();
-            Debug.Log ("Show notification" + count + "_" + notificationCount);
+            Debug.Log ("Show notification" + lastShownIndex + "_" + notificationCount);
             if (notificationCount > 0) {
                 // A random index below the count is passed; most handlers ignore it.
                 notificationArr [i].ShowNotification (UnityEngine.Random.Range (0, notificationCount));
-                count = i;
+                lastShownIndex = i;
                 return;
             }
         }

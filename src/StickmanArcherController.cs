@@ -262,9 +262,9 @@ public class StickmanArcherController : MonoBehaviour {
         onArrowTriggerEnter.Invoke(arrow, coll);
     }
     void OnArrowHit(float damage, ArrowController arrow, Collision2D coll) {
-        var x = coll.transform.GetComponentInParent<StickmanArcherCharacter>();
-        if (x!= null) {
-            StartCoroutine(healthEnd(x, x.health));
+        var hitCharacter = coll.transform.GetComponentInParent<StickmanArcherCharacter>();
+        if (hitCharacter!= null) {
+            StartCoroutine(healthEnd(hitCharacter, hitCharacter.health));
         }
         onArrowHit.Invoke(damage, arrow, coll);
         //remove all callbacks from arrow

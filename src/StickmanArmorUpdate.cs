@@ -17,18 +17,18 @@ public class StickmanArmorUpdate : MonoBehaviour
     {
         StickmanColorChange[] stickmanColorChanges = prefab.GetComponentsInChildren<StickmanColorChange>(true);
 
-        foreach (var k in stickmanColorChanges)
+        foreach (var colorChange in stickmanColorChanges)
         {
-            k.ApplyColor(stickman.transform.Find(GetGameObjectPath(k.transform, prefab.transform)));
+            colorChange.ApplyColor(stickman.transform.Find(GetGameObjectPath(colorChange.transform, prefab.transform)));
         }
 
         ArmorUpdateRegister[] armorRegister = prefab.GetComponentsInChildren<ArmorUpdateRegister>(true);
-        foreach (var k in armorRegister)
+        foreach (var armorPiece in armorRegister)
         {
             // Each armour piece is cloned under the matching parent on the stickman, with the
             // clone keeping the source name instead of a "(Clone)" suffix.
-            Transform t = Instantiate<Transform>(k.transform, stickman.transform.Find(GetGameObjectPath(k.transform.parent, prefab.transform)), false);
-            t.transform.name = k.transform.name;
+            Transform t = Instantiate<Transform>(armorPiece.transform, stickman.transform.Find(GetGameObjectPath(armorPiece.transform.parent, prefab.transform)), false);
+            t.transform.name = armorPiece.transform.name;
         }
 
         // Maximum health is the prefab's value times healthScale; example: 100 with 1.5 gives 150.
@@ -59,10 +59,10 @@ public class StickmanArmorUpdate : MonoBehaviour
     public static void ClearStickmanArmor(StickmanArcherCharacter stickman)
     {
         ArmorUpdateRegister[] armorRegister = stickman.GetComponentsInChildren<ArmorUpdateRegister>(true);
-        foreach (var k in armorRegister)
+        foreach (var armorPiece in armorRegister)
         {
             // Removes only pieces carrying the marker, so base parts stay.
-            Destroy(k.gameObject);
+            Destroy(armorPiece.gameObject);
         }
     }
 

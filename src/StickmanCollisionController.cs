@@ -35,15 +35,15 @@ public class StickmanCollisionController : MonoBehaviour
             // Normalised overshoot clamped to 1 from above; vfac 500 with the defaults gives
             // (500-200)/600 = 0.5. Equal minimum and maximum damage would divide by zero.
             float maxfac = Mathf.Min(((vfac - minimumDamage) / (maximumDamage - minimumDamage)), 1);
-            Vector2 th = collision.contacts[0].point;
-            Vector2 nos = -collision.contacts[0].normal;
+            Vector2 contactPoint = collision.contacts[0].point;
+            Vector2 inwardNormal = -collision.contacts[0].normal;
             float velocityAngle = UniversalFunc.vector2ToAngle(-UniGOFunc.collisionVelocity(collision));
-            float normalAngle = UniversalFunc.vector2ToAngle(nos);
+            float normalAngle = UniversalFunc.vector2ToAngle(inwardNormal);
 
             // Blood is placed under the nearest Canvas ancestor, so contact points are used as
             // world positions there.
             RectTransform ins = Instantiate(blood, UniGOFunc.getParent(transform, typeof(Canvas)), false);
-            ins.position = th;
+            ins.position = contactPoint;
             ins.rotation = Quaternion.identity;
 
             BloodController bc = ins.GetComponent<BloodController>();

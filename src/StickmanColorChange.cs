@@ -29,17 +29,17 @@ public class StickmanColorChange : MonoBehaviour
     {
         Image[] list = archer.GetComponentsInChildren<Image>(true);
 
-        foreach (var k in list.Where(img => img.mainTexture != null && (img.mainTexture.name.Equals("stickround") || img.mainTexture.name.Equals("stick"))))
+        foreach (var image in list.Where(img => img.mainTexture != null && (img.mainTexture.name.Equals("stickround") || img.mainTexture.name.Equals("stick"))))
         { 
             // A fully transparent colour hides those images instead of tinting them.
             if (color.a == 0f)
             {
-                k.enabled = false;
+                image.enabled = false;
                 continue;
             }
             else
-                k.enabled = true;
-            k.color = color;
+                image.enabled = true;
+            image.color = color;
         }
     }
 }

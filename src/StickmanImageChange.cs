@@ -27,13 +27,13 @@ public class StickmanImageChange : MonoBehaviour
         {
             // Instantiating with worldPositionStays false puts the sprite in the parent's local
             // space before it is moved to the rect center.
-            RectTransform stickman = Instantiate(stickmanSpriteRenderer, transforms[i].parent, false);
-            stickman.name = stickmanSpriteRenderer.name;
-            SpriteRenderer renderer = stickman.GetComponent<SpriteRenderer>();
+            RectTransform part = Instantiate(stickmanSpriteRenderer, transforms[i].parent, false);
+            part.name = stickmanSpriteRenderer.name;
+            SpriteRenderer renderer = part.GetComponent<SpriteRenderer>();
             RectTransform rectTrans = transforms[i].parent.GetComponent<RectTransform>();
             Vector2 size = new Vector3(renderer.size.x, renderer.size.y);
-            stickman.transform.position = rectTrans.TransformPoint(rectTrans.rect.center);
-            stickman.transform.localRotation = Quaternion.identity;
+            part.transform.position = rectTrans.TransformPoint(rectTrans.rect.center);
+            part.transform.localRotation = Quaternion.identity;
             // The rect's shorter side sets the uniform scale; the longer side is lengthened in
             // sliced-sprite size so the rounded ends stay round. For a 40 by 10 rect and a sprite
             // size of 1 by 1, scale is 10 and size.x becomes 5.
@@ -42,14 +42,14 @@ public class StickmanImageChange : MonoBehaviour
                 float ratio = rectTrans.rect.height / size.y;
                 size.x = (rectTrans.rect.width + rectTrans.rect.height) / rectTrans.rect.height * size.y;
                 renderer.size = size;
-                stickman.transform.localScale = stickman.transform.localScale * ratio;
+                part.transform.localScale = part.transform.localScale * ratio;
             }
             else
             {
                 float ratio = rectTrans.rect.width / size.x;
                 size.y = (rectTrans.rect.height + rectTrans.rect.width) / rectTrans.rect.width * size.x;
                 renderer.size = size;
-                stickman.transform.localScale = stickman.transform.localScale * ratio;
+                part.transform.localScale = part.transform.localScale * ratio;
             }
             renderer.color = color;
             // DestroyImmediate is used because this runs from the editor context menu, where
@@ -68,13 +68,13 @@ public class StickmanImageChange : MonoBehaviour
         RectTransform stickmanImage = Resources.Load<RectTransform>("IIIIIII");
         for (int i = 0; i < transforms.Length; i++)
         {
-            RectTransform stickman = Instantiate(stickmanImage, transforms[i].parent, false);
-            stickman.name = stickmanImage.name;
+            RectTransform part = Instantiate(stickmanImage, transforms[i].parent, false);
+            part.name = stickmanImage.name;
             // Zero offsets stretch the new image to fill its parent rect, assuming the prefab's
             // anchors span the parent.
-            stickman.offsetMax = new Vector2(0, 0);
-            stickman.offsetMin = new Vector2(0, 0);
-            Image[] images = stickman.GetComponentsInChildren<Image>(true);
+            part.offsetMax = new Vector2(0, 0);
+            part.offsetMin = new Vector2(0, 0);
+            Image[] images = part.GetComponentsInChildren<Image>(true);
             foreach(Image image in images)
             {
                 image.color = color;

@@ -82,15 +82,15 @@ public class StickmanResizer : MonoBehaviour
             float sum = bodyRatio.Aggregate(0f, (result, value) => result += value);
             // bodySize.y is the total torso length, split in proportion; with the default 35 and
             // ratios 1,1,2 the parts get 8.75, 8.75 and 17.5.
-            float x = bodySize.y * (bodyRatio[0] / sum);
-            float y = bodySize.y * (bodyRatio[1] / sum);
-            float z = bodySize.y * (bodyRatio[2] / sum);
+            float pelvisLength = bodySize.y * (bodyRatio[0] / sum);
+            float backBoneLength = bodySize.y * (bodyRatio[1] / sum);
+            float shoulderLength = bodySize.y * (bodyRatio[2] / sum);
             // For limbs and torso, Vertical takes the thickness (x) and Horizontal the length (y),
             // so parts run along their local x axis.
             Pelvis.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, bodySize.x);
-            Pelvis.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, x);
-            BackBone.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, y);
-            Shoulder.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, z);
+            Pelvis.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, pelvisLength);
+            BackBone.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, backBoneLength);
+            Shoulder.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, shoulderLength);
         }
         if (!isEqual(armSize, _armSize) || _handSize != handSize)
         {

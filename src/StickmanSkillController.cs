@@ -27,8 +27,7 @@ public class StickmanSkillController : MonoBehaviour
     IEnumerator SkillCoroutine()
     {
         yield return new WaitUntil(()=> {
-                bool skillable = Archer.IsAbleUseSkill();
-                if(!skillable)
+                if(!Archer.IsAbleUseSkill())
                 {
                     return false;
                 }

@@ -20,10 +20,10 @@ public class StickmanStartGenerator : MonoBehaviour
         // shifted, so it holds the authored joint values.
         addAspect("normal", JointUtility.getAllJoint(childs, colliderName));
 
-        GameObject[] osColliders = getAllChildByName(childs, colliderName, true);
-        foreach (var col in osColliders)
+        GameObject[] colliderObjects = getAllChildByName(childs, colliderName, true);
+        foreach (var colliderObject in colliderObjects)
         {
-            addCapsuleCollider(col.transform);
+            addCapsuleCollider(colliderObject.transform);
         }
 
         GameObject[] all = getAllTransformOfComponent(childs, typeof(Collider2D));
@@ -44,9 +44,8 @@ public class StickmanStartGenerator : MonoBehaviour
 
     Quaternion inverse(Quaternion param, Quaternion root)
     {
-        Quaternion vec = param * Quaternion.Inverse(root);
-        Quaternion vecinv = Quaternion.Inverse(vec) * root;
-        return vecinv;
+        Quaternion relative = param * Quaternion.Inverse(root);
+        return Quaternion.Inverse(relative) * root;
     }
 
     public void addAspect(string name, GameObject obj)
@@ -123,12 +122,12 @@ public class StickmanStartGenerator : MonoBehaviour
             // become min -40 and max -10.
             if(transform.lossyScale.x < 0)
             {
-                var cur = hinge.limits;
-                float min = cur.min, max = cur.max;
-                cur.min = -max;
-                cur.max = -min;
-                hinge.limits = cur;
-                joint.limits = cur;
+                var limits = hinge.limits;
+                float min = limits.min, max = limits.max;
+                limits.min = -max;
+                limits.max = -min;
+                hinge.limits = limits;
+                joint.limits = limits;
             }
             else
                 joint.limits = hinge.limits;
@@ -149,11 +148,11 @@ public class StickmanStartGenerator : MonoBehaviour
             HingeJoint2D hinge = target.GetComponent<HingeJoint2D>();
             if (hinge != null)
             {
-                JointAngleLimits2D join = hinge.limits;
+                JointAngleLimits2D limits = hinge.limits;
                 // Zero-width limits lock every hinge at its reference angle.
-                join.max = 0;
-                join.min = 0;
-                hinge.limits = join;
+                limits.max = 0;
+                limits.min = 0;
+                hinge.limits = limits;
             }
         }
     }
@@ -165,12 +164,12 @@ public class StickmanStartGenerator : MonoBehaviour
         {
             HingeJoint2D hinge = target.GetComponent<HingeJoint2D>();
 
-            JointAngleLimits2D temp = hinge.limits;
-            float min = temp.min, max = temp.max;
+            JointAngleLimits2D limits = hinge.limits;
+            float min = limits.min, max = limits.max;
             // Mirrors limits around zero and marks them updated, so the later updateJointLitmit
             // call does nothing.
-            temp.min = -max; temp.max = -min;
-            hinge.limits = temp;
+            limits.min = -max; limits.max = -min;
+            hinge.limits = limits;
         }
         limitUpdated = true;
     }
@@ -188,12 +187,12 @@ public class StickmanStartGenerator : MonoBehaviour
             // returns null otherwise and the next line throws.
             RectTransform rect = target.transform.Find(colliderName).GetComponent<RectTransform>();
             
-            JointAngleLimits2D temp = hinge.limits;
+            JointAngleLimits2D limits = hinge.limits;
             // Limits are shifted by the child's signed local z rotation so they stay relative to
             // its authored pose.
-            float v = getZAngle(rect.localRotation.z, rect.localRotation.eulerAngles.z);
-            temp.min += v; temp.max += v;
-            hinge.limits = temp;
+            float zAngle = getZAngle(rect.localRotation.z, rect.localRotation.eulerAngles.z);
+            limits.min += zAngle; limits.max += zAngle;
+            hinge.limits = limits;
         }
         limitUpdated = true;
     }
@@ -233,24 +232,24 @@ public class StickmanStartGenerator : MonoBehaviour
 
     private void addCapsuleCollider(Transform transform)
     {
-        CapsuleCollider2D com = transform.GetComponent<CapsuleCollider2D>();
+        CapsuleCollider2D capsule = transform.GetComponent<CapsuleCollider2D>();
         bool hasAnotherCollider = false;
-        if(com == null)
+        if(capsule == null)
         {
             hasAnotherCollider = transform.GetComponent<Collider2D>() != null;
             // Objects that already have some other Collider2D are left unchanged.
             if (!hasAnotherCollider)
-                com = transform.gameObject.AddComponent<CapsuleCollider2D>();
+                capsule = transform.gameObject.AddComponent<CapsuleCollider2D>();
         }
 
         if (!hasAnotherCollider)
         {
             RectTransform rect = transform.GetComponent<RectTransform>();
-            com.offset = rect.rect.center;
-            com.direction = CapsuleDirection2D.Horizontal;
+            capsule.offset = rect.rect.center;
+            capsule.direction = CapsuleDirection2D.Horizontal;
             // A horizontal capsule sized width+height long, so its rounded ends reach past the
             // rect by half the height on each side.
-            com.size = new Vector2(rect.rect.width + rect.rect.height, rect.rect.height);
+            capsule.size = new Vector2(rect.rect.width + rect.rect.height, rect.rect.height);
         }
     }
 

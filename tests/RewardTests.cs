@@ -16,7 +16,7 @@ public class RewardTests : TestWorld
 	public RewardTests()
 	{
 		// A fresh run of the game: the statics it keeps for one run start over.
-		typeof(StartScreenNotificationController).GetField("count", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, -1);
+		typeof(StartScreenNotificationController).GetField("lastShownIndex", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, -1);
 		typeof(DuplicateCoinNotificationPref).GetField("requested", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		CharacterFreeTrialController.TrialCount = 0;
 		StartSceneController.lastNotificationTime = -60;
