@@ -90,7 +90,7 @@ public class StickmanUpdater : MonoBehaviour
                 }
             }
 
-            ((Image)newStickman.health.transform.Find("Top").GetComponent<Image>()).color = HealthColor;
+            newStickman.health.transform.Find("Top").GetComponent<Image>().color = HealthColor;
         }
         // Invoked even when the resource fails to load; listeners must then allow stickman to be
         // null.

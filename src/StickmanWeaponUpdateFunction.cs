@@ -39,23 +39,23 @@ public static class StickmanWeaponUpdateFunction
         SetTransformValue(Archer, Source, "Stickman/Pelvis_BBB/TTTTTTTT/BackBone_BBB");
         SetTransformValue(Archer, Source, "Stickman/Pelvis_BBB/TTTTTTTT/BackBone_BBB/TTTTTTTT/Shoulder_BBB/TTTTTTTT/Hand_HHHAND/TTTTTTTT/R_Arm_HHHAND/TTTTTTTT");
 
-        WeaponGenerator[] oldWeaneGen = Archer.GetComponentsInChildren<WeaponGenerator>(true);
+        WeaponGenerator[] oldWeaponGenerators = Archer.GetComponentsInChildren<WeaponGenerator>(true);
 
-        foreach (WeaponGenerator i in oldWeaneGen)
-            i.Destroyed = true;
+        foreach (WeaponGenerator generator in oldWeaponGenerators)
+            generator.Destroyed = true;
 
-        WeaponRegister[] oldWeapon = Archer.GetComponentsInChildren<WeaponRegister>(true);
-        foreach(WeaponRegister w in oldWeapon)
+        WeaponRegister[] oldWeapons = Archer.GetComponentsInChildren<WeaponRegister>(true);
+        foreach(WeaponRegister w in oldWeapons)
             GameObject.Destroy(w.gameObject);
-        WeaponRegister[] weapon = Source.GetComponentsInChildren<WeaponRegister>(true);
-        foreach(WeaponRegister w in weapon)
+        WeaponRegister[] sourceWeapons = Source.GetComponentsInChildren<WeaponRegister>(true);
+        foreach(WeaponRegister w in sourceWeapons)
         {
             // Each weapon is placed under the same relative parent path in Archer as in Source,
             // and that path must exist there.
             string path = StickmanArmorUpdate.GetGameObjectPath(w.transform.parent, Source.transform);
-            WeaponRegister add = GameObject.Instantiate(w, Archer.transform.Find(path), false);
-            add.transform.name = w.transform.name;
-            foreach(Rigidbody2D rb in add.GetComponentsInChildren<Rigidbody2D>(true))
+            WeaponRegister copy = GameObject.Instantiate(w, Archer.transform.Find(path), false);
+            copy.transform.name = w.transform.name;
+            foreach(Rigidbody2D rb in copy.GetComponentsInChildren<Rigidbody2D>(true))
             {
                 // Copied weapon bodies are made static so physics does not move them off the hand.
                 rb.bodyType = RigidbodyType2D.Static;
@@ -116,13 +116,13 @@ public static class StickmanWeaponUpdateFunction
 
     static void SetTransformValue(StickmanArcherCharacter Archer, StickmanArcherCharacter Source, string Path)
     {
-        Transform l_component = Archer.transform.Find(Path);
-        Transform s_component = Source.transform.Find(Path);
-        RectTransform l_rect = l_component.GetComponent<RectTransform>();
-        RectTransform s_rect = s_component.GetComponent<RectTransform>();
+        Transform archerTransform = Archer.transform.Find(Path);
+        Transform sourceTransform = Source.transform.Find(Path);
+        RectTransform archerRect = archerTransform.GetComponent<RectTransform>();
+        RectTransform sourceRect = sourceTransform.GetComponent<RectTransform>();
         // Only local rotation and anchored position are copied; scale and size are left as they
         // were.
-        l_component.transform.localRotation = s_component.transform.localRotation;
-        l_rect.anchoredPosition = s_rect.anchoredPosition;
+        archerTransform.transform.localRotation = sourceTransform.transform.localRotation;
+        archerRect.anchoredPosition = sourceRect.anchoredPosition;
     }
 }

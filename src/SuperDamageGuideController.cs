@@ -48,9 +48,9 @@ public class SuperDamageGuideController : MonoBehaviour
         superDamageGuideView.gameObject.SetActive(true);
     }
 
-    IEnumerator workUntil(Func<bool> action)
+    IEnumerator workUntil(Func<bool> condition)
     {
-        while (!action())
+        while (!condition())
         {
             yield return new WaitForSeconds(0.1f);
         }

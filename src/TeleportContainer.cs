@@ -107,9 +107,9 @@ public class TeleportContainer : MonoBehaviour
             return true;
         }
 
-        for (Transform temp = child.parent; temp != null; temp = temp.parent)
+        for (Transform ancestor = child.parent; ancestor != null; ancestor = ancestor.parent)
         {
-            if (temp == parent)
+            if (ancestor == parent)
             {
                 return true;
             }

@@ -41,8 +41,8 @@ public class TenisTrialAnimationController : MonoBehaviour {
 					if(NewTenis.transform.position.x > EndPoint.position.x){
 						NewTenis.GetComponentInChildren<Rigidbody2D> ().bodyType = RigidbodyType2D.Static;
 						NewTenis.GetComponentInChildren<UnityEngine.UI.Image> ().enabled = false;
-						foreach (ParticleSystem odeParticle in NewTenis.GetComponentsInChildren<ParticleSystem>(true)) {
-							odeParticle.Stop ();
+						foreach (ParticleSystem oneParticle in NewTenis.GetComponentsInChildren<ParticleSystem>(true)) {
+							oneParticle.Stop ();
 						}
 					}
 				},

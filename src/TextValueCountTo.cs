@@ -34,11 +34,11 @@ public class TextValueCountTo : MonoBehaviour {
 				return;
 			}
 
-			var currentDeltaValue = valueTo - currentValue;
-			var currentDeltaTime = (duration - time);
+			var remainingValue = valueTo - currentValue;
+			var remainingTime = (duration - time);
 			// Each frame closes the fraction dt/remaining of the gap. Example: a gap of 100, 0.5 s
 			// left and a 0.05 s frame add 10, which keeps the pace roughly linear.
-			currentValue += currentDeltaValue * ( Time.unscaledDeltaTime / currentDeltaTime);
+			currentValue += remainingValue * ( Time.unscaledDeltaTime / remainingTime);
 			currentCountTime += Time.unscaledDeltaTime;
 			// The label is rewritten at most about every 0.025 s, not every frame.
 			if (currentCountTime > countDeltaTime) {

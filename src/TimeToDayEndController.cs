@@ -34,7 +34,6 @@ public class TimeToDayEndController : MonoBehaviour
         DateTime now = DateTime.Now;
         TimeSpan timeToDayEnd = todayEnd.Subtract(now);
         // Hours are not zero-padded and days are not shown; the time left stays under 24 hours.
-        string textContent = string.Format("{0:D}:{1:D2}:{2:D2}", timeToDayEnd.Hours, timeToDayEnd.Minutes, timeToDayEnd.Seconds);
-        text.text = textContent;
+        text.text = string.Format("{0:D}:{1:D2}:{2:D2}", timeToDayEnd.Hours, timeToDayEnd.Minutes, timeToDayEnd.Seconds);
     }
 }

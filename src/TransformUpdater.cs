@@ -13,36 +13,36 @@ public class TransformUpdater : MonoBehaviour
 	// Use this for initialization
 	void Awake ()
 	{
-		Transform ins = null;
+		Transform clone = null;
 
 		if (prefab.GetComponent<RectTransform> () != null) {
 			// worldPositionStays false keeps the prefab's local values under the new parent.
-			ins = UnityEngine.Object.Instantiate (prefab.GetComponent<RectTransform> (), UpdateAsChild? transform: transform.parent, false);
+			clone = UnityEngine.Object.Instantiate (prefab.GetComponent<RectTransform> (), UpdateAsChild? transform: transform.parent, false);
 		}
 		else {
-			ins = UnityEngine.Object.Instantiate (prefab, UpdateAsChild? transform: transform.parent, false);
+			clone = UnityEngine.Object.Instantiate (prefab, UpdateAsChild? transform: transform.parent, false);
 		}
 
 		if (UpdateAsChild) {
-			ins.transform.localPosition = new Vector3 (0, 0, 0);
+			clone.transform.localPosition = new Vector3 (0, 0, 0);
 		} else {
-			ins.transform.localPosition = transform.localPosition;
+			clone.transform.localPosition = transform.localPosition;
 		}
 
 		if (UpdateScale) {
 			if (!UpdateAsChild) {
-				ins.transform.localScale = transform.localScale;
+				clone.transform.localScale = transform.localScale;
 			}
 		}
 
-		ins.gameObject.name = this.transform.gameObject.name;
+		clone.gameObject.name = this.transform.gameObject.name;
 
 		// As a child, only this component is removed; otherwise the clone takes this object's
 		// sibling slot.
 		if (UpdateAsChild) {
 			Destroy (this);
 		} else {
-			ins.SetSiblingIndex (transform.GetSiblingIndex ());
+			clone.SetSiblingIndex (transform.GetSiblingIndex ());
 			Destroy (gameObject);
 		}
 	}

@@ -14,7 +14,7 @@ public class TrialSceneController : MonoBehaviour
     private int bestscore;
 
     private int score = 0;
-    private int atomscore = 0;
+    private int hitCount = 0;
     [System.NonSerialized]
     public int collectedCoin = 0;
 
@@ -155,65 +155,65 @@ public class TrialSceneController : MonoBehaviour
         if (!playing)
             return;
 
-        // atomscore counts hits, while score counts points, with a headshot worth 2. All
-        // thresholds below use ==, and atomscore only rises by one per call, so each fires exactly
+        // hitCount counts hits, while score counts points, with a headshot worth 2. All
+        // thresholds below use ==, and hitCount only rises by one per call, so each fires exactly
         // once per run.
-        atomscore++;
+        hitCount++;
         score += archer.lastHitHeadshot ? 2 : 1;
         scoreBar.addScore(archer.lastHitHeadshot ? 2 : 1, new Vector2(0, 0));
 
         // Thresholds by hit count: 4, 10, 15 and 20 narrow the bots' perfect-shot range; 10 and 30
         // shorten their shoot delay; 7 shows the barrier; 12 starts movement; 20 adds the second
         // pair; 50 and 60 grant super health.
-        if (this.atomscore == 7)
+        if (this.hitCount == 7)
         {
             barrierPanel.gameObject.SetActive(true);
         }
-        if (this.atomscore == 12)
+        if (this.hitCount == 12)
         {
             moveStickarcher(player.GetComponentInParent<StickmanUpdater>());
             // Adding the mover to the hidden prefab too means players cloned from it after a death
             // also move.
             moveStickarcher(playerPrefab.GetComponentInChildren<StickmanUpdater>(true));
         }
-        if (this.atomscore == 4)
+        if (this.hitCount == 4)
         {
             AutomaticStickmanController.perfectShotCountMin = 2;
             AutomaticStickmanController.perfectShotCountMax = 4;
         }
-        if (this.atomscore == 10)
+        if (this.hitCount == 10)
         {
             AutomaticStickmanController.perfectShotCountMin = 1;
             AutomaticStickmanController.perfectShotCountMax = 3;
         }
-        if (this.atomscore == 15)
+        if (this.hitCount == 15)
         {
             AutomaticStickmanController.perfectShotCountMin = 1;
             AutomaticStickmanController.perfectShotCountMax = 2;
         }
-        if (this.atomscore == 20)
+        if (this.hitCount == 20)
         {
             AutomaticStickmanController.perfectShotCountMin = 1;
             AutomaticStickmanController.perfectShotCountMax = 1;
         }
-        if (this.atomscore == 10)
+        if (this.hitCount == 10)
         {
             AutomaticStickmanController.shootDelay = 3.5f;
         }
-        if (this.atomscore == 30)
+        if (this.hitCount == 30)
         {
             AutomaticStickmanController.shootDelay = 3f;
         }
-        if (this.atomscore == 50)
+        if (this.hitCount == 50)
         {
             stickmanSuperHealth();
         }
-        if (this.atomscore == 60)
+        if (this.hitCount == 60)
         {
             stickmanSuperHealth();
         }
 
-        if (this.atomscore == 20)
+        if (this.hitCount == 20)
         {
             twoStickman();
         }

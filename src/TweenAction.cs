@@ -83,14 +83,12 @@ public class TweenAction : MonoBehaviour {
 			// A curve may overshoot 0..1, so LerpUnclamped lets the value pass the range ends; the
 			// linear branch stays inside.
 			if (curve != null) {
-				float val = Mathf.LerpUnclamped(range.x, range.y, curve.Evaluate(currentTime / duration));
-				action(val);
+				action(Mathf.LerpUnclamped(range.x, range.y, curve.Evaluate(currentTime / duration)));
 				
 			//線形
 			} else {
 				// Example: range (0, 10), duration 2, currentTime 0.5 gives 2.5.
-				float val = Mathf.Lerp(range.x, range.y, currentTime / duration);
-				action(val);
+				action(Mathf.Lerp(range.x, range.y, currentTime / duration));
 				
 			}
 		}
@@ -139,8 +137,7 @@ public class TweenActionFixedUpdate : MonoBehaviour {
 			action(range.y);
 			Destroy(this);
 		}else {
-			float val = Mathf.Lerp(range.x, range.y, currentTime / duration);
-			action(val);
+			action(Mathf.Lerp(range.x, range.y, currentTime / duration));
 		}
 	}
 

@@ -33,28 +33,28 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour
         stickmanTypes = new int[childs.Length];
         ArchievementList.instance.addPlayTwoPlayerModeArchievement(1);
 
-        List<WeaponPref.WeaponProperty> weaponNames = new List<WeaponPref.WeaponProperty>();
+        List<WeaponPref.WeaponProperty> ownedWeapons = new List<WeaponPref.WeaponProperty>();
         // This fixed order of owned weapons is the order respawns cycle through. At least one must
         // be owned, since respawn takes an index modulo this list's length.
-        if (WeaponPref.weapons[0].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[0]);
-        if (WeaponPref.weapons[4].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[4]);
-        if (WeaponPref.weapons[2].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[2]);
-        if (WeaponPref.weapons[1].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[1]);
-        if (WeaponPref.weapons[5].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[5]);
-        if (WeaponPref.weapons[3].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[3]);
-        if (WeaponPref.weapons[6].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[6]);
-        if (WeaponPref.weapons[7].isTakeOwn()) weaponNames.Add(WeaponPref.weapons[7]);
+        if (WeaponPref.weapons[0].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[0]);
+        if (WeaponPref.weapons[4].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[4]);
+        if (WeaponPref.weapons[2].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[2]);
+        if (WeaponPref.weapons[1].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[1]);
+        if (WeaponPref.weapons[5].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[5]);
+        if (WeaponPref.weapons[3].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[3]);
+        if (WeaponPref.weapons[6].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[6]);
+        if (WeaponPref.weapons[7].isTakeOwn()) ownedWeapons.Add(WeaponPref.weapons[7]);
 
         stickmanResourcesName =
-            weaponNames
+            ownedWeapons
             .Select((x) => x.resourceName)
             .ToArray();
 
         int resourceI = 0;
         // Starts at the last active weapon in the list, or at 0 if none is active.
-        for (int i = 0; i < weaponNames.Count; i++)
+        for (int i = 0; i < ownedWeapons.Count; i++)
         {
-            if (weaponNames[i].isActive())
+            if (ownedWeapons[i].isActive())
             {
                 resourceI = i;
             }
@@ -87,8 +87,7 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour
         Transform spawnArea = newStickman.Find("GenerateArea");
         RectTransform rectTransform = spawnArea.GetComponent<RectTransform>();
 
-        Vector2 position = getRandomPosition(rectTransform, stickmanUpdater.GetComponent<RectTransform>());
-        stickmanUpdater.transform.position = position;
+        stickmanUpdater.transform.position = getRandomPosition(rectTransform, stickmanUpdater.GetComponent<RectTransform>());
         // The shield is applied on initialization because the stickman only exists then. The first
         // spawn gets no shield.
         if (addShield)
@@ -160,7 +159,6 @@ public class TwoPlayerAutomaticRespawn : MonoBehaviour
         Vector3 rectTransformMin = rectTransform.TransformPoint(rectTransform.rect.min) + new Vector3(archerRectSize.x, 0);
         Vector3 rectTransformMax = rectTransform.TransformPoint(rectTransform.rect.max) - new Vector3(archerRectSize.x, archerRectSize.y * 2);
 
-        Vector3 position = new Vector3(UnityEngine.Random.Range(rectTransformMin.x, rectTransformMax.x), UnityEngine.Random.Range(rectTransformMin.y, rectTransformMax.y));
-        return position;
+        return new Vector3(UnityEngine.Random.Range(rectTransformMin.x, rectTransformMax.x), UnityEngine.Random.Range(rectTransformMin.y, rectTransformMax.y));
     }
 }

@@ -13,9 +13,9 @@ public class UITextLanguageUpdate : MonoBehaviour
         Text Label = GetComponent<Text>();
         if (Label == null)
             return;
-        string nameID = GameLanguage.gameTexts.getText(textID);
-        if (nameID.Trim().Length != 0)
-            Label.text = nameID;
+        string localizedText = GameLanguage.gameTexts.getText(textID);
+        if (localizedText.Trim().Length != 0)
+            Label.text = localizedText;
         Destroy(this);
     }
 }

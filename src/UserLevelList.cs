@@ -58,12 +58,12 @@ public static class UserLevelList
                 }
                 // TotalStartEXP accumulates, so level 1 starts at 1000 and level 2 at 2000. Level
                 // 0 spans 0 to 1000.
-                long _EXP = 0;
+                long totalEXP = 0;
                 for (int i = 0; i < _Levels.Length; i++)
                 {
                     _Levels[i].Index = i;
-                    _EXP += _Levels[i].EXP;
-                    _Levels[i].TotalStartEXP = _EXP;
+                    totalEXP += _Levels[i].EXP;
+                    _Levels[i].TotalStartEXP = totalEXP;
                     if (i < _Levels.Length - 1)
                     {
                         _Levels[i].TotalEndEXP = _Levels[i].TotalStartEXP + _Levels[i + 1].EXP;

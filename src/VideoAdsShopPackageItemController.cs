@@ -18,7 +18,7 @@ public class VideoAdsShopPackageItemController : MonoBehaviour
     
     public void ButtonClicked()
     {
-        System.Action<bool> result = delegate(bool success) {
+        System.Action<bool> onFinish = delegate(bool success) {
             if (success) {
                 // Each reward type with a positive count asks for its own reward callback, so one
                 // button can grant several item kinds.
@@ -35,7 +35,7 @@ public class VideoAdsShopPackageItemController : MonoBehaviour
             }
         };
 
-        GlobalFunction.itemVideoRewardAds (delegate { }, result);
+        GlobalFunction.itemVideoRewardAds (delegate { }, onFinish);
 
     }
 

@@ -166,24 +166,24 @@ public class VideoRewardController : MonoBehaviour
         {
             filteredItemInfo = itemsInfo;
         }
-        ItemInfo[] temp = filteredItemInfo.OrderBy(item => item.subID).ToArray();
-        ItemInfo ii1 = temp[0];
-        ItemInfo ii2 = temp[1];
+        ItemInfo[] sortedItems = filteredItemInfo.OrderBy(item => item.subID).ToArray();
+        ItemInfo firstItem = sortedItems[0];
+        ItemInfo secondItem = sortedItems[1];
         // The three shares add up to 1 and are scaled by 1..2. For example, share 0.5 with alpha
         // 1.5 gives 0.75, Lerp(0.001, 3, 0.75) is about 2.25, and the ceiling is 3. Since Lerp
         // clamps at 1, items come out as 1 to 3 and coins as 100 or 200.
         float alpha = UnityEngine.Random.Range(1f, 2f);
-        float[] randomSum = randomValue(3);
-        int numberOfNormalItem1 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3f, randomSum[0] * alpha));
-        int numberOfNormalItem2 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3f, randomSum[1] * alpha));
-        numberOfCoin = Mathf.CeilToInt(Mathf.Lerp(0.001f, 2f, randomSum[2] * alpha)) * 100;
-        ii1.collectNumber = numberOfNormalItem1;
-        ii2.collectNumber = numberOfNormalItem2;
-        items = new ItemInfo[] { ii1, ii2 };
+        float[] shares = randomValue(3);
+        int numberOfNormalItem1 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3f, shares[0] * alpha));
+        int numberOfNormalItem2 = Mathf.CeilToInt(Mathf.Lerp(0.001f, 3f, shares[1] * alpha));
+        numberOfCoin = Mathf.CeilToInt(Mathf.Lerp(0.001f, 2f, shares[2] * alpha)) * 100;
+        firstItem.collectNumber = numberOfNormalItem1;
+        secondItem.collectNumber = numberOfNormalItem2;
+        items = new ItemInfo[] { firstItem, secondItem };
 
         coinItem.setValue(numberOfCoin);
-        item1.setValue(ii1.collectNumber, ii1.sprite);
-        item2.setValue(ii2.collectNumber, ii2.sprite);
+        item1.setValue(firstItem.collectNumber, firstItem.sprite);
+        item2.setValue(secondItem.collectNumber, secondItem.sprite);
 
     }
 
@@ -192,18 +192,18 @@ public class VideoRewardController : MonoBehaviour
     /// </summary>
     float[] randomValue(int length)
     {
-        float[] ret = new float[length];
+        float[] values = new float[length];
         float sum = 0;
         for (int i = 0; i < length; i++)
         {
-            ret[i] = UnityEngine.Random.Range(0f, 1f);
-            sum += ret[i];
+            values[i] = UnityEngine.Random.Range(0f, 1f);
+            sum += values[i];
         }
         for (int i = 0; i < length; i++)
         {
-            ret[i] = ret[i] / sum;
+            values[i] = values[i] / sum;
         }
-        return ret;
+        return values;
     }
 
     /// <summary>

@@ -74,32 +74,32 @@ public class WeaponItemController : MonoBehaviour
 		var scrollRect = GetComponentInParent<ScrollRect> ();
 		var scrollRectTransform = scrollRect.GetComponent<RectTransform> ();
 
-		// All points are in world space, so the view, viewport and content can be compared
+		// All points are in world space, so the item, viewport and content can be compared
 		// directly.
-		var view = transform.TransformPoint (rectTransform.rect.center);
-		var center = scrollRect.transform.TransformPoint (scrollRectTransform.rect.center);
-		var pivotAmin = scrollRect.transform.TransformPoint (scrollRectTransform.rect.min);
-		var pivotAmax = scrollRect.transform.TransformPoint (scrollRectTransform.rect.max);
+		var itemCenter = transform.TransformPoint (rectTransform.rect.center);
+		var viewportCenter = scrollRect.transform.TransformPoint (scrollRectTransform.rect.center);
+		var viewportMin = scrollRect.transform.TransformPoint (scrollRectTransform.rect.min);
+		var viewportMax = scrollRect.transform.TransformPoint (scrollRectTransform.rect.max);
 
 		var content = scrollRect.content.GetComponent<RectTransform> ();
 
-		var contentAmin = content.TransformPoint (content.rect.min);
-		var contentAmax = content.TransformPoint (content.rect.max);
+		var contentMin = content.TransformPoint (content.rect.min);
+		var contentMax = content.TransformPoint (content.rect.max);
 
 		// This is the horizontal shift that would put the item's centre at the viewport's centre.
-		var localPosition = center - view;
+		var shift = viewportCenter - itemCenter;
 
 		// The shift is clamped so the content never pulls past a viewport edge. Example: the shift
 		// is +100 but the content sticks out only 40 beyond the left edge, so it moves 40.
-		if (localPosition.x >= 0) {
-			localPosition.x = Mathf.Min (localPosition.x, pivotAmin.x - contentAmin.x);
+		if (shift.x >= 0) {
+			shift.x = Mathf.Min (shift.x, viewportMin.x - contentMin.x);
 		} else 
 		{
-			localPosition.x = - Mathf.Min (Mathf.Abs (localPosition.x), contentAmax.x - pivotAmax.x);
+			shift.x = - Mathf.Min (Mathf.Abs (shift.x), contentMax.x - viewportMax.x);
 		}
 			
 		// Only x changes, so the list scrolls horizontally and keeps its vertical position.
-		scrollRect.content.transform.position = new Vector3 (scrollRect.content.transform.position.x + localPosition.x, 
+		scrollRect.content.transform.position = new Vector3 (scrollRect.content.transform.position.x + shift.x, 
 			scrollRect.content.transform.position.y, 
 			scrollRect.content.transform.position.z);
 		
@@ -189,9 +189,9 @@ public class WeaponItemController : MonoBehaviour
 	}
 	private void updateUIAll() {
 		// Only one weapon can be active, so every item must refresh to move the active mark.
-		var weapons = FindObjectsOfType<WeaponItemController> ();
-		foreach (var weapon in weapons) {
-			weapon.updateUI ();
+		var items = FindObjectsOfType<WeaponItemController> ();
+		foreach (var item in items) {
+			item.updateUI ();
 		}
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Endless play (issue 8): the armors' skills, the snowball, bombs, and the items that drop
+/// <summary>Endless play: the armors' skills, the snowball, bombs, and the items that drop
 /// into play and are picked up.</summary>
 public class SkillAndItemDropTests : EndlessWorld
 {
