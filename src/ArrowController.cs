@@ -190,7 +190,7 @@ public class ArrowController : MonoBehaviour
                 float offset = offsetOfAngle(currentAngle, headingAngle);
                 // Torque grows with speed and with how far off the heading is; an offset of 90
                 // degrees at speed 10 gives about 750 times the sign of the offset.
-                rigidBody.AddTorque(UniversalFunc.laydau(offset) * rigidBody.velocity.magnitude * torqueScale * (Mathf.Abs(offset) / 180.0f) );
+                rigidBody.AddTorque(UniversalFunc.sign(offset) * rigidBody.velocity.magnitude * torqueScale * (Mathf.Abs(offset) / 180.0f) );
             }
         }
     }

@@ -179,7 +179,7 @@ public class AutomaticSpawnController : MonoBehaviour
     {
         for (int i = 0; i < StickmanScoreRange.Length; i++)
         {
-            if (UniversalFunc.isBeetween(Score, StickmanScoreRange[i].ScoreRange.x, StickmanScoreRange[i].ScoreRange.y))
+            if (UniversalFunc.isBetween(Score, StickmanScoreRange[i].ScoreRange.x, StickmanScoreRange[i].ScoreRange.y))
                 return automaticStickmanList[StickmanScoreRange[i].StickmanRatio.GetRandomIndex()];
         }
         // Used when no score range matches.

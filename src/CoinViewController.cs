@@ -57,7 +57,7 @@ public class CoinViewController : MonoBehaviour {
 	// One shop per view, made on first use and reused afterwards.
 	ShopCoinController shop () {
 		if (shopCoin == null) {
-			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
 		}
 		return shopCoin;
 	}

@@ -51,7 +51,7 @@ public class DiamondController : MonoBehaviour {
 			shopCoin = 
 				Instantiate (
 					Resources.Load<ShopCoinController> ("ShopCoins")
-					, UniGOFunc.uppderCanvas ().transform
+					, UniGOFunc.upperCanvas ().transform
 					, false
 				);
 		}
@@ -63,7 +63,7 @@ public class DiamondController : MonoBehaviour {
 			shopCoin = 
 				Instantiate (
 					Resources.Load<ShopCoinController> ("ShopCoins")
-					, UniGOFunc.uppderCanvas ().transform
+					, UniGOFunc.upperCanvas ().transform
 					, false
 				);
 		}
@@ -75,7 +75,7 @@ public class DiamondController : MonoBehaviour {
 			shopCoin = 
 				Instantiate (
 					Resources.Load<ShopCoinController> ("ShopCoins")
-					, UniGOFunc.uppderCanvas ().transform
+					, UniGOFunc.upperCanvas ().transform
 					, false
 				);
 		}

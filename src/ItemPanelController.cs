@@ -156,7 +156,7 @@ public class ItemPanelController : MonoBehaviour {
 	public void notEnoughCoin() {
 		if (shopCoin == null) {
 			// The coin shop is created lazily on first need and reused after that.
-			shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+			shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
 		}
 		shopCoin.show(2);
 	}

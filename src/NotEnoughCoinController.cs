@@ -16,7 +16,7 @@ public class NotEnoughCoinController : MonoBehaviour {
 	public void GoToShop(){
 		ShopCoinController ShopCoin = Instantiate(
 			Resources.Load<ShopCoinController>("ShopCoins")
-			, UniGOFunc.uppderCanvas().transform
+			, UniGOFunc.upperCanvas().transform
 			, false);
 		ShopCoin.DestroyOnClose = true;
 		popup.hide ();

@@ -62,7 +62,7 @@ public class PauseMenuController : MonoBehaviour
     {
         if (shopCoin == null)
         {
-            shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+            shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
         }
         shopCoin.show(1);
     }
@@ -70,7 +70,7 @@ public class PauseMenuController : MonoBehaviour
     {
         if (shopCoin == null)
         {
-            shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+            shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
         }
         shopCoin.show(0);
     }
@@ -78,7 +78,7 @@ public class PauseMenuController : MonoBehaviour
     {
         if (shopCoin == null)
         {
-            shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+            shopCoin = Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
         }
         shopCoin.show(2);
     }

@@ -27,7 +27,7 @@ public class RandomArray
 		for(int i = 0; i < Ranges.Length; i++) {
 			// Zero weights are skipped, and a shared edge goes to the lower index. All zero
 			// weights fall through to 0.
-			if (Ranges[i] > 0 && UniversalFunc.isBeetween(rand, PositionRanges[i].x, PositionRanges[i].y)) {
+			if (Ranges[i] > 0 && UniversalFunc.isBetween(rand, PositionRanges[i].x, PositionRanges[i].y)) {
 				return i;
 			}
 		}

@@ -69,7 +69,7 @@ public class RateMeController : MonoBehaviour
                 // Adds the negated count, which resets the stored count to zero.
                 RateMeController.addRateMeCount(-getRateMeCount());
 
-                Instantiate(Resources.Load<RateMeController>("Rate Me"), UniGOFunc.uppderCanvas().transform, false);
+                Instantiate(Resources.Load<RateMeController>("Rate Me"), UniGOFunc.upperCanvas().transform, false);
                 return true;
             }
             else

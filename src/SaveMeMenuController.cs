@@ -155,7 +155,7 @@ public class SaveMeMenuController : MonoBehaviour {
 
 	public void notEnoughCoin () {
 		if (shopCoin == null) {
-			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+			shopCoin = GameObject.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
 		}
 		shopCoin.show(1);
 	}

@@ -46,13 +46,13 @@ public class StartSceneController : MonoBehaviour {
             if (showShopWeapon)
             {
                 if (shopCoin == null)
-                    shopCoin = Instantiate<ShopCoinController>(Resources.Load<ShopCoinController>("ShopCoins"),UniGOFunc.uppderCanvas().transform, false);
+                    shopCoin = Instantiate<ShopCoinController>(Resources.Load<ShopCoinController>("ShopCoins"),UniGOFunc.upperCanvas().transform, false);
                 shopCoin.show(0);
             }
             else if (showShopArmor)
             {
                 if (shopCoin == null)
-                    shopCoin = Instantiate<ShopCoinController>(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+                    shopCoin = Instantiate<ShopCoinController>(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
                 shopCoin.show(3);
             }
 

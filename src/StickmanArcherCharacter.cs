@@ -159,7 +159,7 @@ public class StickmanArcherCharacter : MonoBehaviour
             health.addHealth(-health.currentHealth);
         play(dieSound);
         if (dieforCoin)
-            Instantiate(Resources.Load<CoinTakeController>("CoinTake"), transform.position, Quaternion.identity, UniGOFunc.uppderCanvas().transform);
+            Instantiate(Resources.Load<CoinTakeController>("CoinTake"), transform.position, Quaternion.identity, UniGOFunc.upperCanvas().transform);
         if (lastAttacker != null && FindObjectsOfType<DragConsoleController>().Any(console => console.archerCharacter == lastAttacker))
         {
             ArchievementList.instance.addKillEnemyArchievement(1);

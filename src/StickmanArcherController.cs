@@ -170,7 +170,7 @@ public class StickmanArcherController : MonoBehaviour {
             if (rival != null) {
                 // Flips the archer to face the rival by the sign of the x distance while keeping
                 // the scale size.
-                transform.localScale = new Vector3(UniversalFunc.laydau(rival.transform.position.x - transform.position.x) * Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
+                transform.localScale = new Vector3(UniversalFunc.sign(rival.transform.position.x - transform.position.x) * Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
                 UsingSkill = true;
                 anim.Play(skillState); 
                 // Both timers run on the start generator, or on this archer when it has none, so the
@@ -553,7 +553,7 @@ public class StickmanArcherController : MonoBehaviour {
         // On a mirrored archer the arrow is flipped and turned 180 degrees so it still points
         // along the aimed angle.
         if (transform.lossyScale.x < 0) {
-            arrow2D.localScale = new Vector3(-UniversalFunc.laydau(arrow2D.parent.lossyScale.x) * arrow2D.localScale.x, arrow2D.localScale.y, arrow2D.localScale.z);
+            arrow2D.localScale = new Vector3(-UniversalFunc.sign(arrow2D.parent.lossyScale.x) * arrow2D.localScale.x, arrow2D.localScale.y, arrow2D.localScale.z);
             arrow2D.rotation = Quaternion.Euler(0, 0, angle - 180);
         }
         else {

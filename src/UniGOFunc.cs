@@ -70,7 +70,7 @@ public static class UniGOFunc
     /// <summary>
     /// The canvas with the highest sorting order, which draws on top of the others.
     /// </summary>
-    public static Canvas uppderCanvas()
+    public static Canvas upperCanvas()
     {
         return UnityEngine.Object.FindObjectsOfType<Canvas>().OrderBy(canvas => canvas.sortingOrder).LastOrDefault();
     }

@@ -6,7 +6,7 @@ public class UniversalFunc {
 	/// <summary>
 	/// True when param lies between a and b inclusive, whichever of the two is larger.
 	/// </summary>
-	public static Boolean isBeetween(float param, float a, float b) {
+	public static Boolean isBetween(float param, float a, float b) {
 		return (param <= a && param >= b) || (param >= a && param <= b);
 	}
 
@@ -96,7 +96,7 @@ public class UniversalFunc {
 		return Vector2.Lerp(start, end, movesize/distance);
     }
     
-    public static int laydau(float param)
+    public static int sign(float param)
 	{
 		// Zero counts as positive.
 		return param >= 0 ? 1 : -1;

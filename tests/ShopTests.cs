@@ -219,7 +219,7 @@ public class ShopTests : TestWorld
 	{
 		SetCoins(120);
 		LoadMenu();
-		var shop = Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false);
+		var shop = Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false);
 		shop.show(2);
 		World.Step();
 		var items = Object.FindObjectOfType<ItemShopController>();
@@ -361,7 +361,7 @@ public class ShopTests : TestWorld
 	{
 		SetCoins(0);
 		LoadMenu();
-		Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.uppderCanvas().transform, false).show(2);
+		Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false).show(2);
 		World.Step();
 		var rows = Shop.GetComponentsInChildren<ShopItemPackageController>();
 		int bought = 0;
@@ -390,7 +390,7 @@ public class ShopTests : TestWorld
 	{
 		LoadMenu();
 		var go = new GameObject("NotEnoughCoin", typeof(RectTransform));
-		go.transform.SetParent(UniGOFunc.uppderCanvas().transform, false);
+		go.transform.SetParent(UniGOFunc.upperCanvas().transform, false);
 		var notEnough = go.AddComponent<NotEnoughCoinController>();
 		notEnough.popup = AddPopup(go);
 		notEnough.popup.show();
