@@ -20,7 +20,7 @@ public class ButtonLurchController : MonoBehaviour {
 	public Transform LurchTransform;
 	public bool animateonEventTrigger = true;
 	public bool Lurch = true;
-	bool handon = false;
+	bool pressedInside = false;
 	void Awake () {
 		// Both resources must exist, or the AddClip call below throws.
 		clickSound = Resources.Load("touch3_01",typeof(AudioClip)) as AudioClip;
@@ -83,9 +83,9 @@ public class ButtonLurchController : MonoBehaviour {
 				Vector2 max =  rt.TransformPoint(rt.rect.max);
 				if (pos.x > min.x && pos.x < max.x && pos.y > min.y && pos.y < max.y) {
 					onPointerDown();
-					handon = true;
+					pressedInside = true;
 				} else {
-					handon = false;
+					pressedInside = false;
 				}
 			}
 			if(Input.GetMouseButtonUp(0)) {
@@ -94,11 +94,11 @@ public class ButtonLurchController : MonoBehaviour {
 				Vector2 min =  rt.TransformPoint(rt.rect.min);
 				Vector2 max =  rt.TransformPoint(rt.rect.max);
 				if (pos.x > min.x && pos.x < max.x && pos.y > min.y && pos.y < max.y) {
-					if (handon){
+					if (pressedInside){
 						onPointerClicked();
 					}
 				}
-				handon = false;
+				pressedInside = false;
 			}
 		}
 	}

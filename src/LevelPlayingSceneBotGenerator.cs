@@ -459,10 +459,10 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
         g.AddComponent<RectTransform>();
 
 
-        var c = Instantiate(spawner.transform.GetChild(0), g.transform, false);
-        var m = Instantiate(spawner.transform.GetChild(1), g.transform, false);
-        c.name = spawner.transform.GetChild(0).name;
-        m.name = spawner.transform.GetChild(1).name;
+        Transform StickmanPointA = Instantiate(spawner.transform.GetChild(0), g.transform, false);
+        Transform StickmanPointB = Instantiate(spawner.transform.GetChild(1), g.transform, false);
+        StickmanPointA.name = spawner.transform.GetChild(0).name;
+        StickmanPointB.name = spawner.transform.GetChild(1).name;
 
         return spawner.CopyComponent(g);
     }

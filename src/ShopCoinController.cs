@@ -23,15 +23,15 @@ public class ShopCoinController : MonoBehaviour {
 
 	public AudioClip MuaVang;
 	public ShopCoinPriceUpdate PriceUpdater;
-	static AudioClip MuaVatPhamAudio ;
+	static AudioClip ItemBuyClip ;
 	/// <summary>
 	/// The clip is loaded from Resources once and then kept in a static field.
 	/// </summary>
 	public static void ItemBuySound(){
-		if (MuaVatPhamAudio == null) {
-			MuaVatPhamAudio = Resources.Load<AudioClip> ("mua vat pham");
+		if (ItemBuyClip == null) {
+			ItemBuyClip = Resources.Load<AudioClip> ("mua vat pham");
 		}
-		SoundController.i.AudioSource.PlayOneShot (MuaVatPhamAudio);
+		SoundController.i.AudioSource.PlayOneShot (ItemBuyClip);
 	}
 	public void BuyCoinSound(){
 		

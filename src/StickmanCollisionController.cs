@@ -27,9 +27,9 @@ public class StickmanCollisionController : MonoBehaviour
         float mmass = collision.contacts[0].otherCollider.attachedRigidbody == null ? 1 : collision.contacts[0].otherCollider.attachedRigidbody.mass;
         // Mass factor: when this body is lighter it lies between 1 and 2 (mmass 1, cmass 4 gives
         // 1.75), otherwise it is cmass/mmass and at most 1 (mmass 4, cmass 1 gives 0.25).
-        float cm = (mmass) < (cmass) ? (2 - (mmass/ cmass)) : (cmass / mmass);
+        float massFactor = (mmass) < (cmass) ? (2 - (mmass/ cmass)) : (cmass / mmass);
 
-        float vfac = (UniGOFunc.collisionVelocity(collision).magnitude * cm) * sharpness;
+        float vfac = (UniGOFunc.collisionVelocity(collision).magnitude * massFactor) * sharpness;
         if (vfac >= minimumDamage)
         {
             // Normalised overshoot clamped to 1 from above; vfac 500 with the defaults gives
