@@ -425,27 +425,27 @@ public class LevelPlayingSceneBotGenerator : MonoBehaviour
             return;
         }
 
-        var centerSpawner = Instantiate(mainAutomatic, holder, false);
-        centerSpawner.transform.SetParent(holder);
+        AutomaticSpawnController stickmanA = Instantiate(mainAutomatic, holder, false);
+        stickmanA.transform.SetParent(holder);
         // Copies the first clone, which is already parented, so both start from the same setup.
-        var sideSpawner = Instantiate(centerSpawner.transform, centerSpawner.transform.parent, false).GetComponent<AutomaticSpawnController>();
+        AutomaticSpawnController stickmanB = Instantiate(stickmanA.transform, stickmanA.transform.parent, false).GetComponent<AutomaticSpawnController>();
 
         // Clones are appended as last children, so indices 0 and 1 are still the two original
         // placeholders here.
-        RectTransform firstPlaceholder = holder.GetChild(0).GetComponent<RectTransform>();
-        RectTransform secondPlaceholder = holder.GetChild(1).GetComponent<RectTransform>();
+        RectTransform PointA = holder.GetChild(0).GetComponent<RectTransform>();
+        RectTransform PointB = holder.GetChild(1).GetComponent<RectTransform>();
 
-        updateSameSize(secondPlaceholder, centerSpawner.transform);
-        updateSameSize(firstPlaceholder, sideSpawner.transform);
+        updateSameSize(PointB, stickmanA.transform);
+        updateSameSize(PointA, stickmanB.transform);
 
         // With a new name, the holder is no longer found by GameObject.Find under the old name.
         holder.name = holder.name + "[Updated]";
 
-        Destroy(firstPlaceholder.gameObject);
-        Destroy(secondPlaceholder.gameObject);
+        Destroy(PointA.gameObject);
+        Destroy(PointB.gameObject);
 
-        AutomaticStickmanCenter = centerSpawner;
-        AutomaticStickmanSide = sideSpawner;
+        AutomaticStickmanCenter = stickmanA;
+        AutomaticStickmanSide = stickmanB;
     }
 
     /// <summary>

@@ -61,7 +61,7 @@ public class PlayingSceneController : MonoBehaviour {
 
 	float TwoStickanGeneratePeriod = 0;
 
-	int BarrierShowCount = 0, ScoreShowCount = 0;
+	int BarrierShowCount = 0, BarrierWaitCount = 0;
 
 	void Awake()
 	{
@@ -252,7 +252,7 @@ public class PlayingSceneController : MonoBehaviour {
 		});
 
 		mainAutomatic.Spawn(true);
-		ScoreShowCount = UnityEngine.Random.Range(3, 30);
+		BarrierWaitCount = UnityEngine.Random.Range(3, 30);
 
 		StartCoroutine(UniGOFunc.delayCoroutine(() =>
 		{
@@ -343,10 +343,10 @@ public class PlayingSceneController : MonoBehaviour {
 			// The gap countdown only runs while no barrier reference is held.
 			if (BarrierRotateActioning == null && BarrierVerticalActioning == null)
 			{
-				ScoreShowCount--;
-				if(ScoreShowCount <= 0)
+				BarrierWaitCount--;
+				if(BarrierWaitCount <= 0)
 				{
-					ScoreShowCount = UnityEngine.Random.Range(3, 30);
+					BarrierWaitCount = UnityEngine.Random.Range(3, 30);
 					BarrierShowCount = UnityEngine.Random.Range(6, 8);
 					ShowBarrier();
 				}
