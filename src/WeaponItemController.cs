@@ -76,10 +76,10 @@ public class WeaponItemController : MonoBehaviour
 
 		// All points are in world space, so the item, viewport and content can be compared
 		// directly.
-		var itemCenter = transform.TransformPoint (rectTransform.rect.center);
-		var viewportCenter = scrollRect.transform.TransformPoint (scrollRectTransform.rect.center);
-		var viewportMin = scrollRect.transform.TransformPoint (scrollRectTransform.rect.min);
-		var viewportMax = scrollRect.transform.TransformPoint (scrollRectTransform.rect.max);
+		var myCenter = transform.TransformPoint (rectTransform.rect.center);
+		var viewCenter = scrollRect.transform.TransformPoint (scrollRectTransform.rect.center);
+		var viewMin = scrollRect.transform.TransformPoint (scrollRectTransform.rect.min);
+		var viewMax = scrollRect.transform.TransformPoint (scrollRectTransform.rect.max);
 
 		var content = scrollRect.content.GetComponent<RectTransform> ();
 
@@ -87,15 +87,15 @@ public class WeaponItemController : MonoBehaviour
 		var contentMax = content.TransformPoint (content.rect.max);
 
 		// This is the horizontal shift that would put the item's centre at the viewport's centre.
-		var shift = viewportCenter - itemCenter;
+		var shift = viewCenter - myCenter;
 
 		// The shift is clamped so the content never pulls past a viewport edge. Example: the shift
 		// is +100 but the content sticks out only 40 beyond the left edge, so it moves 40.
 		if (shift.x >= 0) {
-			shift.x = Mathf.Min (shift.x, viewportMin.x - contentMin.x);
+			shift.x = Mathf.Min (shift.x, viewMin.x - contentMin.x);
 		} else 
 		{
-			shift.x = - Mathf.Min (Mathf.Abs (shift.x), contentMax.x - viewportMax.x);
+			shift.x = - Mathf.Min (Mathf.Abs (shift.x), contentMax.x - viewMax.x);
 		}
 			
 		// Only x changes, so the list scrolls horizontally and keeps its vertical position.
