@@ -21,9 +21,9 @@ public class SantaSkillController : MonoBehaviour {
     /// </summary>
     public void ApplySkill() {
 
-        StickmanArcherCharacter rival = Archer.archer.rival;//always ir the rival
-        if (rival != null && rival.archer.alive) {   
-            rival.beHit(damage, transform.position, (rival.transform.TransformPoint(rival.rectTransform.rect.center) - transform.position).normalized * Force);
+        StickmanArcherCharacter Rival = Archer.archer.rival;//always ir the rival
+        if (Rival != null && Rival.archer.alive) {   
+            Rival.beHit(damage, transform.position, (Rival.transform.TransformPoint(Rival.rectTransform.rect.center) - transform.position).normalized * Force);
         }
     }
 }
