@@ -20,7 +20,7 @@ public class ItemNumberCountController : MonoBehaviour
 	public void UpdateNumberCount() {
 		var cost = transform.Find ("PriceLayout");
 		var number = transform.Find ("Number");
-		var numberText = number.GetComponentInChildren<Text> ();
+		var numberText = number.GetComponentInChildren<Text> (true);
 		
 		int count = 0;
 		// The type is matched ignoring case. An unknown type counts as 0, so the price is shown.

@@ -166,6 +166,7 @@ public class ItemPanelController : MonoBehaviour {
 		updateHealth ();
 		updateFreeze ();
 		updateSA ();
+		UpdateItemNumber ();
 	}
 
 	private void updateShield() {

@@ -334,6 +334,20 @@ public class SettingsAndItemsTests : TestWorld
 		Assert.Equal(4, ItemPref.getFreezeItem());
 		World.Run(3.1f);
 		Assert.False(bot.freeze);
+
+		// The shield used down to 0 shows its price, freeze still counts, and a shield taken
+		// by an arrow shows its count again.
+		PlayerPrefs.SetInt(ItemPref.shieldKey, 1);
+		panel.touchedShield();
+		Assert.True(Shown("ItemPanel/Shield/shield/PriceLayout"));
+		panel.touchedFreeze();
+		Assert.Equal("3", Count("Freeze/freeze"));
+		var drop = new GameObject("ShieldItem", typeof(BoxCollider2D)).AddComponent<GameplayShieldItemController>();
+		drop.ExplodeParticle = new GameObject("Explode").transform;
+		game.player._OnArrowTriggerEnter(null, drop.GetComponent<Collider2D>());
+		World.Step();
+		Assert.Equal("1", Count("Shield/shield"));
+		Assert.False(Shown("ItemPanel/Shield/shield/PriceLayout"));
 	}
 
 	[Fact]

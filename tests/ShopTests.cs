@@ -81,6 +81,9 @@ public class ShopTests : TestWorld
 			package.packageID = id;
 			package.onBought = new UnityEvent();
 		}
+		At(Panel(2), "Health/PriceLayout/Price", typeof(Text));
+		At(Panel(2), "Health/Number/Text", typeof(Text));
+		At(Panel(2), "Health", typeof(ItemNumberCountController)).GetComponent<ItemNumberCountController>().type = "health";
 		At(Panel(2), "VideoItems", typeof(VideoAdsShopPackageItemController)).GetComponent<VideoAdsShopPackageItemController>().RewardHealth = 2;
 
 		for (int i = 0; i < 4; i++) Wire(At(Panel(3), "Content/Armor" + i, typeof(ShopArmorItemController)).GetComponent<ShopArmorItemController>());
@@ -360,6 +363,7 @@ public class ShopTests : TestWorld
 	public void PackageGrantsNothingUnpaidAndItsContentsOncePaid()
 	{
 		SetCoins(0);
+		PlayerPrefs.SetInt(ItemPref.healthKey, 0);
 		LoadMenu();
 		Object.Instantiate(Resources.Load<ShopCoinController>("ShopCoins"), UniGOFunc.upperCanvas().transform, false).show(2);
 		World.Step();
@@ -370,13 +374,17 @@ public class ShopTests : TestWorld
 
 		Buy(0).onClicked.Invoke();
 		Assert.Equal(0, GamePref.getCoin());
-		Assert.Equal(5, ItemPref.getHealthItem());
+		Assert.Equal(0, ItemPref.getHealthItem());
 		Assert.Equal(0, bought);
 
+		// Bought while the health row shows its price, the row shows the new count.
 		StandInStore.TestPurchasesPaid = true;
 		Buy(0).onClicked.Invoke();
 		Assert.Equal(10000, GamePref.getCoin());
-		Assert.Equal(10, ItemPref.getHealthItem());
+		Assert.Equal(5, ItemPref.getHealthItem());
+		var health = Shop.GetComponentInChildren<ItemNumberCountController>().transform;
+		Assert.Equal("5", health.Find("Number/Text").GetComponent<Text>().text);
+		Assert.False(health.Find("PriceLayout").gameObject.activeSelf);
 		Assert.Equal(10, ItemPref.getFreezeItem());
 		Assert.Equal(1, bought);
 
