@@ -30,8 +30,7 @@ public class LevelPlayingGameOverController : MonoBehaviour
         int Kill = LevelPlayingSceneController.i.Score.KilledStickman;
         int KillStreak = LevelPlayingSceneController.i.Score.MaxKillStreak;
         int Headshot = LevelPlayingSceneController.i.Score.HeadShot;
-        // No arrow shot shows a hit rate of 0.
-        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
+        int HitRate = LevelPlayingSceneController.i.Score.GetHitRate();
 
         // Coins are twice the score; a run with score zero or below pays nothing and hides the
         // coin row.

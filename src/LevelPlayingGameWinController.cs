@@ -135,7 +135,7 @@ public class LevelPlayingGameWinController : MonoBehaviour
         int Kill = LevelPlayingSceneController.i.Score.KilledStickman;
         int KillStreak = LevelPlayingSceneController.i.Score.MaxKillStreak;
         int Headshot = LevelPlayingSceneController.i.Score.HeadShot;
-        int HitRate = LevelPlayingSceneController.i.Score.ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)LevelPlayingSceneController.i.Score.HitArrow / LevelPlayingSceneController.i.Score.ShotArrow) * 100f);
+        int HitRate = LevelPlayingSceneController.i.Score.GetHitRate();
 
         int Gold = Score * 2;
         int difBonus = 0;

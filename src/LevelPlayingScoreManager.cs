@@ -26,4 +26,12 @@ public class LevelPlayingScoreManager : MonoBehaviour
     void Start()
     {
     }
+
+    /// <summary>
+    /// Arrows that hit a stickman, in percent of those shot; 0 when no arrow was shot.
+    /// </summary>
+    public int GetHitRate()
+    {
+        return ShotArrow == 0 ? 0 : Mathf.RoundToInt(((float)HitArrow / ShotArrow) * 100f);
+    }
 }
